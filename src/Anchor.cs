@@ -1,0 +1,1 @@
+using UnityEngine; using System.Collections; using System;  public class Anchor : MonoBehaviour {   public Camera mainCam;   	public RectTransform targetInScreen;    public void UpdateAnchor() {      }                       }

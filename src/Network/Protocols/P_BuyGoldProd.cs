@@ -1,0 +1,40 @@
+using Network.Packet;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Network.Protocols
+{
+	/// <summary>
+	/// Gold purchase; the reply has no reward_racket list.
+	/// </summary>
+	public class P_BuyGoldProd
+	{
+		#region Request
+		public class Req : ReqBase
+		{
+			public string shop_id = string.Empty;
+		}
+		#endregion
+
+		#region Response
+		public class Res : ResBase
+		{
+			public List<MonetaryBase> change_monetary = new List<MonetaryBase>();
+			public List<ItemCategory> reward_item = new List<ItemCategory>();
+			public List<Mission> change_mission_info = new List<Mission>();
+			public List<string> complete_mission = new List<string>();
+		}
+		#endregion
+
+		#region Response Callback
+		/// <summary>
+		/// Only the rewards and finished missions reach the caller.
+		/// </summary>
+		public class ResCallback : ResCallbackBase
+		{
+			public List<ItemCategory> reward_item = new List<ItemCategory>();
+			public List<string> complete_mission = new List<string>();
+		}
+		#endregion
+	}
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+
+namespace Network
+{
+    /// <summary>
+    /// Holds no state; constructing it has no effect.
+    /// </summary>
+    class Settings
+    {
+        public Settings()
+        {
+
+        }
+
+    }
+}
