@@ -63,7 +63,7 @@ public class AISimulator {
 	public AISimulator(){}
 
 	public void Init(Data_Offense_levelInfo offenseInfo, Data_Defense_levelInfo defenseInfo,
-		Data_Offense_levelInfo _cornor_offenseInfo, Data_Defense_levelInfo _cornor_defenseInfo, float _conor_per){
+		Data_Offense_levelInfo _cornor_offenseInfo, Data_Defense_levelInfo _cornor_defenseInfo, float _conor_per = 0f){
 		// The lambdas below capture the level info passed in, so calling Init again is the only
 		// way to change them.
 		this.conor_per = _conor_per;

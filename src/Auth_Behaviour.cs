@@ -40,6 +40,17 @@ public class Auth_Behaviour : MonoBehaviour
 
         public int nState { get; private set; }
     }
+
+    /// <summary>
+    /// Steps of a LoginEvent's nState; a new event starts at 0, step 1.
+    /// </summary>
+    enum state
+    {
+        STEP_1_PLY_AUTH_STATE,
+        STEP_2_FIREBASE_LOGIN_STATE,
+        STEP_3_RESULT_STATE,
+        STEP_4_EXIT,
+    }
     public void Init(Action action)
     {
         isForcedQuit = false;

@@ -133,7 +133,7 @@ public class Character : CharacterBase
         return go.GetComponent<Character>();
     }
 
-    public override void SetCostume(string pCharacterID, string pCostumeID_h, string pCostumeID_b, bool isLobby)
+    public override void SetCostume(string pCharacterID, string pCostumeID_h, string pCostumeID_b, bool isLobby = false)
     {
         base.SetCostume(pCharacterID, pCostumeID_h, pCostumeID_b, false);
     }

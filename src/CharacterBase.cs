@@ -20,7 +20,10 @@ public class CharacterBase : FSMBase<CharacterBase.STATE>
 		SERVE = 20,
 		ATTACK_READY = 21,
 		ATTACK = 22,
-		DEFENCE = 23
+		DEFENCE = 23,
+		SERVE_IDLE = 24,
+		RESPONSE_IDLE = 25,
+		NONE = -1
 	}
 	
 	public delegate void OnStateFinish(STATE state);
@@ -379,7 +382,7 @@ public class CharacterBase : FSMBase<CharacterBase.STATE>
 		anim[aniName].normalizedTime = normalizedPos;
 	}
 
-	public void PlayAnim(PlayAnimParam[] pAniParam)
+	public void PlayAnim(params PlayAnimParam[] pAniParam)
 	{
 		string str = string.Empty;
 

@@ -56,7 +56,7 @@ public class ClientPlayer : PlayerBase
 	/// <summary>
 	/// Equip list is sorted by slot first, so charsInstances[i] lines up with slot order.
 	/// </summary>
-	public void BuildCharacters(bool isLobby)
+	public void BuildCharacters(bool isLobby = false)
 	{
 		// 캐릭터가 보유하고 있는 슬롯 기준으로 정렬함.
 		playerInfo.equip_characters.Sort(delegate(CharacterInfo_Detail x, CharacterInfo_Detail y) {

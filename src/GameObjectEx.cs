@@ -18,4 +18,15 @@ public static class GameObjectEx
 			}
 		}
 	}
+
+	/// <summary>
+	/// SetActive that skips the call when the object is already in that state.
+	/// </summary>
+	public static void SetActiveYGK(this GameObject self, bool active)
+	{
+		if (self.activeSelf != active)
+		{
+			self.SetActive(active);
+		}
+	}
 }

@@ -5,7 +5,6 @@ using System;
 using UnityEngine.SceneManagement;
 using Network;
 using Network.Protocols;
-using InGame;
 using Network.Packet;
 
 public class InGameManager : MonoBehaviour

@@ -1,8 +1,6 @@
-using Battle;
 using Network;
 using Network.Packet;
 using Network.Protocols;
-using Stats;
 using UnityEngine;
 using System;
 using System.Collections.Generic;

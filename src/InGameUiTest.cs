@@ -36,7 +36,7 @@ public class InGameUiTest : MonoBehaviour
             pair.Value.ScoreResultCompleteInit();
             _uiMgr.ChancePoint( pair.Value.isMyTeam, pair.Value.chancePoint, null );
 
-            foreach( var client_player in pair.Value.members)
+            foreach( ClientPlayer client_player in pair.Value.members)
                 client_player.BuildCharacters(false);
         }
         // SetTeamInfo's return value is not used here.

@@ -874,7 +874,7 @@ public class InGame_HitController : MonoBehaviour {
     /// </summary>
     private bool IsTouch()
     {
-        if (Singleton<GameManager>.instance.gameType == GameType.OFFLINE)
+        if (Singleton<GameManager>.instance.gameType == GAME_TYPE.OFFLINE)
         {
             return false;
         }
@@ -1817,49 +1817,49 @@ public class InGame_HitController : MonoBehaviour {
     }
 
     /// <summary>
-    /// The judgement is cast to SkillAction and compared by value, so both enums must share the
-    /// same numeric order. Rally has no bad overlay. A judgement at or below SkillAction.BAD shows
+    /// The judgement is compared by value, so JUDGEMENT must keep its numeric order. Rally has
+    /// no bad overlay. A judgement at or below JUDGEMENT.BAD shows
     /// nothing.
     /// </summary>
     public void ShowJudge(JUDGEMENT judge)
     {
         if(currentState == State.Basic)
         {
-            if (SkillAction.GREAT < (SkillAction)judge)
+            if (JUDGEMENT.GREAT < judge)
             {
                 imgGreatOver.gameObject.SetActive(true);
             }
-            else if (SkillAction.GOOD < (SkillAction)judge)
+            else if (JUDGEMENT.GOOD < judge)
             {
                 imgGoodOver.gameObject.SetActive(true);
             }
-            else if (SkillAction.BAD < (SkillAction)judge)
+            else if (JUDGEMENT.BAD < judge)
             {
                 imgBadOver.gameObject.SetActive(true);
             }
         }
         else if(currentState == State.Rally)
         {
-            if (SkillAction.GREAT < (SkillAction)judge)
+            if (JUDGEMENT.GREAT < judge)
             {
                 Rally_imgGreatOver.gameObject.SetActive(true);
             }
-            else if (SkillAction.GOOD < (SkillAction)judge)
+            else if (JUDGEMENT.GOOD < judge)
             {
                 Rally_imgGoodOver.gameObject.SetActive(true);
             }
         }
         else if(currentState == State.LeaderSkillAtk)
         {
-            if (SkillAction.GREAT < (SkillAction)judge)
+            if (JUDGEMENT.GREAT < judge)
             {
                 LeaderSkill_imgGreatOver.gameObject.SetActive(true);
             }
-            else if (SkillAction.GOOD < (SkillAction)judge)
+            else if (JUDGEMENT.GOOD < judge)
             {
                 LeaderSkill_imgGoodOver.gameObject.SetActive(true);
             }
-            else if (SkillAction.BAD < (SkillAction)judge)
+            else if (JUDGEMENT.BAD < judge)
             {
                 LeaderSkill_imgBadOver.gameObject.SetActive(true);
             }

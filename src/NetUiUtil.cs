@@ -11,7 +11,7 @@ public static class NetUiUtil
     /// </summary>
     /// <param name="networkIndex"> ネットワーク指定 </param>
     /// <param name="show"></param>
-    public static void ShowWaitingUI(int networkIndex, bool show)
+    public static void ShowWaitingUI(int networkIndex, bool show = true)
     {
         // networkIndex must be 0 or 1; any other value throws on the two-entry arrays.
         _isWaiting[networkIndex] = show;

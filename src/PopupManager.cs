@@ -49,7 +49,7 @@ public class PopupManager
         _dialogMap[type] = controller;
     }
     
-    public void Push(PopupData data, bool final_depth = true)
+    public void Push(PopupData data, bool isTopHide = true)
     {
         _type = data.Type;
         _dialogQueue.Add(data);
@@ -70,7 +70,7 @@ public class PopupManager
         // matches the dialog ShowNext is about to build.
         curPopup = GameObject.Instantiate(Resources.Load<GameObject>("Popup/" + _dialogQueue[0].Type));
 
-        if (final_depth)
+        if (isTopHide)
             curPopup.transform.SetParent(GameObject.FindGameObjectWithTag("PopupCanvas").transform);
         else
             curPopup.transform.SetParent(GameObject.FindGameObjectWithTag("MainCanvas").transform);
@@ -80,7 +80,7 @@ public class PopupManager
         curPopup.GetComponent<RectTransform>().sizeDelta = Vector2.zero;
         curPopup.transform.localScale = Vector3.one;
 
-        if (!final_depth)
+        if (!isTopHide)
         {
             GameObject guide = GameObject.Find("_GuideManager");
             Transform tr = guide != null ? guide.transform : null;

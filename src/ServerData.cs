@@ -791,7 +791,7 @@ public static class SettingResources
 	/// changes nothing.
 	/// </summary>
 	public static void SettingRewardGrade(int grade, UnityEngine.UI.Image rewardBg_out, UnityEngine.UI.Image rewardBg_in,
-											UnityEngine.UI.Image rewardBg_small, UnityEngine.UI.Image equip_frame = null)
+											UnityEngine.UI.Image rewardBg_small = null, UnityEngine.UI.Image equip_frame = null)
 	{
 		switch (grade)
 		{

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Storage;
 using UnityEngine.SceneManagement;
 using System;
 using UnityEngine.Events;

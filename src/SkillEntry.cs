@@ -52,10 +52,10 @@ public class SkillEntry
                 this.attack_rev = this._skillLevelInfo.atk_rev;
             }
             else
-                GLog.LogError("Skill LevelInfo Set, State : Error");
+                Log.e("Skill LevelInfo Set, State : Error");
         }
         else
-            GLog.LogError("Skill Info Set, State : Error");
+            Log.e("Skill Info Set, State : Error");
     }
 
     public bool IsNull()

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Network.Packet;
-using SimpleJSON;
 
 public class SkillPreviewUi : MonoBehaviour
 {
@@ -124,7 +123,7 @@ public class SkillPreviewUi : MonoBehaviour
             _ballMgr.AttackBallReady(TEAM.A, (animName.IndexOf(_testChar.char_Id) >= 0 ? _testChar.char_Id : "normal"), animName,
                 _table.GetAtkPosition(TEAM.A, P_POSITION.CENTER),
                 _table.GetAtkPosition(TEAM.B, P_POSITION.CENTER),
-                _ballSpeed);
+                _ballSpeed, JUDGEMENT.PERFECT);
         }
     }
 

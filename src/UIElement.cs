@@ -142,7 +142,7 @@ public class UIElement : DynamicScrollViewItem
     /// who is the character wearing the racket. An empty who with isEquip true still blocks the
     /// entry as not possessed.
     /// </summary>
-    public void SetRacket(Data_RacketInfo tableInfo, bool isEquip, string who)
+    public void SetRacket(Data_RacketInfo tableInfo, bool isEquip, string who = null)
     {
         //상성 비활성
         lbSynastry.gameObject.SetActive(false);
@@ -270,7 +270,7 @@ public class UIElement : DynamicScrollViewItem
     /// Same blocking rules as SetRacket: isEquip with an empty who blocks as not possessed, and a
     /// named who shows that owner.
     /// </summary>
-    public void SetAcc(Data_AccessaryInfo tableInfo, bool isEquip, string who)
+    public void SetAcc(Data_AccessaryInfo tableInfo, bool isEquip, string who = null)
     {
         //상성 비활성
         lbSynastry.gameObject.SetActive(false);
@@ -420,7 +420,7 @@ public class UIElement : DynamicScrollViewItem
     /// who is only used for OCCUPIED; it is matched against non-npc character ids to show the
     /// wearer's name.
     /// </summary>
-    public void SetBlock(bool isBlock, BLOCK_REASON reason, string who)
+    public void SetBlock(bool isBlock, BLOCK_REASON reason, string who = null)
     {
         isEquiped = isBlock;
         owner = who;

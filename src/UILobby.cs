@@ -3,7 +3,6 @@ using Network.Protocols;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using DG.Tweening;
 using System;
 
 /// <summary>

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Network;
-using Network.ErrorCode;
 using Network.Protocols;
 using Network.Packet;
 

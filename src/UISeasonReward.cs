@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using Network.Protocols;
-using Network.ErrorCode;
 using UnityEngine;
 using UnityEngine.UI;
-using DG.Tweening;
 
 /// <summary>
 /// Season reward table popup, one row per reward band of a tier.

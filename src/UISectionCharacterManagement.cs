@@ -6,7 +6,7 @@ using Network.Packet;
 using Network.Protocols;
 using System.Collections.Generic;
 using System.Collections;
-using Popup;
+using static Popup;
 
 public class UISectionCharacterManagement : UISectionBaseT<UISectionCharUiParam>
 {

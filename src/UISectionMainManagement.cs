@@ -196,7 +196,7 @@ public class UISectionMainManagement : UISectionBase
         }
 
         ui_sectionBgChange.ChangSectionBG(UiId.UISectionMainManagement);
-        EffectScreenController.instance.StartFadeIn();
+        EffectScreenController.instance.StartFadeIn(0.5f);
     }
 
     #endregion

@@ -6,7 +6,6 @@ using System.Linq;
 using Network;
 using Network.Protocols;
 using UnityEngine.UI;
-using DarkTonic.MasterAudio;
 
 public class UISectionMissionManagement : UISectionBase
 {

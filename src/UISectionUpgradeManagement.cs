@@ -6,7 +6,6 @@ using Network;
 using Network.Packet;
 using Network.Protocols;
 using System.Linq;
-using Window;
 
 
 /// <summary>

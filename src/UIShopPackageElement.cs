@@ -1,6 +1,5 @@
 using Network;
 using Network.Packet;
-using Network.RemoteCall;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -186,18 +186,18 @@ public class UI_InGameManager : MonoBehaviour
             {
                 print("UIInGameManager_PostEffect On current fps:"+ current_fps_value + " limit fps : "+ GlobalVariable.fpsValue);
 
-                _PostEffect.SetActive(PostProcessEffect.POST_EFFECT_TYPE.Bloom, Singleton<GameManager>.instance.bloom);
-                _PostEffect.SetActive(PostProcessEffect.POST_EFFECT_TYPE.LensDistortion, Singleton<GameManager>.instance.lensDistortion);
-                _PostEffect.SetActive(PostProcessEffect.POST_EFFECT_TYPE.DepthOfField, Singleton<GameManager>.instance.depthOfField);
+                _PostEffect.SetActive(PostProcessEffect.PPEffectSettings.bloom, Singleton<GameManager>.instance.bloom);
+                _PostEffect.SetActive(PostProcessEffect.PPEffectSettings.lensDistortion, Singleton<GameManager>.instance.lensDistortion);
+                _PostEffect.SetActive(PostProcessEffect.PPEffectSettings.depthOfField, Singleton<GameManager>.instance.depthOfField);
             }
             else
             {
                 print("UIInGameManager_PostEffect Off current fps :" + current_fps_value + " limit fps : " + GlobalVariable.fpsValue);
                 // On the off branch _PostEffect.enabled is false, so every effect is switched off
                 // whatever the user settings say.
-                _PostEffect.SetActive(PostProcessEffect.POST_EFFECT_TYPE.Bloom, _PostEffect.enabled);
-                _PostEffect.SetActive(PostProcessEffect.POST_EFFECT_TYPE.LensDistortion, _PostEffect.enabled);
-                _PostEffect.SetActive(PostProcessEffect.POST_EFFECT_TYPE.DepthOfField, _PostEffect.enabled);
+                _PostEffect.SetActive(PostProcessEffect.PPEffectSettings.bloom, _PostEffect.enabled);
+                _PostEffect.SetActive(PostProcessEffect.PPEffectSettings.lensDistortion, _PostEffect.enabled);
+                _PostEffect.SetActive(PostProcessEffect.PPEffectSettings.depthOfField, _PostEffect.enabled);
             }
         }
     }

@@ -409,7 +409,7 @@ public class UI_Result : MonoBehaviour, IPointerClickHandler
     {
         if( _p != null)
         {
-            if(_p.gameType == enLevelType.Tutorial)
+            if(_p.gameType == GAME_TYPE.TUTORIAL)
             {
                 // Only a tutorial with character count 1 or 3 opens a guide; other counts show
                 // none.

@@ -4159,7 +4159,7 @@ namespace Network
                 RewardProduction rewardProduction = new RewardProduction();
                 if (rewardProduction != null)
                 {
-                    rewardProduction.SetRewardProduction(Reward_PopupType.SHOP, rewardItem: reward_item);
+                    rewardProduction.SetRewardProduction(Reward_PopupType.SHOP, item_ctg_list: reward_item);
                 }
             }
         }

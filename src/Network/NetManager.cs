@@ -74,6 +74,13 @@ namespace Network
         {
             payload = 0L;
             NetHelper.SetRemoteAPIServerURL("http://api-server.example:51028/");
+
+            string[] args = System.Environment.GetCommandLineArgs();
+            for (int i = 0; i < args.Length - 1; i++)
+            {
+                if (args[i] == "-api")
+                    NetHelper.SetRemoteAPIServerURL(args[i + 1]);
+            }
         }
 
         /// <summary>

@@ -461,11 +461,25 @@ namespace Network.Packet
 	}
 
 	[Serializable]
-	public class MonetaryBase
+	public class MonetaryBase : UnityEngine.Networking.MessageBase
 	{
 		public string ctg = string.Empty;
 		public int amount;
 		public int buy_amount;
+
+		public override void Serialize(UnityEngine.Networking.NetworkWriter writer)
+		{
+			writer.Write(ctg);
+			writer.WritePackedUInt32((uint)amount);
+			writer.WritePackedUInt32((uint)buy_amount);
+		}
+
+		public override void Deserialize(UnityEngine.Networking.NetworkReader reader)
+		{
+			ctg = reader.ReadString();
+			amount = (int)reader.ReadPackedUInt32();
+			buy_amount = (int)reader.ReadPackedUInt32();
+		}
 	}
 
 	[Serializable]

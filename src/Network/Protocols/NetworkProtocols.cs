@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.Networking;
 using Network.Protocols;
 using Network.Packet;
-using Asepsis;
 
 namespace Network.Protocols
 {

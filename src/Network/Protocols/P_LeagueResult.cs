@@ -1,4 +1,3 @@
-using MatchTutorial;
 using Network.Packet;
 using System.Collections.Generic;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Network.Packet;
-using MatchTutorial;
 
 namespace Network.Protocols
 {

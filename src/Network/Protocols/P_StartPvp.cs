@@ -8,6 +8,12 @@ namespace Network.Protocols
     /// </summary>
     public class P_StartPvp
     {
+        /// <summary>Result codes the match server compares with Res.result.</summary>
+        public static class Result
+        {
+            public const ENET_ERRORCODE Success = ENET_ERRORCODE.EC_OK;
+        }
+
         public class Req : ReqBase
         {
             public string game_mode;

@@ -1,0 +1,11 @@
+/// <summary>
+/// Kind of match being played.
+/// </summary>
+public enum GAME_TYPE
+{
+    PVE,
+    PVP,
+    TUTORIAL,
+    LEAGUE,
+    OFFLINE,
+}

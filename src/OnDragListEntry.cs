@@ -1,0 +1,4 @@
+/// <summary>
+/// The list was dragged.
+/// </summary>
+public delegate void OnDragListEntry();

@@ -1,0 +1,25 @@
+/// <summary>
+/// Skill kinds. The first six are the equip slots 0 to 5 (cast from the slot index); the rest
+/// index the AI's skill arrays. The names are parsed from AI neuron ids.
+/// </summary>
+public enum SKILL_TYPE
+{
+    FOREHAND_SERVE = 0,
+    FOREHAND_NORMAL01 = 1,
+    FOREHAND_NORMAL02 = 2,
+    BACKHAND_SERVE = 3,
+    BACKHAND_NORMAL01 = 4,
+    BACKHAND_NORMAL02 = 5,
+    POWER,
+    LEADER_SKILL_SMASHING,
+    PERSONALITY,
+    CHANCE,
+    DEFENCE_1,
+    DEFENCE_FINNAL,
+    FOREHAND_ATTACK,
+    FOREHAND_ATTACK_DOWN,
+    FOREHAND_ATTACK_UP2_FRONT,
+    BACKHAND_ATTACK,
+    BACKHAND_ATTACK_DOWN,
+    BACKHAND_ATTACK_UP2_FRONT,
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Kind of event an Sfx reports through its eventCallback.
+/// </summary>
+public enum SfxEventType
+{
+    Impact,
+    Particle,
+}

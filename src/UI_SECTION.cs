@@ -1,0 +1,7 @@
+/// <summary>
+/// Lobby section.
+/// </summary>
+public enum UI_SECTION
+{
+    DEFAULT,
+}

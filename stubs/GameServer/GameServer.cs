@@ -1,0 +1,231 @@
+// Stand-in for the game's API server. Plain: accounts kept in memory by account id, the token it hands out checked
+// on later calls, curUTC the real clock, GateInfo's server_ip its own address. It reads each POST body with the
+// game's own P_<Protocol>.Req class and answers with P_<Protocol>.Res, through the same JsonUtility; protocols
+// without their own rule answer EC_OK with the fields the client reads, filled from the request and the account.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using Network;
+using Network.Packet;
+using Network.Protocols;
+using UnityEngine;
+
+public class GameServer
+{
+    public class Account
+    {
+        public string token;
+        public MyPlayerInfo player = new MyPlayerInfo();
+    }
+
+    readonly HttpListener listener = new HttpListener();
+    readonly Dictionary<string, Account> accounts = new Dictionary<string, Account>();
+    long lastSeq, lastPvp;
+    public readonly string address;
+
+    public GameServer(int port)
+    {
+        address = "http://127.0.0.1:" + port + "/";
+        listener.Prefixes.Add(address);
+        // ReqBase reads NetManager.instance.token when a request object is made, as on the client.
+        if (NetManager.instance == null)
+            new GameObject("NetManager").AddComponent<NetManager>();
+    }
+
+    /// <summary>Serves requests on this thread until Stop.</summary>
+    public void Run()
+    {
+        listener.Start();
+        while (listener.IsListening)
+        {
+            HttpListenerContext ctx;
+            try { ctx = listener.GetContext(); }
+            catch (Exception) { break; }
+            string body = new StreamReader(ctx.Request.InputStream, Encoding.UTF8).ReadToEnd();
+            string protocol = ctx.Request.Url.AbsolutePath.Trim('/');
+            string answer;
+            lock (accounts)
+                answer = Handle(protocol, body);
+            ctx.Response.StatusCode = answer == null ? 404 : 200;
+            byte[] bytes = Encoding.UTF8.GetBytes(answer ?? "");
+            ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+            ctx.Response.Close();
+        }
+    }
+
+    /// <summary>Serves requests on a background thread.</summary>
+    public void Start()
+    {
+        listener.Start();
+        new Thread(Run) { IsBackground = true }.Start();
+    }
+
+    public void Stop()
+    {
+        listener.Stop();
+    }
+
+    /// <summary>The answer to one protocol's request body, or null for an unknown protocol.</summary>
+    public string Handle(string protocol, string body)
+    {
+        Type p = typeof(ReqBase).Assembly.GetType("Network.Protocols.P_" + protocol);
+        if (p == null)
+            return null;
+        var req = (ReqBase)JsonUtility.FromJson(body, p.GetNestedType("Req"));
+        var res = (ResBase)Activator.CreateInstance(p.GetNestedType("Res"));
+        res.payload = req.payload;
+        res.curUTC = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        res.result = Answer(protocol, req, res);
+        Console.WriteLine("[GameServer] " + protocol + " -> " + res.result);
+        return JsonUtility.ToJson(res);
+    }
+
+    ENET_ERRORCODE Answer(string protocol, ReqBase req, ResBase res)
+    {
+        switch (protocol)
+        {
+            case "GateInfo":
+                res.server_info.server_ip = address;
+                res.server_info.version = ((P_GateInfo.Req)req).version;
+                return ENET_ERRORCODE.EC_OK;
+            case "SignUp":
+                var up = (P_SignUp.Req)req;
+                if (!accounts.ContainsKey(up.accountid))
+                    accounts[up.accountid] = NewAccount(up.accountid, up.deviceid, up.accout_type, up.country);
+                return ENET_ERRORCODE.EC_OK;
+            case "SignIn":
+                var inReq = (P_SignIn.Req)req;
+                Account account;
+                if (!accounts.TryGetValue(inReq.accountid, out account))
+                    return ENET_ERRORCODE.EC_NOT_EXIST_USER;
+                account.token = Guid.NewGuid().ToString("N");
+                var inRes = (P_SignIn.Res)res;
+                inRes.token = account.token;
+                inRes.user_seq = account.player.user_seq;
+                inRes.player_info = account.player;
+                inRes.tomorrowUTC = new DateTimeOffset(DateTime.UtcNow.Date.AddDays(1)).ToUnixTimeSeconds();
+                return ENET_ERRORCODE.EC_OK;
+            case "PlatformLink":
+                var link = (P_PlatformLink.Req)req;
+                Account linked = null;
+                foreach (var a in accounts.Values)
+                    if (a.player.uuid == link.deviceid)
+                        linked = a;
+                if (linked == null)
+                    return ENET_ERRORCODE.EC_NOT_EXIST_USER;
+                accounts.Remove(linked.player.account_id);
+                linked.player.account_id = link.accountid;
+                accounts[link.accountid] = linked;
+                return ENET_ERRORCODE.EC_OK;
+            case "PlayInfo":
+                // From the match server: the player of the session, by user_seq.
+                Account player = FindSeq(req.user_seq);
+                if (player == null)
+                    return ENET_ERRORCODE.EC_NOT_EXIST_USER;
+                ((P_PlayInfo.Res)res).user_seq = player.player.user_seq;
+                ((P_PlayInfo.Res)res).player_info = Common(player.player);
+                return ENET_ERRORCODE.EC_OK;
+            case "StartPvp":
+                ((P_StartPvp.Res)res).pvp_seq = ++lastPvp;
+                return ENET_ERRORCODE.EC_OK;
+            case "PvpResult":
+                foreach (UserPvpInfo info in ((P_PvpResult.Req)req).userPvpInfoList)
+                    ((P_PvpResult.Res)res).userPvpResultInfoList.Add(new UserPvpResultInfo { user_seq = info.playerInfo.user_seq });
+                return ENET_ERRORCODE.EC_OK;
+        }
+        Account user = Find(req.token);
+        if (user == null)
+            return ENET_ERRORCODE.EC_NOT_EXIST_USER;
+        Fill(res, req, user);
+        return ENET_ERRORCODE.EC_OK;
+    }
+
+    Account FindSeq(long seq)
+    {
+        foreach (var a in accounts.Values)
+            if (a.player.user_seq == seq)
+                return a;
+        return null;
+    }
+
+    /// <summary>What the match server is told of a player: the profile and the characters of the current deck.</summary>
+    static CommonPlayerInfo Common(MyPlayerInfo p)
+    {
+        var info = new CommonPlayerInfo { user_seq = p.user_seq, nick = p.nick, level = p.level, exp = p.exp, country = p.country };
+        foreach (DeckChar c in p.my_decks.Find(d => d.deck_num == p.deck_num).deck_characters)
+        {
+            CharacterInfo_Summary owned = p.my_characters.Find(x => x.char_id == c.char_id);
+            info.equip_characters.Add(new CharacterInfo_Detail { char_id = owned.char_id, level = owned.level, qty = owned.qty, slot = c.slot });
+        }
+        return info;
+    }
+
+    Account Find(string token)
+    {
+        foreach (var a in accounts.Values)
+            if (!string.IsNullOrEmpty(token) && a.token == token)
+                return a;
+        return null;
+    }
+
+    /// <summary>Fills the answer's fields from the request's fields of the same name and from the account.</summary>
+    static void Fill(ResBase res, ReqBase req, Account user)
+    {
+        foreach (FieldInfo f in res.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+        {
+            if (f.DeclaringType == typeof(ResBase))
+                continue;
+            FieldInfo from = req.GetType().GetField(f.Name, BindingFlags.Public | BindingFlags.Instance);
+            if (from != null && f.FieldType.IsAssignableFrom(from.FieldType))
+                f.SetValue(res, from.GetValue(req));
+            else if (user != null && f.FieldType.IsAssignableFrom(typeof(MyPlayerInfo)))
+                f.SetValue(res, user.player);
+            else if (user != null && f.Name == "user_seq")
+                f.SetValue(res, user.player.user_seq);
+        }
+    }
+
+    Account NewAccount(string accountid, string deviceid, string type, string country)
+    {
+        var a = new Account();
+        MyPlayerInfo p = a.player;
+        p.user_seq = ++lastSeq;
+        p.account_id = accountid;
+        p.uuid = deviceid;
+        p.account_type = type;
+        p.country = country;
+        p.nick = "#new#" + p.user_seq;
+        p.level = 1;
+        p.tutorial = string.Empty;
+        p.deck_num = 1;
+        var deck = new Deck { deck_num = 1 };
+        p.my_rackets.Add(new Racket { racket_id = "racket_starter_01" });
+        foreach (string id in StartCharacters)
+        {
+            var c = new CharacterInfo_Summary
+            {
+                char_id = id, level = 1, qty = 1, slot = deck.deck_characters.Count + 1,
+                racket_id = "racket_starter_01", head_costume_id = "head_" + id + "_skin_01", body_costume_id = "body_" + id + "_skin_01",
+                sb_skill_slot = id + "_sb_01", sf_skill_slot = id + "_sf_01", nb_skill_slot_01 = id + "_nb_01", nb_skill_slot_02 = "lock",
+                nf_skill_slot_01 = id + "_nf_01", nf_skill_slot_02 = "lock",
+            };
+            foreach (string skill in new[] { "sb", "sf", "nb", "nf" })
+                c.skill_list.Add(new Skill { skill_id = skill, ctg = skill[0] == 's' ? "serve" : "stroke", level = 1, ani_num = 1 });
+            p.my_characters.Add(c);
+            p.my_costumes.Add(new Costume { costume_id = c.head_costume_id, char_id = id });
+            p.my_costumes.Add(new Costume { costume_id = c.body_costume_id, char_id = id });
+            deck.deck_characters.Add(new DeckChar { char_id = id, slot = c.slot });
+        }
+        p.my_decks.Add(deck);
+        foreach (string ctg in new[] { "gold", "cash", "daily_pt", "achieve_pt" })
+            p.my_monetarys.Add(new MonetaryBase { ctg = ctg, amount = 1000 });
+        return a;
+    }
+
+    /// <summary>The characters a new account starts with: rows of the Character table.</summary>
+    public static readonly string[] StartCharacters = { "yuna", "stephanie", "cena" };
+}
