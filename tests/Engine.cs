@@ -1,19 +1,64 @@
-[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
-
+using System;
+using System.Net;
+using System.Net.Sockets;
 using Network;
 using UnityEngine;
 
-/// <summary>Test helper: the objects the first scene holds, made once, and frames run on the stand-in's clock.</summary>
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Test helper: the singletons IntroManager.Awake sets up, the game-server stand-in in this process on a free
+/// port, a signed-in account, and frames run on the stand-in's clock.
+/// </summary>
 public static class Engine
 {
-    static readonly object gate = new object();
+    static GameServer server;
 
+    /// <summary>What IntroManager.Awake does: GameInstance and GameManager (with NetManager under it).</summary>
     public static void Boot()
     {
-        lock (gate)
+        GameInstance.instance.SingleTonInit();
+        GameManager.instance.SingleTonInit();
+        if (NetManager.instance == null)
+            new GameObject("NetManager").AddComponent<NetManager>();
+    }
+
+    /// <summary>The game-server stand-in, started once, with NetManager's address pointed at it.</summary>
+    public static GameServer Server()
+    {
+        if (server == null)
         {
-            if (NetManager.instance == null)
-                new GameObject("NetManager").AddComponent<NetManager>();
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            server = new GameServer(port);
+            server.Start();
+        }
+        Boot();
+        NetHelper.SetRemoteAPIServerURL(server.address);
+        return server;
+    }
+
+    /// <summary>Signs in (signing up first when the account is new) through GameInstance.Login.</summary>
+    public static void SignIn(string accountid = "tester")
+    {
+        Server();
+        bool done = false;
+        GameInstance.instance.Login(accountid, () => done = true);
+        Until(() => done);
+    }
+
+    /// <summary>Runs frames until the condition holds; fails after 10 s of real time.</summary>
+    public static void Until(Func<bool> condition, float dt = 1f / 60f)
+    {
+        DateTime end = DateTime.UtcNow.AddSeconds(10);
+        while (!condition())
+        {
+            if (DateTime.UtcNow > end)
+                throw new TimeoutException("the condition did not come true");
+            PlayerLoop.RunFrame(dt);
+            System.Threading.Thread.Sleep(1);
         }
     }
 
