@@ -24,30 +24,36 @@ public static class Debug
     [Conditional("ENABLE_LOG")]
     public static void Log(object message)
     {
+        UnityEngine.Debug.Log(message);
     }
     [Conditional("ENABLE_LOG")]
     public static void Log(object message, UnityEngine.Object context)
     {
+        UnityEngine.Debug.Log(message);
     }
 
     [Conditional("ENABLE_LOG")]
     public static void LogError(object message)
     {
+        UnityEngine.Debug.LogError(message);
     }
 
     [Conditional("ENABLE_LOG")]
     public static void LogError(object message, UnityEngine.Object context)
     {
+        UnityEngine.Debug.LogError(message);
     }
 
     [Conditional("ENABLE_LOG")]
     public static void LogWarning(object message)
     {
+        UnityEngine.Debug.LogWarning(message);
     }
 
     [Conditional("ENABLE_LOG")]
     public static void LogWarning(object message, UnityEngine.Object context)
     {
+        UnityEngine.Debug.LogWarning(message);
     }
 
     /// <summary>

@@ -796,8 +796,8 @@ public class GameInstance : Singleton<GameInstance>
                     else
                     {
 
-                        // 첫 서브 -> FIRST 두번째부터는 SECOND
-                        action.attack_pattern = (action.seq == 0) ? ATTACK_PATTERN.FIRST : ATTACK_PATTERN.SECOND;
+                        // 첫 서브 -> SERVE 두번째부터는 NORMAL
+                        action.attack_pattern = (action.seq == 0) ? ATTACK_PATTERN.SERVE : ATTACK_PATTERN.NORMAL;
                         var skill_name = action.skill_name;
                         if (action.isSkillIndex >= 0 && !string.IsNullOrEmpty(skill_name))
                         {

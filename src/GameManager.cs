@@ -140,6 +140,7 @@ public class GameManager : Singleton<GameManager>
         if (screenController == null)
         {
             screenController = GameUtil.AddChild<EffectScreenController>(gameObject, false);
+            screenController.SingleTonInit();
         }
 
         if (uiManager == null)

@@ -1,14 +1,185 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using Network;
 using Network.Protocols;
+using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
+/// <summary>The boot of "01.Launcher" (IntroManager) and the session jobs A1-A8 of the lobby.</summary>
 public class BootTests
 {
-    [Fact]
+    /// <summary>A fresh game-server stand-in behind a listener that notes each protocol the client sends.</summary>
+    sealed class Recorder
+    {
+        public readonly GameServer server;
+        public readonly List<string> sent = new List<string>();
+
+        public Recorder()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            Engine.Boot();
+            server = new GameServer(port);
+            var listener = new HttpListener();
+            listener.Prefixes.Add(server.address);
+            listener.Start();
+            new Thread(() =>
+            {
+                while (true)
+                {
+                    HttpListenerContext ctx = listener.GetContext();
+                    string protocol = ctx.Request.Url.AbsolutePath.Trim('/');
+                    string answer = server.Handle(protocol, new StreamReader(ctx.Request.InputStream).ReadToEnd());
+                    lock (sent) sent.Add(protocol);
+                    byte[] bytes = Encoding.UTF8.GetBytes(answer ?? "");
+                    ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                    ctx.Response.Close();
+                }
+            }) { IsBackground = true }.Start();
+            NetHelper.SetRemoteAPIServerURL(server.address);
+        }
+
+        public string[] Sent() { lock (sent) return sent.ToArray(); }
+        public int Count(string protocol) { lock (sent) return sent.FindAll(p => p == protocol).Count; }
+    }
+
+    /// <summary>Lays out "01.Launcher" as the start does: IntroManager with its Auth_Behaviour (and what the scene wires).</summary>
+    static IntroManager Launch(Action<IntroManager> wire = null)
+    {
+        SceneManager.LoadScene("01.Launcher");
+        Engine.Frames(1);
+        var go = new GameObject("IntroManager");
+        go.SetActive(false);
+        var intro = go.AddComponent<IntroManager>();
+        intro.auth_Behaviour = go.AddComponent<Auth_Behaviour>();
+        if (wire != null) wire(intro);
+        go.SetActive(true);
+        return intro;
+    }
+
+    /// <summary>"02.Main" loaded as GotoMain loads it, with the guide overlay the "Guide/GuideManager" prefab holds.</summary>
+    static void Lobby(string savedPhases)
+    {
+        Engine.SignIn("boot-lobby");
+        SceneLoadingManager.instance.LoadScene("02.Main");
+        Engine.Frames(1);
+        var guide = new GameObject("_GuideManager");
+        guide.SetActive(false);
+        guide.AddComponent<GuideManager>().guideSettings = new List<GuideSetting>();
+        guide.SetActive(true);
+        GuideManager.SetGuideMode(true, false);
+        GuideManager.SetSavePhases(savedPhases);
+        GameManager.instance.keep_alive_check = true;
+    }
+
+    /// <summary>Runs the action and returns the stack traces of the exceptions logged meanwhile.</summary>
+    static string Logged(Action run)
+    {
+        var traces = new StringBuilder();
+        Application.LogCallback hook = (msg, trace, type) => { if (type == LogType.Exception) traces.Append(trace); };
+        Application.logMessageReceived += hook;
+        try { run(); }
+        finally { Application.logMessageReceived -= hook; }
+        return traces.ToString();
+    }
+
+    [Fact] // A4
     public void ANewAccountIsSignedUpThenSignedIn()
     {
         Engine.SignIn("boot-test");
-        Assert.False(string.IsNullOrEmpty(Network.NetManager.instance.token));
+        Assert.False(string.IsNullOrEmpty(NetManager.instance.token));
         Assert.Equal("boot-test", GameInstance.instance.myInfo.account_id);
         Assert.Equal(3, GameInstance.instance.myInfo.my_characters.Count);
+        Assert.True(GameInstance.instance.tomorrowUTC > GameInstance.instance.curUTC);
+    }
+
+    [Fact] // A1, A3, A4, boot 6-7
+    public void TheBootTakesANewGuestToTheTutorialAndOneWithSavedPhasesToTheLobby()
+    {
+        var rec = new Recorder();
+        Launch();
+        Engine.Until(() => SceneManager.GetActiveScene().name == "03.InGame");
+        Assert.Equal(new[] { "GateInfo", "SignIn", "SignUp", "SignIn" }, rec.Sent());
+        Assert.Equal("guest", GameInstance.instance.myInfo.account_id);
+
+        GuideManager.AddRequestPhases("tutorial_06");
+        bool saved = false;
+        NetInterfaceApi.instance.TutorialComplete(new P_TutorialComplete.Req { tutorial_id = GuideManager.GetRequestPhasesToString() }, r => saved = true);
+        Engine.Until(() => saved);
+        Launch();
+        Engine.Until(() => SceneManager.GetActiveScene().name == "02.Main");
+        Assert.Equal(new[] { "GateInfo", "SignIn" }, rec.Sent()[5..]);
+        Assert.Contains("tutorial_06", GuideManager.GetSavedPhases());
+    }
+
+    [Fact] // A1
+    public void AGateAnswerOfNeedUpgradeShowsTheStorePopupAndStopsTheBoot()
+    {
+        var rec = new Recorder();
+        rec.server.lowestVersion = ClientVersion.Current.ToInt() + 1;
+        string traces = Logged(() =>
+        {
+            Launch();
+            Engine.Until(() => rec.Count("GateInfo") == 1);
+            Engine.Frames(300, 0.05f);
+        });
+        Assert.Contains("IntroManager", traces); // the popup's prefab is not here: its Push is what is seen
+        Assert.Equal(new[] { "GateInfo" }, rec.Sent());
+        Assert.Equal("01.Launcher", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact] // A2
+    public void WithTheIntroFadeTheLoginWaitsThreeSeconds()
+    {
+        var rec = new Recorder();
+        Launch(intro => intro.introFade = intro.gameObject.AddComponent<Animation>()).introFade.clip = new AnimationClip();
+        float start = Time.time;
+        Engine.Until(() => rec.Count("SignIn") > 0, 0.1f);
+        Assert.InRange(Time.time - start, 3f, 5f);
+    }
+
+    [Fact] // A3
+    public void WithNoGoogleAccountTheSignInReportsFailureSoTheGameGoesOnAsGuest()
+    {
+        Engine.Boot();
+        var auth = new GameObject("auth").AddComponent<Auth_Behaviour>();
+        bool? success = null;
+        auth.OnProgressAuth = (ok, id) => success = ok;
+        auth.Init(() => auth.StartGoogleLogin());
+        Engine.Until(() => success.HasValue);
+        Assert.False(success.Value);
+    }
+
+    [Fact] // A5
+    public void KeepAliveGoesEveryTenSecondsInTheLobbyOnlyOnceTheGuideIsComplete()
+    {
+        var rec = new Recorder();
+        Lobby("tutorial_02");
+        Engine.Frames(50, 0.5f);
+        Assert.Equal(0, rec.Count("KeepAlive"));
+
+        GuideManager.SetSavePhases("tutorial_02;tutorial_06");
+        Engine.Until(() => rec.Count("KeepAlive") == 1, 0.5f);
+        float first = Time.time;
+        Engine.Until(() => rec.Count("KeepAlive") == 2, 0.5f);
+        Assert.InRange(Time.time - first, 10f, 12f);
+    }
+
+    [Fact] // A6
+    public void FiveMinutesWithoutATouchInTheLobbyBringsTheTimeOutPopup()
+    {
+        Lobby("tutorial_02");
+        string traces = Logged(() => Engine.Frames(305, 1f));
+        Assert.Contains("OverTimePopup", traces); // the popup's prefab is not here: its Push is what is seen
+        Assert.False(GameManager.instance.keep_alive_check);
+        GameManager.instance.keep_alive_check = true;
     }
 }

@@ -14,18 +14,18 @@ public static class Engine
 {
     static GameServer server;
 
-    /// <summary>What IntroManager.Awake does: GameInstance and GameManager (with NetManager under it).</summary>
+    /// <summary>What IntroManager.Awake does: GameInstance and GameManager (NetInterfaceApi and NetManager under it,
+    /// kept across scene loads).</summary>
     public static void Boot()
     {
         GameInstance.instance.SingleTonInit();
         GameManager.instance.SingleTonInit();
-        if (NetManager.instance == null)
-            new GameObject("NetManager").AddComponent<NetManager>();
     }
 
     /// <summary>The game-server stand-in, started once, with NetManager's address pointed at it.</summary>
     public static GameServer Server()
     {
+        Boot();
         if (server == null)
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
@@ -35,7 +35,6 @@ public static class Engine
             server = new GameServer(port);
             server.Start();
         }
-        Boot();
         NetHelper.SetRemoteAPIServerURL(server.address);
         return server;
     }

@@ -26,6 +26,8 @@ public class GameServer
     readonly Dictionary<string, Account> accounts = new Dictionary<string, Account>();
     long lastSeq, lastPvp;
     public readonly string address;
+    /// <summary>The lowest client version GateInfo accepts; an older one is answered EC_NEED_UPGRADE.</summary>
+    public int lowestVersion;
 
     public GameServer(int port)
     {
@@ -89,6 +91,8 @@ public class GameServer
         switch (protocol)
         {
             case "GateInfo":
+                if (((P_GateInfo.Req)req).version < lowestVersion)
+                    return ENET_ERRORCODE.EC_NEED_UPGRADE;
                 res.server_info.server_ip = address;
                 res.server_info.version = ((P_GateInfo.Req)req).version;
                 return ENET_ERRORCODE.EC_OK;
@@ -141,6 +145,17 @@ public class GameServer
         if (user == null)
             return ENET_ERRORCODE.EC_NOT_EXIST_USER;
         Fill(res, req, user);
+        if (req is P_TutorialComplete.Req done)
+        {
+            // The finished phases join the account's saved ones; the answer carries the whole saved list.
+            var phases = new List<string>((user.player.tutorial ?? "").Split(';', StringSplitOptions.RemoveEmptyEntries));
+            foreach (string phase in (done.tutorial_id ?? "").Split(';', StringSplitOptions.RemoveEmptyEntries))
+                if (!phases.Contains(phase))
+                    phases.Add(phase);
+            user.player.tutorial = string.Join(";", phases);
+            ((P_TutorialComplete.Res)res).req_tutorial_id = done.tutorial_id;
+            ((P_TutorialComplete.Res)res).res_tutorial_id = user.player.tutorial;
+        }
         return ENET_ERRORCODE.EC_OK;
     }
 
@@ -208,7 +223,7 @@ public class GameServer
         {
             var c = new CharacterInfo_Summary
             {
-                char_id = id, level = 1, qty = 1, slot = deck.deck_characters.Count + 1,
+                char_id = id, level = 1, qty = 1, slot = deck.deck_characters.Count,
                 racket_id = "racket_starter_01", head_costume_id = "head_" + id + "_skin_01", body_costume_id = "body_" + id + "_skin_01",
                 sb_skill_slot = id + "_sb_01", sf_skill_slot = id + "_sf_01", nb_skill_slot_01 = id + "_nb_01", nb_skill_slot_02 = "lock",
                 nf_skill_slot_01 = id + "_nf_01", nf_skill_slot_02 = "lock",
