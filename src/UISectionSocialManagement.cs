@@ -1697,8 +1697,8 @@ public class UISectionSocialManagement : UISectionBase
 					notify_popup_text.text = string.Empty;
 					notify_text.text = Res.notify_memo;
 
-					// notifyDt is taken from my_club, not from the response. It only matches the
-					// new notice if my_club was refreshed elsewhere.
+					// notifyDt is taken from my_club, which NetInterfaceApi.ClubNotify has just set
+					// from the response, so the new notice counts as seen.
 					PlayerPrefs.SetString("notifyDt", GameInstance.instance.mySocialInfo.my_club.notify_dt);
 					PlayerPrefs.SetInt("folding", 2);
 					PlayerPrefs.SetInt("never", 2);

@@ -496,6 +496,7 @@ public class UnetManager : NetworkLobbyManager {
             {
                 if(pRes.result == P_StartPvp.Result.Success)
                 {
+                    ServerGameManager.instance.pvp_seq = pRes.pvp_seq;
                     Debug.Log("P_StartPvp.Request Success");
                 }
             });

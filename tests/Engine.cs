@@ -46,6 +46,7 @@ public static class Engine
         bool done = false;
         GameInstance.instance.Login(accountid, () => done = true);
         Until(() => done);
+        Frames(1);  // NetManager.Update lets go of the finished request, so the next one is not dropped as a repeat
     }
 
     /// <summary>Runs frames until the condition holds; fails after 10 s of real time.</summary>

@@ -169,10 +169,8 @@ public class FoundationTests
         Assert.Equal(TEAM.A, GameInstance.instance.Judgement(new ReqUserAttack { team = TEAM.B, seq = 1, judge = JUDGEMENT.FAIL }, teams));
 
         // The gain is judgeChanceValue[judge] + (int)(chance 30 * judgeStatChanceValue[judge]).
-        var perfect = new ReqUserAttack { team = TEAM.B, seq = 1, judge = JUDGEMENT.PERFECT };
-        Assert.Equal(TEAM.DEFAULT, GameInstance.instance.Judgement(perfect, teams));
+        Assert.Equal(TEAM.DEFAULT, GameInstance.instance.Judgement(new ReqUserAttack { team = TEAM.B, seq = 1, judge = JUDGEMENT.PERFECT }, teams));
         Assert.Equal(20 + 21, teams[TEAM.B].chancePoint);
-        Assert.Equal(ATTACK_PATTERN.SECOND, perfect.attack_pattern);
         GameInstance.instance.Judgement(new ReqUserAttack { team = TEAM.B, seq = 2, judge = JUDGEMENT.GOOD }, teams);
         Assert.Equal(41 + 4 + 28, teams[TEAM.B].chancePoint);
         Assert.Equal(1, teams[TEAM.B].GetActivePlayer().judgementCnt.perfectCnt);

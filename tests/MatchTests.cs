@@ -93,7 +93,7 @@ public class MatchTests : System.IDisposable
         Assert.True(SceneLoaded(map));
     }
 
-    [Fact(Skip = "fault: GameInstance.Judgement marks a seq-0 stroke ATTACK_PATTERN.FIRST, PlayerBase.addAttackCnt only exempts SERVE, so the first serve reads userAtackList[-1]")]
+    [Fact]
     public void C1_LeagueRalliesThroughJudgementAndEndsAtTheSuccessPoint()
     {
         Engine.SignIn("match-league");

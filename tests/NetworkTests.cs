@@ -18,6 +18,7 @@ public class NetworkTests
     [Fact]
     public void EachPartOfNetInterfaceApiWritesItsAnswerIntoGameInstance()
     {
+        Engine.Frames(1); // NetManager.Update clears a request a test before may have just finished
         Engine.SignIn("net-parts");
         GameInstance game = GameInstance.instance;
         game.myInfo.change_nick = -1; // the first naming is free
@@ -57,14 +58,16 @@ public class NetworkTests
         // Any other protocol is queued and the reconnect popup is pushed (its prefab is not here: the Push is what is seen).
         string traces = "";
         Application.LogCallback hook = (msg, trace, type) => { if (type == LogType.Exception) traces += trace; };
+        Application.logMessageReceived -= EALogUtil.HandleLog; // ahead of the game's own handler, whose popup throws here
         Application.logMessageReceived += hook;
+        Application.logMessageReceived += EALogUtil.HandleLog;
         NetInterfaceApi.instance.RankingList(new P_RankingList.Req(), r => { });
         Engine.Until(() => traces.Contains("ReConnectPopup"));
         Application.logMessageReceived -= hook;
         Assert.Contains("NetManager.ReconnectAdd", traces);
 
-        // The failed popup left the request in flight: a fresh NetManager for the tests that follow.
+        // The failed popup left the request in flight: a fresh NetManager, as NetInterfaceApi adds it, for the tests that follow.
         UnityEngine.Object.DestroyImmediate(NetManager.instance.gameObject);
-        Engine.Boot();
+        GameUtil.AddChild<NetManager>(NetInterfaceApi.instance.gameObject);
     }
 }

@@ -76,8 +76,9 @@ public class PvpTests
 
     static long Account(string id)
     {
+        Engine.Frames(1); // NetManager lets a SignIn through only after the Update that follows the last one
         Engine.SignIn(id);
-        Engine.Frames(1); // NetManager lets the next SignIn through only after an Update
+        Engine.Frames(1);
         return GameInstance.instance.myInfo.user_seq;
     }
 
@@ -162,7 +163,7 @@ public class PvpTests
     public void WhenBothPlayersAreReadyTheirInfoIsBroadcastAndTheStageComesFromTheHighestLevel()
     {
         long seqA = Account("pvp-ready-a"), seqB = Account("pvp-ready-b");
-        UnetManager unet = StartMatchServer();
+        StartMatchServer();
         var conn = new ClientConnection();
         LobbyPlayer a = Join(conn, seqA, "psess-ra");
         ServerGameManager.instance.stage = -1;
@@ -220,5 +221,74 @@ public class PvpTests
         GameUserResult loser = result.playerResultList.Single(x => x.teamSide == receiver);
         Assert.Equal(0, loser.chainVictory);
         Assert.Equal(5, loser.judgementCnt.failCnt);
+    }
+
+    [Fact]
+    public void EachLeavingPlayerEndsItsSessionAndTheLastOneStopsTheServer()
+    {
+        ClientConnection[] conns = TwoPlayers("pvp-leave");
+        UnetManager unet = UnetManager.instance;
+        var log = new List<string>();
+        Application.LogCallback keep = (condition, stack, type) => log.Add(condition);
+        Application.logMessageReceived += keep;
+        try
+        {
+            conns[0].Disconnect();
+            Assert.Contains(log, x => x.Contains("RemovePlayerSession pvp-leave-sa"));
+            Assert.Null(unet.lobbySlots[0]);
+            Assert.True(NetworkServer.active);
+
+            conns[1].Disconnect();
+            Assert.Contains(log, x => x.Contains("RemovePlayerSession pvp-leave-sb"));
+            Assert.Contains(log, x => x.Contains("TerminateGameSession"));
+            Assert.False(NetworkServer.active);
+        }
+        finally { Application.logMessageReceived -= keep; }
+    }
+
+    [Fact]
+    public void MatchButtonStartsMatchmakingAndCancelStopsIt()
+    {
+        Account("pvp-match");
+        var lobby = new GameObject("UILobby").AddComponent<UILobby>();
+        lobby.highlight = new[] { new GameObject("highlight") };
+        var mode = new GameObject("GameMode_Main").AddComponent<GameMode_Main>();
+        mode.matchingUI = new GameObject("matchingUI");
+        mode.matchingUI.SetActive(false);
+        mode._matchTime = new GameObject("matchTime").AddComponent<Text>();
+        try
+        {
+            mode.OnClickMatch();
+            Assert.Equal(GAME_TYPE.PVP, GameManager.instance.gameType);
+            Assert.True(GLClient.instance.isMatching);
+            Assert.True(mode.matchingUI.activeSelf);
+            Assert.False(lobby.highlight[0].activeSelf);
+            mode.Update();
+            Assert.StartsWith("경과시간 00:0", mode._matchTime.text);
+
+            mode.CancelMatchBtn();
+            Assert.False(GLClient.instance.isMatching);
+            Assert.True(lobby.highlight[0].activeSelf);
+            mode.Update();
+            Assert.False(mode.matchingUI.activeSelf);
+        }
+        finally
+        {
+            UnityEngine.Object.DestroyImmediate(mode.gameObject);
+            UnityEngine.Object.DestroyImmediate(lobby.gameObject);
+        }
+    }
+
+    [Fact]
+    public void WhenBothClientsHaveThePlayerInfoTheMatchIsRegisteredAndTheSceneChanges()
+    {
+        ClientConnection[] conns = TwoPlayers("pvp-start");
+        ServerGameManager.instance.pvp_seq = 0;
+        UnetManager.instance.OnResSetPlayerInfoSuccess(Message(new UnityEngine.Networking.NetworkSystem.EmptyMessage()));
+        Assert.DoesNotContain(conns[0].sent, x => x.Key == MyMessageTypes.MSG_BROADCAST_CHANGE_SCENE);
+
+        UnetManager.instance.OnResSetPlayerInfoSuccess(Message(new UnityEngine.Networking.NetworkSystem.EmptyMessage()));
+        Assert.All(conns, c => Assert.Single(c.sent, x => x.Key == MyMessageTypes.MSG_BROADCAST_CHANGE_SCENE));
+        Engine.Until(() => ServerGameManager.instance.pvp_seq != 0);   // StartPvp's answer, sent back with the result
     }
 }

@@ -1,0 +1,388 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using Network;
+using Network.Packet;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Purchasing;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// Tables, server clock and scene loading (issue 5), the UI framework (issue 6) and the SDK stand-ins
+/// (issue 7), each through the first commit's code that uses them.
+/// </summary>
+public class DataUiSdkTests
+{
+    // ---- issue 5: tables, server clock, scene loading ----
+
+    [Fact]
+    public void ALiveEventBuildsBothTeamsFromTheTablesAndLoadsTheMatchScene()
+    {
+        SignIn("datauisdk-live");
+        GameManager gm = GameManager.instance;
+        gm.GoLiveEvent("live_event_04");
+        Engine.Until(() => SceneLoadingManager.instance.GetLoadedSceneName() == "03.InGame");
+
+        ClientPlayer me = gm.GetMyTeam().GetActiveCPlayer(), enemy = gm.GetOtherTeam().GetActiveCPlayer();
+        Assert.Equal(TEAM.A, gm.GetMyTeamSide());
+        Assert.Equal(GameInstance.instance.myInfo.nick, me.playerName);
+        Assert.Equal(PLAYER_DECISION_STATE.USER, me.playerDecision);
+        Assert.Equal("cena", enemy.playerName);                      // Enemy row liveEvent_04
+        Assert.Equal(PLAYER_DECISION_STATE.AI, enemy.playerDecision);
+        Assert.Equal("Live event 2", gm.live_event_name);
+        Assert.Equal("live_cond_desc_07", gm.live_desc_event[0]);   // its win condition common_07
+        Assert.Equal(1, gm.mapIdx);
+
+        // An id the table does not have changes neither the teams nor the scene asked for.
+        gm.GoLiveEvent("no_such_event");
+        Assert.Equal("no_such_event", gm.live_id);
+        Assert.Same(enemy, gm.GetOtherTeam().GetActiveCPlayer());
+        Assert.Equal("03.InGame", SceneLoadingManager.instance.GetCurrSceneId());
+    }
+
+    [Fact]
+    public void ResumingInTheLobbyAfterTheServerDayRolledOverAsksForARestart()
+    {
+        Engine.Boot();
+        GameManager gm = GameManager.instance;
+        SceneLoadingManager.instance.LoadScene("02.Main");
+        Engine.Frames(1);
+        GameInstance.instance.tomorrowUTC = 2000;
+        try
+        {
+            ClockManager.instance.SetServerTime(1000);
+            PauseAndResume(gm);
+            Assert.True(gm.keep_alive_check);                       // same day: nothing
+
+            ClockManager.instance.SetServerTime(2000);
+            // OverTimePopup stops the keep-alive, then pushes its popup, whose prefab is not here.
+            Assert.IsType<ArgumentException>(Record.Exception(() => PauseAndResume(gm)).GetBaseException());
+            Assert.False(gm.keep_alive_check);
+        }
+        finally
+        {
+            gm.keep_alive_check = true;
+        }
+    }
+
+    [Fact]
+    public void TheTopBarShowsTheTierOfThePlayerLevelFromTheLevelTable()
+    {
+        SignIn("datauisdk-tier");
+        UI_top top = NewTopBar();
+        GameInstance.instance.myInfo.level = 5;
+        GameInstance.instance.myInfo.exp = 500;
+        top.SettingTier();
+        Assert.Equal("tier_5", top.player_tier.sprite.name);        // icon_res "Icon/tier_5"
+        Assert.Equal("500", top.player_fan.text);
+        Assert.Equal("-", top.player_rank.text);                    // no league rank yet
+
+        GameInstance.instance.myInfo.level = 99;                    // no row: the bar stays as it was
+        top.SettingTier();
+        Assert.Equal("tier_5", top.player_tier.sprite.name);
+    }
+
+    [Fact]
+    public void ALiveConditionNoticeIsFilledIntoItsLanguageRow()
+    {
+        Engine.Boot();
+        // As the live screen does: the condition's values, then the notice keys of the event.
+        string[] args = GameUtil.GetWinConditionDesc("common_07");
+        Assert.Equal(new[] { "3", "" }, args);
+        Assert.Equal("Use 3 backhand skills\n", GameUtil.GetLiveNotices(new[] { "live_cond_desc_07", "", "" }, args));
+        Assert.Equal("\n", GameUtil.GetLiveNotices(new[] { "live_cond_desc_07", "" }, new string[0]));   // too few args
+        Assert.Equal("no_such_key", DataManager.Instance.TranslateKeyArgs(LANGUAGE_TYPE.ENGLISH, UI_TEXT_TYPE.SYSTEM, "no_such_key"));
+    }
+
+    // ---- issue 6: UI framework ----
+
+    [Fact]
+    public void TheLobbyOpensTheMainScreenAndItsTabReachesTheLobbyMenuRouting()
+    {
+        SignIn("datauisdk-lobby");
+        GameInstance.instance.myInfo.my_decks[0].deck_characters.Clear();   // character models are prefabs: none here
+        SceneLoadingManager.instance.LoadScene("02.Main");
+        Engine.Frames(1);
+        NewTopBar();
+        new GameObject("Guide").AddComponent<OutGameGuideManager>();
+        NewBackgrounds();
+        UISectionMainManagement main = NewTabScreen<UISectionMainManagement>();
+
+        var lobby = Inactive("Lobby").AddComponent<LobbyManager>();
+        lobby.charPos = new[] { new GameObject("p0").transform, new GameObject("p1").transform, new GameObject("p2").transform };
+        lobby.setPos = lobby.charPos;
+        lobby.gameObject.SetActive(true);                            // Awake opens the main screen
+
+        Assert.Same(main, UIManager.instance.GetCurrUi());
+        Assert.Equal(UiId.UISectionMainManagement, main.uiId);
+
+        UISectionShopManagement shop = NewTabScreen<UISectionShopManagement>();
+        // The "Shop" tab sends Button_Shop; the lobby's callback opens the shop, whose own OnInit then
+        // reads scene content (its "Show" object, tab art) that is not here.
+        Exception e = Record.Exception(() => main.Show(1));
+        Assert.True(e == null || e.GetBaseException().TargetSite.DeclaringType == typeof(UISectionShopManagement), "" + e);
+        Assert.False(main.gameObject.activeSelf);
+        Assert.Equal(UiId.UISectionShopManagement, UIManager.instance.GetCurrUiId());
+        Assert.Same(shop, UIManager.instance.GetCurrUi());
+    }
+
+    [Fact]
+    public void ALabelShowsItsLanguageRowWithItsArguments()
+    {
+        Engine.Boot();
+        var label = new GameObject("Label").AddComponent<MultiLanguageLabel>();
+        label.SetText("Time_day", 3);
+        Assert.Equal("3d ", label.text);
+        label.SetText("UI_Confirm");
+        Assert.Equal("OK", label.text);
+        label.SetText("no_such_key");
+        Assert.Equal("no_such_key", label.text);
+        label.SetText(string.Empty);
+        Assert.Equal(string.Empty, label.text);
+    }
+
+    [Fact]
+    public void TheTopBarCountsTheGoldUpToTheNewAmount()
+    {
+        SignIn("datauisdk-gold");
+        UI_top top = NewTopBar();
+        MonetaryBase gold = GameInstance.instance.myInfo.my_monetarys.Find(x => x.ctg == "gold");
+        gold.amount = 500;
+        gold.buy_amount = 100;
+        int cash = top.SettingCash();
+        top.SettingMonetary(0, cash);
+        Assert.Equal(cash.ToString("N0"), top.txtCash.text);         // unchanged: shown at once
+
+        Engine.Frames(3);
+        int shown = int.Parse(top.txtGold.text);
+        Assert.InRange(shown, 1, 599);                               // on its way
+        Engine.Until(() => top.txtGold.text == "600");
+    }
+
+    [Fact]
+    public void TheOpponentAIEntersTheStateOfEachShotThroughItsStateMachine()
+    {
+        SignIn("datauisdk-ai");
+        GameManager.instance.GoLiveEvent("live_event_04", isSimulate: true);
+        AISimulator ai = GameManager.instance.GetOtherTeam().GetActiveCPlayer().simulator;
+        var serve = new AIParam { isMyServe = true, isSimulate = true, otherTeamPattern = ATTACK_PATTERN.SERVE, isMySkillEnable = new bool[12] };
+        var chance = new AIParam { isMyChance = true, isSimulate = true, otherTeamPattern = ATTACK_PATTERN.NORMAL,
+            otherTeamJudgement = JUDGEMENT.PERFECT, isMySkillEnable = new bool[12] };
+
+        Assert.Equal(JUDGEMENT.BAD, ai.GetAIInfo(serve).judgement);  // Serve: a single BAD bucket
+        AIResult leader = ai.GetAIInfo(chance);                      // LeaderSkill: PERFECT, leader skill
+        Assert.Equal(JUDGEMENT.PERFECT, leader.judgement);
+        Assert.True(leader.isLeaderSkillAttack);
+        Assert.Equal(JUDGEMENT.BAD, ai.GetAIInfo(serve).judgement);  // and back to Serve
+    }
+
+    // ---- issue 7: SDK stand-ins ----
+
+    [Fact]
+    public void WithNoAccountSignedInTheIntroSignsInAsGuest()
+    {
+        Engine.Server();
+        GameInstance.instance.myInfo.account_id = string.Empty;
+        GameObject go = Inactive("Intro");
+        go.AddComponent<IntroManager>().auth_Behaviour = go.AddComponent<Auth_Behaviour>();
+        go.SetActive(true);
+        Engine.Until(() => GameInstance.instance.myInfo.account_id == "guest");
+        Assert.False(string.IsNullOrEmpty(NetManager.instance.token));
+    }
+
+    [Fact]
+    public void ACashPurchaseFailsUnpaidAndIsRefusedWithoutAValidReceiptAndOnlyAGrantedOneSendsIapDone()
+    {
+        SignIn("datauisdk-iap");
+        using (var rec = new Recorder(Engine.Server()))
+        {
+            GameObject go = Inactive("IAPTest");
+            var screen = go.AddComponent<IAPTest>();
+            screen.txtLog = go.AddComponent<Text>();
+            screen.buttonText = new Text[0];
+            go.SetActive(true);
+            IAPManager.instance.SingleTonInit();
+            Engine.Until(() => IAPManager.instance.AllProducts().Length > 0);
+
+            screen.btnClickPurchase1000();                           // unpaid store: the purchase fails
+            Engine.Until(() => screen.txtLog.text == "구매 실패 : " + PurchaseFailureReason.PurchasingUnavailable);
+
+            StandardPurchasingModule.testPaid = true;                // paid, but no receipt validates here
+            try
+            {
+                screen.btnClickPurchase1000();
+                Engine.Until(() => screen.txtLog.text == "구매 실패 : 비정상 결제");
+            }
+            finally
+            {
+                StandardPurchasingModule.testPaid = false;
+            }
+            Engine.Frames(10);
+            Assert.Equal(2, rec.Count("IapReady"));
+            Assert.Equal(0, rec.Count("IapDone"));
+
+            // A validated purchase (what ProcessPurchase reports): outside Android the id is the receipt.
+            screen.OnProcessPurchase(true, "g_cash_01");
+            Engine.Until(() => rec.Count("IapDone") == 1);
+            Assert.Contains("\"receiptdata\":\"g_cash_01\"", rec.Body("IapDone"));
+            Assert.Contains("\"store\":\"W\"", rec.Body("IapDone"));
+        }
+    }
+
+    [Fact]
+    public void APressedButtonTweensItsPositionDownAndBack()
+    {
+        Engine.Boot();
+        var button = new GameObject("Button").AddComponent<UICustomButton>();
+        button.transform.localPosition = new Vector3(0f, 10f, 0f);
+        button.downPos = new Vector3(0f, -10f, 0f);
+
+        button.OnPointerDown(new PointerEventData(null));
+        Engine.Frames(5, 0.01f);
+        Assert.InRange(button.transform.localPosition.y, 1f, 9f);    // half way over 0.1 s
+        Engine.Frames(6, 0.01f);
+        Assert.Equal(0f, button.transform.localPosition.y, 3);
+
+        button.OnPointerUp(new PointerEventData(null));               // back to where it started
+        Engine.Frames(11, 0.01f);
+        Assert.Equal(10f, button.transform.localPosition.y, 3);
+    }
+
+    // ---- helpers: what a scene would hold ----
+
+    /// <summary>
+    /// Engine.SignIn with a frame on each side: NetManager forgets a finished request only on its next Update,
+    /// and drops a new request of the same protocol until then.
+    /// </summary>
+    static void SignIn(string accountid)
+    {
+        Engine.Frames(1);
+        Engine.SignIn(accountid);
+        Engine.Frames(1);
+    }
+
+    static void PauseAndResume(GameManager gm)
+    {
+        MethodInfo pause = typeof(GameManager).GetMethod("OnApplicationPause", BindingFlags.Instance | BindingFlags.NonPublic);
+        pause.Invoke(gm, new object[] { true });
+        pause.Invoke(gm, new object[] { false });
+    }
+
+    static GameObject Inactive(string name)
+    {
+        var go = new GameObject(name);
+        go.SetActive(false);
+        return go;
+    }
+
+    static T Child<T>(GameObject parent, string name) where T : Component
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent.transform, false);
+        return go.AddComponent<T>();
+    }
+
+    /// <summary>The lobby top bar with the fields its setters write.</summary>
+    static UI_top NewTopBar()
+    {
+        GameObject go = Inactive("UI_top");
+        UI_top top = go.AddComponent<UI_top>();
+        top.player_tier = Child<Image>(go, "tier");
+        top.player_fan = Child<Text>(go, "fan");
+        top.player_rank = Child<Text>(go, "rank");
+        top.txtGold = Child<Text>(go, "gold");
+        top.txtCash = Child<Text>(go, "cash");
+        top.main_section_top_line = new GameObject("main_line");
+        top.other_section_top_line = new GameObject("other_line");
+        go.SetActive(true);
+        return top;
+    }
+
+    /// <summary>The section backgrounds the screens switch between.</summary>
+    static void NewBackgrounds()
+    {
+        var bg = new GameObject("Bg").AddComponent<UI_SectionBgChang>();
+        bg.section_control_bg = new List<UI_SectionBgChang.SectionControlBG>();
+        for (int i = 0; i < 8; i++)
+        {
+            var obj = new GameObject("bg" + i);
+            obj.AddComponent<Image>();
+            bg.section_control_bg.Add(new UI_SectionBgChang.SectionControlBG { section_obj = obj });
+        }
+    }
+
+    /// <summary>A tab screen with its seven tab buttons, each with its label and outline.</summary>
+    static T NewTabScreen<T>() where T : UISectionBase
+    {
+        GameObject go = new GameObject(typeof(T).Name);
+        T screen = go.AddComponent<T>();
+        for (int i = 0; i < screen.buttons.Length; i++)
+        {
+            UICustomButton button = Child<UICustomButton>(go, "tab" + i);
+            button.gameObject.AddComponent<Image>();
+            Child<MultiLanguageLabel>(button.gameObject, "label").gameObject.AddComponent<CustomOutline>();
+            screen.buttons[i] = new UISectionBase.TabInfo { button = button };
+        }
+        return screen;
+    }
+
+    /// <summary>Stands between the client and the game-server stand-in and keeps each request it passes on.</summary>
+    sealed class Recorder : IDisposable
+    {
+        readonly HttpListener listener = new HttpListener();
+        readonly List<KeyValuePair<string, string>> seen = new List<KeyValuePair<string, string>>();
+        readonly GameServer server;
+
+        public Recorder(GameServer server)
+        {
+            this.server = server;
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            string address = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
+            probe.Stop();
+            listener.Prefixes.Add(address);
+            listener.Start();
+            new Thread(Serve) { IsBackground = true }.Start();
+            NetHelper.SetRemoteAPIServerURL(address);
+        }
+
+        void Serve()
+        {
+            while (listener.IsListening)
+            {
+                HttpListenerContext ctx;
+                try { ctx = listener.GetContext(); }
+                catch (Exception) { return; }
+                string protocol = ctx.Request.Url.AbsolutePath.Trim('/');
+                string body = new StreamReader(ctx.Request.InputStream, Encoding.UTF8).ReadToEnd();
+                lock (seen) seen.Add(new KeyValuePair<string, string>(protocol, body));
+                byte[] bytes = Encoding.UTF8.GetBytes(server.Handle(protocol, body) ?? "");
+                ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                ctx.Response.Close();
+            }
+        }
+
+        public int Count(string protocol)
+        {
+            lock (seen) return seen.FindAll(p => p.Key == protocol).Count;
+        }
+
+        public string Body(string protocol)
+        {
+            lock (seen) return seen.FindLast(p => p.Key == protocol).Value;
+        }
+
+        public void Dispose()
+        {
+            listener.Stop();
+            NetHelper.SetRemoteAPIServerURL(server.address);
+        }
+    }
+}
