@@ -54,6 +54,7 @@ public class BootTests
     /// <summary>Lays out "01.Launcher" as the start does: IntroManager with its Auth_Behaviour (and what the scene wires).</summary>
     static IntroManager Launch(Action<IntroManager> wire = null)
     {
+        EffectScreenController._ScreenEventQueue.Clear(); // as at a fresh start: a fade another test left unfinished would hold the loads
         SceneManager.LoadScene("01.Launcher");
         Engine.Frames(1);
         var go = new GameObject("IntroManager");
@@ -68,7 +69,9 @@ public class BootTests
     /// <summary>"02.Main" loaded as GotoMain loads it, with the guide overlay the "Guide/GuideManager" prefab holds.</summary>
     static void Lobby(string savedPhases)
     {
-        Engine.SignIn("boot-lobby");
+        bool signedIn = false;
+        GameInstance.instance.Login("boot-lobby", () => signedIn = true);
+        Engine.Until(() => signedIn);
         SceneLoadingManager.instance.LoadScene("02.Main");
         Engine.Frames(1);
         var guide = new GameObject("_GuideManager");
@@ -85,7 +88,10 @@ public class BootTests
     {
         var traces = new StringBuilder();
         Application.LogCallback hook = (msg, trace, type) => { if (type == LogType.Exception) traces.Append(trace); };
+        // Ahead of the game's own handler, whose popup throws here.
+        Application.logMessageReceived -= EALogUtil.HandleLog;
         Application.logMessageReceived += hook;
+        Application.logMessageReceived += EALogUtil.HandleLog;
         try { run(); }
         finally { Application.logMessageReceived -= hook; }
         return traces.ToString();
@@ -99,6 +105,7 @@ public class BootTests
         Assert.Equal("boot-test", GameInstance.instance.myInfo.account_id);
         Assert.Equal(3, GameInstance.instance.myInfo.my_characters.Count);
         Assert.True(GameInstance.instance.tomorrowUTC > GameInstance.instance.curUTC);
+        Engine.Frames(1); // NetManager.Update clears the finished request
     }
 
     [Fact] // A1, A3, A4, boot 6-7
@@ -118,6 +125,7 @@ public class BootTests
         Engine.Until(() => SceneManager.GetActiveScene().name == "02.Main");
         Assert.Equal(new[] { "GateInfo", "SignIn" }, rec.Sent()[5..]);
         Assert.Contains("tutorial_06", GuideManager.GetSavedPhases());
+        Engine.Until(() => EffectScreenController._ScreenEventQueue.Count == 0); // the fade-in ends
     }
 
     [Fact] // A1
@@ -134,6 +142,10 @@ public class BootTests
         Assert.Contains("IntroManager", traces); // the popup's prefab is not here: its Push is what is seen
         Assert.Equal(new[] { "GateInfo" }, rec.Sent());
         Assert.Equal("01.Launcher", SceneManager.GetActiveScene().name);
+
+        // The failed popup left the request in flight: a fresh NetManager, as NetInterfaceApi adds it, for the tests that follow.
+        UnityEngine.Object.DestroyImmediate(NetManager.instance.gameObject);
+        GameUtil.AddChild<NetManager>(NetInterfaceApi.instance.gameObject);
     }
 
     [Fact] // A2
@@ -141,9 +153,14 @@ public class BootTests
     {
         var rec = new Recorder();
         Launch(intro => intro.introFade = intro.gameObject.AddComponent<Animation>()).introFade.clip = new AnimationClip();
-        float start = Time.time;
-        Engine.Until(() => rec.Count("SignIn") > 0, 0.1f);
-        Assert.InRange(Time.time - start, 3f, 5f);
+        GameInstance.instance.curUTC = 0;
+        Engine.Until(() => GameInstance.instance.curUTC != 0, 0f); // the gate has answered; no game time has passed
+        Engine.Frames(29, 0.1f);
+        Thread.Sleep(300);
+        Assert.Equal(0, rec.Count("SignIn"));
+        Engine.Until(() => SceneManager.GetActiveScene().name != "01.Launcher", 0.1f);
+        Assert.Equal(new[] { "GateInfo", "SignIn", "SignUp", "SignIn" }, rec.Sent());
+        Engine.Until(() => EffectScreenController._ScreenEventQueue.Count == 0); // the fade-in ends
     }
 
     [Fact] // A3
@@ -164,18 +181,25 @@ public class BootTests
         var rec = new Recorder();
         Lobby("tutorial_02");
         Engine.Frames(50, 0.5f);
+        Thread.Sleep(200);
         Assert.Equal(0, rec.Count("KeepAlive"));
 
         GuideManager.SetSavePhases("tutorial_02;tutorial_06");
-        Engine.Until(() => rec.Count("KeepAlive") == 1, 0.5f);
-        float first = Time.time;
-        Engine.Until(() => rec.Count("KeepAlive") == 2, 0.5f);
-        Assert.InRange(Time.time - first, 10f, 12f);
+        var sentAt = new List<int>(); // game seconds at which each KeepAlive had arrived
+        for (int second = 1; second <= 25 && sentAt.Count < 2; second++)
+        {
+            Engine.Frames(20, 0.05f);
+            Thread.Sleep(100);
+            if (rec.Count("KeepAlive") > sentAt.Count)
+                sentAt.Add(second);
+        }
+        Assert.InRange(sentAt[1] - sentAt[0], 10, 11);
     }
 
     [Fact] // A6
     public void FiveMinutesWithoutATouchInTheLobbyBringsTheTimeOutPopup()
     {
+        Engine.Server();
         Lobby("tutorial_02");
         string traces = Logged(() => Engine.Frames(305, 1f));
         Assert.Contains("OverTimePopup", traces); // the popup's prefab is not here: its Push is what is seen

@@ -73,12 +73,16 @@ public class ShopSocialTests
         GameInstance.instance.shopInfo.cash_product_list = new List<ProductBase> { new ProductBase { shop_id = "cash_1", iap_id = "cash_pack_01" } };
         var shop = new GameObject("Shop").AddComponent<UISectionShopManagement>();
         bool? bought = null;
-        IAPManager.instance.OnProcessPurchase = (s, id) => { bought = s; shop.OnProcessPurchase(s, id); };
+        Action<bool, string> watch = (s, id) => bought = s;
+        IAPManager.instance.OnProcessPurchase += watch;
+        IAPManager.instance.OnProcessPurchase += shop.OnProcessPurchase; // what the shop's OnEnableUI subscribes
         typeof(UISectionShopManagement).GetMethod("OnClickCashListEntry", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(shop, new object[] { null, 0 });
         Engine.Until(() => Served("IapReady"));
         Engine.Frames(5);
         Assert.NotEqual(true, bought);
         Assert.False(Served("IapDone"));
+        IAPManager.instance.OnProcessPurchase -= watch;
+        IAPManager.instance.OnProcessPurchase -= shop.OnProcessPurchase;
         UnityEngine.Object.Destroy(shop.gameObject);
     }
 
