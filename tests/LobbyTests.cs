@@ -209,7 +209,7 @@ public class LobbyTests
         target.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
     }
 
-    [Fact(Skip = "game-server stand-in: EquipCostume.Res head_costumeid/body_costumeid are not filled (the character's costumes after the equip are needed)")]
+    [Fact]
     public void B7_EquipCostumeIsWrittenIntoMyInfo()
     {
         Engine.SignIn("lobby1-equip");
@@ -219,10 +219,11 @@ public class LobbyTests
         Assert.Equal("body_cena_skin_01", Char("cena").body_costume_id);
     }
 
-    [Fact(Skip = "game-server stand-in: LevelUpCharacter needs qty >= Character_level.need_qty (10) and Res.levelup_char (char_id, level+1) filled")]
+    [Fact]
     public void B8_LevelUpCharacterWritesTheNewLevel()
     {
         Engine.SignIn("lobby1-levelup");
+        Char("yuna").qty = 10; // the cards a level-up from 1 needs (Character_level need_qty)
         var res = Answer<P_LevelUpCharacter.ResCallback>(cb => NetInterfaceApi.instance.LevelUpCharacter(new P_LevelUpCharacter.Req { char_id = "yuna" }, cb));
         Assert.Equal(ENET_ERRORCODE.EC_OK, res.result);
         Assert.Equal(2, Char("yuna").level);
@@ -247,7 +248,7 @@ public class LobbyTests
         Assert.Equal("yuna_nf_01", Char("yuna").nb_skill_slot_01);
     }
 
-    [Fact(Skip = "game-server stand-in: BuySkillSlot.Res.change_monetary is empty (ctg \"cash\" with the new amount is needed)")]
+    [Fact]
     public void B10_BuySkillSlotOpensTheSecondSlot()
     {
         Engine.SignIn("lobby1-skillslot");
@@ -285,9 +286,10 @@ public class LobbyTests
         var team = Make<UISectionTeamManagement>("UISectionTeamManagement", false);
         SetField(team, "cloneDeck", GameInstance.instance.myInfo.my_decks.ConvertAll(d => d.Clone()));
         SetField(team, "init_deck_num", 1);
-        GameInstance.instance.curUTC = 0;
         Call(team, "TeamOrDeckChangeCheck");
-        for (int i = 0; i < 50; i++) { Engine.Frames(1); System.Threading.Thread.Sleep(10); } // time for an answer, were one asked
-        Assert.Equal(0, GameInstance.instance.curUTC);
+        // NetManager.Request registers a request in flight at once, by protocol name.
+        var inFlight = (System.Collections.IDictionary)typeof(NetManager).GetField("reqCoroutineDic",
+            System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(NetManager.instance);
+        Assert.False(inFlight.Contains(ePROTOCOL.TeamChange));
     }
 }

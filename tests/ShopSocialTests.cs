@@ -53,7 +53,7 @@ public class ShopSocialTests
     }
 
     // B11: the shop's OnEnableUI -> ReceiveShopAllList -> Net:ShopAllList fills GameInstance.shopInfo.
-    [Fact(Skip = "game-server stand-in: ShopAllList answers limited_list empty; the client reads limited_list[0] (needs one LimitedProduct, plus today/gold/cash lists)")]
+    [Fact]
     public void B11_ShopAllListFillsTheShop()
     {
         Engine.SignIn("lobby2-shop");
@@ -98,7 +98,7 @@ public class ShopSocialTests
     }
 
     // B13: OnLiveToInGame (free ticket) -> Net:LiveEventEnter keeps the live token, then GoLiveEvent.
-    [Fact(Skip = "game-server stand-in: LiveEventEnter answers isFree=false with change_monetary.ctg empty; the client then finds no wallet (needs isFree=true for a free entry, or change_monetary.ctg=\"cash\")")]
+    [Fact]
     public void B13_LiveEventEntryKeepsTheLiveToken()
     {
         Engine.SignIn("lobby2-live");

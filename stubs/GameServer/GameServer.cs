@@ -156,7 +156,89 @@ public class GameServer
             ((P_TutorialComplete.Res)res).req_tutorial_id = done.tutorial_id;
             ((P_TutorialComplete.Res)res).res_tutorial_id = user.player.tutorial;
         }
+        switch (req)
+        {
+            case P_EquipCostume.Req equip:
+            {
+                // The costume goes into the slot its Costume row names; the answer carries both slots after the equip.
+                CharacterInfo_Summary c = user.player.my_characters.Find(x => x.char_id == equip.charid);
+                var row = DataManager.Instance.GetDataTableOnce<Data_CostumeInfo>(x => x.costume_id == equip.costumeid);
+                if (c == null || row == null)
+                    return ENET_ERRORCODE.EC_NOT_EXIST_COSTUME;
+                if (row.costume_parts == "head")
+                    c.head_costume_id = equip.costumeid;
+                else
+                    c.body_costume_id = equip.costumeid;
+                ((P_EquipCostume.Res)res).head_costumeid = c.head_costume_id;
+                ((P_EquipCostume.Res)res).body_costumeid = c.body_costume_id;
+                break;
+            }
+            case P_LevelUpCharacter.Req up:
+            {
+                CharacterInfo_Summary c = user.player.my_characters.Find(x => x.char_id == up.char_id);
+                if (c == null)
+                    return ENET_ERRORCODE.EC_NOT_EXIST_CHARACTER;
+                c.level++;
+                var r = (P_LevelUpCharacter.Res)res;
+                r.levelup_char = new CharacterInfo_Base { char_id = c.char_id, level = c.level, qty = c.qty, atk = c.atk, hp = c.hp, chance = c.chance, accuracy = c.accuracy };
+                r.change_monetary = Wallet(user, "gold");
+                break;
+            }
+            case P_BuySkillSlot.Req slot:
+            {
+                CharacterInfo_Summary c = user.player.my_characters.Find(x => x.char_id == slot.char_id);
+                if (c == null)
+                    return ENET_ERRORCODE.EC_NOT_EXIST_CHARACTER;
+                if (slot.slot_name == "nb_2")
+                    c.nb_skill_slot_02 = string.Empty;
+                else if (slot.slot_name == "nf_2")
+                    c.nf_skill_slot_02 = string.Empty;
+                ((P_BuySkillSlot.Res)res).change_monetary = Wallet(user, "cash");
+                break;
+            }
+            case P_ShopAllList.Req _:
+            {
+                // One product per shop list, from the Shop table row of the list's category (else the table's first row).
+                var r = (P_ShopAllList.Res)res;
+                r.today_product_list.Add(Product<TodayProduct>("today"));
+                r.randombox_product_list.Add(Product<ProductBase>("randombox"));
+                r.gold_product_list.Add(Product<ProductBase>("gold"));
+                r.cash_product_list.Add(Product<ProductBase>("cash"));
+                r.package_list.Add(Product<PackageProduct>("package"));
+                r.limited_list.Add(Product<PackageProduct>("limited"));
+                break;
+            }
+            case P_LiveEventEnter.Req live:
+            {
+                // A free entry with its own live token.
+                var r = (P_LiveEventEnter.Res)res;
+                r.isFree = true;
+                r.token = Guid.NewGuid().ToString("N");
+                r.live_event.live_id = live.live_id;
+                break;
+            }
+        }
         return ENET_ERRORCODE.EC_OK;
+    }
+
+    static MonetaryBase Wallet(Account user, string ctg)
+    {
+        MonetaryBase m = user.player.my_monetarys.Find(x => x.ctg == ctg);
+        return new MonetaryBase { ctg = m.ctg, amount = m.amount, buy_amount = m.buy_amount };
+    }
+
+    static T Product<T>(string ctg) where T : ProductBase, new()
+    {
+        Data_ShopInfo row = DataManager.Instance.GetDataTableOnce<Data_ShopInfo>(x => x.shop_category == ctg)
+            ?? DataManager.Instance.GetDataTable<Data_ShopInfo>()[0];
+        var p = new T
+        {
+            shop_id = row.shop_id, ctg = ctg, currency = row.currency, price = row.price, sale_discount = row.sale_discount,
+            qty = row.config_qty, sell_count = (int)row.sell_count, iap_id = row.iap_id, app_market = row.app_market,
+        };
+        if (p is TodayProduct today)
+            today.item_id = row.prod_id;
+        return p;
     }
 
     Account FindSeq(long seq)

@@ -88,6 +88,8 @@ namespace UnityEngine.SceneManagement
         static void Load(string sceneName, LoadSceneMode mode)
         {
             var scene = new SceneRecord(sceneName, ++s_NextHandle);
+            // The player's part: no scene content is loaded here, so say which scene the game asked for.
+            System.Console.WriteLine("[Engine] scene \"" + sceneName + "\" loaded" + (mode == LoadSceneMode.Additive ? " (additive)" : ""));
             if (mode == LoadSceneMode.Additive)
             {
                 SceneRecord unused = ActiveRecord;
