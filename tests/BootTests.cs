@@ -35,13 +35,17 @@ public class BootTests
             {
                 while (true)
                 {
-                    HttpListenerContext ctx = listener.GetContext();
-                    string protocol = ctx.Request.Url.AbsolutePath.Trim('/');
-                    string answer = server.Handle(protocol, new StreamReader(ctx.Request.InputStream).ReadToEnd());
-                    lock (sent) sent.Add(protocol);
-                    byte[] bytes = Encoding.UTF8.GetBytes(answer ?? "");
-                    ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
-                    ctx.Response.Close();
+                    try
+                    {
+                        HttpListenerContext ctx = listener.GetContext();
+                        string protocol = ctx.Request.Url.AbsolutePath.Trim('/');
+                        string answer = server.Handle(protocol, new StreamReader(ctx.Request.InputStream).ReadToEnd());
+                        lock (sent) sent.Add(protocol);
+                        byte[] bytes = Encoding.UTF8.GetBytes(answer ?? "");
+                        ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                        ctx.Response.Close();
+                    }
+                    catch (Exception) { }   // a client gone before its answer; this thread must not end the test run
                 }
             }) { IsBackground = true }.Start();
             NetHelper.SetRemoteAPIServerURL(server.address);

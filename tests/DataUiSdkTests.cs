@@ -360,12 +360,16 @@ public class DataUiSdkTests
                 HttpListenerContext ctx;
                 try { ctx = listener.GetContext(); }
                 catch (Exception) { return; }
-                string protocol = ctx.Request.Url.AbsolutePath.Trim('/');
-                string body = new StreamReader(ctx.Request.InputStream, Encoding.UTF8).ReadToEnd();
-                lock (seen) seen.Add(new KeyValuePair<string, string>(protocol, body));
-                byte[] bytes = Encoding.UTF8.GetBytes(server.Handle(protocol, body) ?? "");
-                ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
-                ctx.Response.Close();
+                try
+                {
+                    string protocol = ctx.Request.Url.AbsolutePath.Trim('/');
+                    string body = new StreamReader(ctx.Request.InputStream, Encoding.UTF8).ReadToEnd();
+                    lock (seen) seen.Add(new KeyValuePair<string, string>(protocol, body));
+                    byte[] bytes = Encoding.UTF8.GetBytes(server.Handle(protocol, body) ?? "");
+                    ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                    ctx.Response.Close();
+                }
+                catch (Exception) { }   // a client gone before its answer; this thread must not end the test run
             }
         }
 

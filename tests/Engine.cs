@@ -18,6 +18,14 @@ public static class Engine
     /// kept across scene loads).</summary>
     public static void Boot()
     {
+        // As at a fresh start: a fade that an earlier test left unfinished (its scene content missing) would hold
+        // every faded scene load after it.
+        EffectScreenController._ScreenEventQueue.Clear();
+        // Likewise a request whose answer's callback threw stays "in flight" in NetManager, which then drops every
+        // later request of that protocol as a repeat.
+        if (NetManager.instance != null)
+            ((System.Collections.IDictionary)typeof(NetManager).GetField("reqCoroutineDic",
+                System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(NetManager.instance)).Clear();
         GameInstance.instance.SingleTonInit();
         GameManager.instance.SingleTonInit();
     }

@@ -47,16 +47,30 @@ public class GameServer
             HttpListenerContext ctx;
             try { ctx = listener.GetContext(); }
             catch (Exception) { break; }
-            string body = new StreamReader(ctx.Request.InputStream, Encoding.UTF8).ReadToEnd();
-            string protocol = ctx.Request.Url.AbsolutePath.Trim('/');
-            string answer;
-            lock (accounts)
-                answer = Handle(protocol, body);
-            ctx.Response.StatusCode = answer == null ? 404 : 200;
-            byte[] bytes = Encoding.UTF8.GetBytes(answer ?? "");
-            ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
-            ctx.Response.Close();
+            try
+            {
+                Serve(ctx);
+            }
+            catch (Exception e)
+            {
+                // A request this stand-in can't answer, or a client gone before the answer: say so and go on.
+                Console.WriteLine("[GameServer] " + ctx.Request.Url.AbsolutePath + " failed: " + e.Message);
+                try { ctx.Response.StatusCode = 500; ctx.Response.Close(); } catch (Exception) { }
+            }
         }
+    }
+
+    void Serve(HttpListenerContext ctx)
+    {
+        string body = new StreamReader(ctx.Request.InputStream, Encoding.UTF8).ReadToEnd();
+        string protocol = ctx.Request.Url.AbsolutePath.Trim('/');
+        string answer;
+        lock (accounts)
+            answer = Handle(protocol, body);
+        ctx.Response.StatusCode = answer == null ? 404 : 200;
+        byte[] bytes = Encoding.UTF8.GetBytes(answer ?? "");
+        ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+        ctx.Response.Close();
     }
 
     /// <summary>Serves requests on a background thread.</summary>
