@@ -1,7 +1,7 @@
 // The start: does the engine player's part. It lays out the first scene, "01.Launcher", the way the scene file
 // would (IntroManager with its Auth_Behaviour, and the UnetManager with its PPLobbyHook), then runs frames at
 // 60 a second until the game quits. With -port N on the command line, UnetManager's own Awake starts the
-// dedicated match server and the client objects are not created.
+// dedicated match server: the client objects are not created, only the NetManager its requests go through.
 using System.Diagnostics;
 using System.Threading;
 using UnityEngine;
@@ -28,6 +28,14 @@ public static class Program
             var intro = launcher.AddComponent<IntroManager>();
             intro.auth_Behaviour = auth;
             launcher.SetActive(true);
+        }
+        else
+        {
+            // The match server's requests (HTTP_InGame) carry NetManager's token and go to its API address
+            // (-api on the command line); on the client GameManager adds it.
+            var net = new GameObject("NetManager");
+            Object.DontDestroyOnLoad(net);
+            net.AddComponent<Network.NetManager>();
         }
 
         const float frame = 1f / 60f;

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Net;
-using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using Network;
@@ -14,47 +12,6 @@ using Xunit;
 /// <summary>The boot of "01.Launcher" (IntroManager) and the session jobs A1-A8 of the lobby.</summary>
 public class BootTests
 {
-    /// <summary>A fresh game-server stand-in behind a listener that notes each protocol the client sends.</summary>
-    sealed class Recorder
-    {
-        public readonly GameServer server;
-        public readonly List<string> sent = new List<string>();
-
-        public Recorder()
-        {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            Engine.Boot();
-            server = new GameServer(port);
-            var listener = new HttpListener();
-            listener.Prefixes.Add(server.address);
-            listener.Start();
-            new Thread(() =>
-            {
-                while (true)
-                {
-                    try
-                    {
-                        HttpListenerContext ctx = listener.GetContext();
-                        string protocol = ctx.Request.Url.AbsolutePath.Trim('/');
-                        string answer = server.Handle(protocol, new StreamReader(ctx.Request.InputStream).ReadToEnd());
-                        lock (sent) sent.Add(protocol);
-                        byte[] bytes = Encoding.UTF8.GetBytes(answer ?? "");
-                        ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
-                        ctx.Response.Close();
-                    }
-                    catch (Exception) { }   // a client gone before its answer; this thread must not end the test run
-                }
-            }) { IsBackground = true }.Start();
-            NetHelper.SetRemoteAPIServerURL(server.address);
-        }
-
-        public string[] Sent() { lock (sent) return sent.ToArray(); }
-        public int Count(string protocol) { lock (sent) return sent.FindAll(p => p == protocol).Count; }
-    }
-
     /// <summary>Lays out "01.Launcher" as the start does: IntroManager with its Auth_Behaviour (and what the scene wires).</summary>
     static IntroManager Launch(Action<IntroManager> wire = null)
     {
@@ -184,9 +141,11 @@ public class BootTests
     {
         var rec = new Recorder();
         Lobby("tutorial_02");
+        Thread.Sleep(200);
+        int before = rec.Count("KeepAlive");   // one may have left while the sign-in ran under an earlier test's complete guide
         Engine.Frames(50, 0.5f);
         Thread.Sleep(200);
-        Assert.Equal(0, rec.Count("KeepAlive"));
+        Assert.Equal(before, rec.Count("KeepAlive"));
 
         GuideManager.SetSavePhases("tutorial_02;tutorial_06");
         var sentAt = new List<int>(); // game seconds at which each KeepAlive had arrived
@@ -194,7 +153,7 @@ public class BootTests
         {
             Engine.Frames(20, 0.05f);
             Thread.Sleep(100);
-            if (rec.Count("KeepAlive") > sentAt.Count)
+            if (rec.Count("KeepAlive") - before > sentAt.Count)
                 sentAt.Add(second);
         }
         Assert.InRange(sentAt[1] - sentAt[0], 10, 11);
@@ -209,5 +168,36 @@ public class BootTests
         Assert.Contains("OverTimePopup", traces); // the popup's prefab is not here: its Push is what is seen
         Assert.False(GameManager.instance.keep_alive_check);
         GameManager.instance.keep_alive_check = true;
+    }
+
+    [Fact] // A8
+    public void EscapeInTheLobbyAsksOnceToQuitAndConfirmingQuitsTheGame()
+    {
+        Engine.Server();
+        var escape = typeof(GameManager).GetMethod("HandleEscapeKey", BindingFlags.NonPublic | BindingFlags.Instance);
+        GameManager gm = GameManager.instance;
+        gm.quit_popup = null;
+        SceneManager.LoadScene("01.Launcher");
+        escape.Invoke(gm, null);                                  // what Update calls on Escape: not outside "02.Main"
+        Assert.Null(gm.quit_popup);
+
+        Lobby("tutorial_02;tutorial_06");
+        // Popup.QuitButton is queued; its prefab is not here, so the Push is where it stops.
+        Assert.Throws<TargetInvocationException>(() => escape.Invoke(gm, null));
+        Popup.QuitButton asked = gm.quit_popup;
+        escape.Invoke(gm, null);                                  // a second press while it is open: no second popup
+        Assert.Same(asked, gm.quit_popup);
+        asked.Callback(false);                                    // Popup_Quit.OnClickCancel
+        Assert.Null(gm.quit_popup);
+        Assert.True(Application.isPlaying);
+
+        Assert.Throws<TargetInvocationException>(() => escape.Invoke(gm, null));
+        var quit = typeof(Application).GetField("quit", BindingFlags.NonPublic | BindingFlags.Static);
+        try
+        {
+            gm.quit_popup.Callback(true);                         // Popup_Quit.OnClickOK: Firebase sign-out, Application.Quit
+            Assert.False(Application.isPlaying);
+        }
+        finally { quit.SetValue(null, false); }                   // the other tests go on in this same engine world
     }
 }

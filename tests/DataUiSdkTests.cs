@@ -1,11 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
-using System.Text;
-using System.Threading;
 using Network;
 using Network.Packet;
 using UnityEngine;
@@ -331,62 +326,5 @@ public class DataUiSdkTests
             screen.buttons[i] = new UISectionBase.TabInfo { button = button };
         }
         return screen;
-    }
-
-    /// <summary>Stands between the client and the game-server stand-in and keeps each request it passes on.</summary>
-    sealed class Recorder : IDisposable
-    {
-        readonly HttpListener listener = new HttpListener();
-        readonly List<KeyValuePair<string, string>> seen = new List<KeyValuePair<string, string>>();
-        readonly GameServer server;
-
-        public Recorder(GameServer server)
-        {
-            this.server = server;
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            string address = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
-            probe.Stop();
-            listener.Prefixes.Add(address);
-            listener.Start();
-            new Thread(Serve) { IsBackground = true }.Start();
-            NetHelper.SetRemoteAPIServerURL(address);
-        }
-
-        void Serve()
-        {
-            while (listener.IsListening)
-            {
-                HttpListenerContext ctx;
-                try { ctx = listener.GetContext(); }
-                catch (Exception) { return; }
-                try
-                {
-                    string protocol = ctx.Request.Url.AbsolutePath.Trim('/');
-                    string body = new StreamReader(ctx.Request.InputStream, Encoding.UTF8).ReadToEnd();
-                    lock (seen) seen.Add(new KeyValuePair<string, string>(protocol, body));
-                    byte[] bytes = Encoding.UTF8.GetBytes(server.Handle(protocol, body) ?? "");
-                    ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
-                    ctx.Response.Close();
-                }
-                catch (Exception) { }   // a client gone before its answer; this thread must not end the test run
-            }
-        }
-
-        public int Count(string protocol)
-        {
-            lock (seen) return seen.FindAll(p => p.Key == protocol).Count;
-        }
-
-        public string Body(string protocol)
-        {
-            lock (seen) return seen.FindLast(p => p.Key == protocol).Value;
-        }
-
-        public void Dispose()
-        {
-            listener.Stop();
-            NetHelper.SetRemoteAPIServerURL(server.address);
-        }
     }
 }

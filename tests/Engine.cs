@@ -1,6 +1,10 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 using Network;
 using UnityEngine;
 
@@ -36,11 +40,7 @@ public static class Engine
         Boot();
         if (server == null)
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            server = new GameServer(port);
+            server = new GameServer(FreePort());
             server.Start();
         }
         NetHelper.SetRemoteAPIServerURL(server.address);
@@ -74,5 +74,69 @@ public static class Engine
     {
         for (int i = 0; i < n; i++)
             PlayerLoop.RunFrame(dt);
+    }
+
+    public static int FreePort()
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        return port;
+    }
+}
+
+/// <summary>
+/// Stands between the client and a game-server stand-in and keeps each request it passes on: in front of the
+/// given (running) server, or of a fresh one at the fresh one's own address (the gate hands that address back).
+/// </summary>
+public sealed class Recorder : IDisposable
+{
+    public readonly GameServer server;
+    readonly HttpListener listener = new HttpListener();
+    readonly List<KeyValuePair<string, string>> seen = new List<KeyValuePair<string, string>>();
+
+    public Recorder(GameServer running = null)
+    {
+        Engine.Boot();
+        server = running ?? new GameServer(Engine.FreePort());
+        string address = running == null ? server.address : "http://127.0.0.1:" + Engine.FreePort() + "/";
+        listener.Prefixes.Add(address);
+        listener.Start();
+        new Thread(Serve) { IsBackground = true }.Start();
+        NetHelper.SetRemoteAPIServerURL(address);
+    }
+
+    void Serve()
+    {
+        while (listener.IsListening)
+        {
+            HttpListenerContext ctx;
+            try { ctx = listener.GetContext(); }
+            catch (Exception) { return; }
+            try
+            {
+                string protocol = ctx.Request.Url.AbsolutePath.Trim('/');
+                string body = new StreamReader(ctx.Request.InputStream, Encoding.UTF8).ReadToEnd();
+                string answer = server.Handle(protocol, body);
+                lock (seen) seen.Add(new KeyValuePair<string, string>(protocol, body));
+                byte[] bytes = Encoding.UTF8.GetBytes(answer ?? "");
+                ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                ctx.Response.Close();
+            }
+            catch (Exception) { }   // a client gone before its answer; this thread must not end the test run
+        }
+    }
+
+    public string[] Sent() { lock (seen) return seen.ConvertAll(p => p.Key).ToArray(); }
+
+    public int Count(string protocol) { lock (seen) return seen.FindAll(p => p.Key == protocol).Count; }
+
+    public string Body(string protocol) { lock (seen) return seen.FindLast(p => p.Key == protocol).Value; }
+
+    public void Dispose()
+    {
+        listener.Stop();
+        NetHelper.SetRemoteAPIServerURL(server.address);
     }
 }
