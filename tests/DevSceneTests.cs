@@ -39,6 +39,23 @@ public class DevSceneTests
         return c;
     }
 
+    /// <summary>A scene of its own, as each developer scene is: what earlier scenes left is gone.</summary>
+    static void Fresh(string scene)
+    {
+        Engine.Settle();
+        UnityEngine.SceneManagement.SceneManager.LoadScene(scene);
+        Engine.Frames(1);
+    }
+
+    /// <summary>The table, ball and camera objects of the match scenes.</summary>
+    static TableTemplate Table()
+    {
+        var table = Scene<TableTemplate>(t => Wired(t));
+        Scene<BallManager>();
+        Scene<CameraMamanger>(c => c.gameObject.AddComponent<Camera>());
+        return table;
+    }
+
     static GameObject Child(Component parent, string name)
     {
         var go = new GameObject(name);
@@ -315,4 +332,105 @@ public class DevSceneTests
         Assert.Equal(0f, atker.health);
     }
 
+    [Fact]
+    public void InGameUiTestSetsUpTheLiveHudAndItsChancePointButtonsMoveTheGauges()
+    {
+        Fresh("InGameUiTest");
+        Table();
+        var ui = Scene<UI_InGameManager>(u => Wired(u));
+        var scene = Scene<InGameUiTest>();
+        // Start stops at the first ClientPlayer.BuildCharacters (the character model prefab is absent headless).
+        var team = GameManager.instance.team;
+        Assert.Same(ui, scene._uiMgr);
+        Assert.Equal(GAME_TYPE.PVE, GameManager.instance.gameType);
+        Assert.Equal(30f, team[TEAM.A].chancePoint);
+        Assert.Equal(50f, team[TEAM.B].chancePoint);
+        Engine.Frames(30);
+        Assert.Equal(0.3f, ui.UI_A_ChancePoint.value, 3);
+        team[TEAM.A].chancePoint += 10;                                                          // "chancepoint add"
+        team[TEAM.B].chancePoint += 10;
+        scene._uiMgr.ChancePoint(true, team[TEAM.A].chancePoint, null);
+        scene._uiMgr.ChancePoint(false, team[TEAM.B].chancePoint, null);
+        Engine.Frames(30);
+        Assert.Equal(0.4f, ui.UI_A_ChancePoint.value, 3);
+        Assert.Equal(0.6f, ui.UI_B_ChancePoint.value, 3);
+        team[TEAM.A].teamScore++;                                                                // "add score A": the score label
+        scene._uiMgr.Score(team[TEAM.A].isMyTeam, team[TEAM.A].teamScore);
+        Assert.Equal(team[TEAM.A].teamScore.ToString(), ui.UI_A_Score.text);
+    }
+
+    [Fact]
+    public void AttackTestPlacesItsCharacterUntilTheModelLoads()
+    {
+        Fresh("AttackTest");
+        var table = Table();
+        var scene = Scene<AttackTest>(s => Wired(s));
+        // Start stops at SetCostume -> SetCharacter (the character model prefab is absent headless),
+        // before the dropdowns that PlayAttack reads are filled.
+        Assert.Same(table, Get(scene, "_table"));
+        Assert.Same(BallManager.instance, Get(scene, "_ballMgr"));
+        var character = (Character)Get(scene, "_testChar");
+        Assert.Equal("yuna", character.char_Id);
+        Assert.Equal(1, character.level);
+    }
+
+    [Fact]
+    public void AnimationTestManagerHidesTheTableAndPlacesItsCharacter()
+    {
+        Fresh("AnimationTest");
+        var table = Table();
+        var scene = Scene<AnimationTestManager>(s => Wired(s));
+        // Start stops at SetCharacter (the character model prefab is absent headless), before the dropdowns are filled.
+        Assert.False(table.centerTable.activeSelf);
+        var character = (CharacterBase)Get(scene, "_testChar");
+        Assert.Equal("yuna", character.char_Id);
+        Assert.Same(table.A_Left_Char, character.transform.parent);
+    }
+
+    [Fact]
+    public void HitControllerTestTakesTheSceneHitControllerBeforeItsCharacter()
+    {
+        Fresh("HitControllerTest");
+        Table();
+        var hit = Scene<InGame_HitController>();
+        var scene = Scene<HitControllerTest>(s => Wired(s));
+        // Start stops at GetRandomCharacterInfo("pang"): the data tables hold only yuna, stephanie and cena.
+        Assert.Same(hit, scene.inputController);
+        Assert.Same(BallManager.instance, Get(scene, "_ballMgr"));
+        Assert.Contains(GameInstance.instance.myInfo.my_characters, c => c.char_id == "pang");   // MyInfoInit's fake player
+    }
+
+    [Fact]
+    public void SkillPreviewTestHidesThePreviewAndItsButtonShowsTheTable()
+    {
+        Fresh("SkillPreviewTest");
+        var table = Table();
+        var preview = Scene<SkillPreviewUi>(u => Wired(u));
+        Scene<SkillPreviewTest>();
+        Assert.False(preview.Panel_SkillPreview.gameObject.activeSelf);
+        Assert.False(table.centerTable.activeSelf);
+        // "preview": DoAction stops at SetCostume -> SetCharacter (the character model prefab is absent headless).
+        Assert.Throws<ArgumentException>(() => SkillPreviewUi.Show(true));
+        Assert.True(table.centerTable.activeSelf);
+        Assert.Equal("yuna", ((Character)Get(preview, "_testChar")).char_Id);
+    }
+
+    [Fact]
+    public void MatchingUiTestOpensTheMatchingScreenWithMyInfoAfterTheFade()
+    {
+        Fresh("MatchingUiTest");
+        EffectScreenController._ScreenEventQueue.Clear();                                        // a stalled fade left by another test's scene
+        var canvas = new GameObject("MainCanvas") { tag = "MainCanvas" };
+        var matching = Wired(Child(canvas.transform, "Matching").AddComponent<UISectionSMatchingManagement>());
+        matching.livePlayerInfo = new GameObject[0];
+        for (int i = 0; i < matching.buttons.Length; i++) matching.buttons[i] = new UISectionBase.TabInfo { button = Child(matching, "tab" + i).AddComponent<UICustomButton>() };
+        matching.gameObject.SetActive(false);
+        Scene<MatchingUiTest>();
+        Engine.Until(() => UIManager.instance.GetCurrUi() == matching);
+        Assert.True(matching.gameObject.activeSelf);
+        Assert.Equal("dddd", matching.myPlayerName.text);                                          // MyInfoInit's fake player
+        Assert.Equal("(" + GameUtil.Number(5975) + ")", matching.myPlayer_fan.text);                // MyInfoInit's exp
+        Engine.Frames(40);                                                                        // OnEnableUI fades back in after 0.5 s
+        Engine.Until(() => EffectScreenController._ScreenEventQueue.Count == 0);
+    }
 }

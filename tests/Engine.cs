@@ -22,16 +22,35 @@ public static class Engine
     /// kept across scene loads).</summary>
     public static void Boot()
     {
-        // As at a fresh start: a fade that an earlier test left unfinished (its scene content missing) would hold
-        // every faded scene load after it.
-        EffectScreenController._ScreenEventQueue.Clear();
-        // Likewise a request whose answer's callback threw stays "in flight" in NetManager, which then drops every
-        // later request of that protocol as a repeat.
-        if (NetManager.instance != null)
-            ((System.Collections.IDictionary)typeof(NetManager).GetField("reqCoroutineDic",
-                System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(NetManager.instance)).Clear();
+        Settle();
         GameInstance.instance.SingleTonInit();
         GameManager.instance.SingleTonInit();
+    }
+
+    /// <summary>
+    /// As at a fresh start: what an earlier test left going (a fade and the scene load after it, a request) ends
+    /// first, so that it does not land in this test.
+    /// </summary>
+    public static void Settle()
+    {
+        // A fade or request whose callback threw (its scene content
+        // missing) never ends: it is dropped, as it would otherwise hold every later fade or request of its protocol.
+        var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+        NetManager net = NetManager.instance;
+        var inFlight = net == null ? null : (System.Collections.IDictionary)typeof(NetManager).GetField("reqCoroutineDic", flags).GetValue(net);
+        for (int i = 0; i < 120 && (EffectScreenController._ScreenEventQueue.Count > 0 || (inFlight != null && inFlight.Count > 0)); i++)
+        {
+            PlayerLoop.RunFrame(1f / 60f);
+            Thread.Sleep(1);
+        }
+        EffectScreenController._ScreenEventQueue.Clear();
+        if (net != null)
+        {
+            foreach (Coroutine left in inFlight.Values)
+                if (left != null) net.StopCoroutine(left);   // its finish would otherwise stop the next request of its name
+            inFlight.Clear();
+            ((List<string>)typeof(NetManager).GetField("completeProtocol", flags).GetValue(net)).Clear();
+        }
     }
 
     /// <summary>The game-server stand-in, started once, with NetManager's address pointed at it.</summary>

@@ -47,21 +47,55 @@ public class LobbyTests
     {
         var go = typeof(UiCtrl).IsAssignableFrom(typeof(T)) ? Child(canvas, name) : Root(name);
         go.SetActive(false);
-        T c = go.AddComponent<T>();
-        foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance))
-        {
-            if (f.GetValue(c) != null && !(f.GetValue(c) is UnityEngine.Object && (UnityEngine.Object)f.GetValue(c) == null))
-                continue;
-            if (f.FieldType == typeof(GameObject))
-                f.SetValue(c, Child(go, f.Name));
-            else if (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract)
-                f.SetValue(c, Child(go, f.Name).AddComponent(f.FieldType));
-        }
+        T c = Wire(go.AddComponent<T>());
         if (c is UISectionBase)
             for (int i = 0; i < ((UISectionBase)(object)c).buttons.Length; i++)
                 ((UISectionBase)(object)c).buttons[i] = new UISectionBase.TabInfo { button = Child(go, "tab" + i).AddComponent<UICustomButton>() };
         go.SetActive(active);
         return c;
+    }
+
+    /// <summary>Gives the null GameObject/Component fields objects (a list field gets a scroll list).</summary>
+    static T Wire<T>(T c) where T : Component
+    {
+        foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+        {
+            if (f.GetValue(c) != null && !(f.GetValue(c) is UnityEngine.Object && (UnityEngine.Object)f.GetValue(c) == null))
+                continue;
+            if (f.FieldType == typeof(GameObject))
+                f.SetValue(c, Child(c.gameObject, f.Name));
+            else if (f.FieldType == typeof(DynamicScrollView))
+                f.SetValue(c, ScrollList(f.Name));
+            else if (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract)
+                f.SetValue(c, Child(c.gameObject, f.Name).AddComponent(f.FieldType));
+        }
+        return c;
+    }
+
+    /// <summary>A scroll list as the scene holds it: viewport, content and a cell prototype (with its item component).</summary>
+    static DynamicScrollView ScrollList(string name, Type item = null)
+    {
+        var go = Root(name);
+        go.SetActive(false);
+        var view = go.AddComponent<DynamicVScrollView>();
+        var rect = go.GetComponent<ScrollRect>();
+        rect.viewport = Child(go, "Viewport").AddComponent<RectTransform>();
+        rect.content = Child(rect.viewport.gameObject, "Content").AddComponent<RectTransform>();
+        var cell = Child(go, "Cell");
+        view.itemPrototype = cell.AddComponent<RectTransform>();
+        if (item != null)
+            Wire((Component)cell.AddComponent(item));
+        go.SetActive(true);
+        return view;
+    }
+
+    /// <summary>The popup a handler queued last (its prefab does not exist headless), taken off the queue.</summary>
+    static T Queued<T>() where T : PopupData
+    {
+        var queue = (List<PopupData>)typeof(PopupManager).GetField("_dialogQueue", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(PopupManager.Instance);
+        var popup = (T)queue[queue.Count - 1];
+        queue.RemoveAt(queue.Count - 1);
+        return popup;
     }
 
     static GameObject Child(GameObject parent, string name)
@@ -209,52 +243,147 @@ public class LobbyTests
         target.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
     }
 
-    [Fact]
-    public void B7_EquipCostumeIsWrittenIntoMyInfo()
+    /// <summary>The character screen as OnEnableUI leaves it for a character of the deck.</summary>
+    static UISectionCharacterManagement CharacterScreen(string charId)
     {
-        Engine.SignIn("lobby1-equip");
-        var res = Answer<P_EquipCostume.ResCallback>(cb => NetInterfaceApi.instance.EquipCostume(new P_EquipCostume.Req { charid = "cena", costumeid = "head_cena_skin_01" }, cb));
-        Assert.Equal(ENET_ERRORCODE.EC_OK, res.result);
+        var cm = Make<UISectionCharacterManagement>("UISectionCharacterManagement", false);
+        CharacterInfo_Summary c = Char(charId);
+        cm.treatChar = Root(charId).AddComponent<LobbyCharacter>(); // the deck's 3D character, dressed as LobbyCharacter.InitInfo leaves it
+        Child(Child(cm.treatChar.gameObject, "character"), "Dummy027"); // its model (a prefab): the racket mount only
+        cm.treatChar.char_Id = charId;
+        cm._selectedRacket = cm.treatChar.racket_id = c.racket_id;
+        cm._selectedCostume_head = cm.treatChar.costume_head_Id = c.head_costume_id;
+        cm._selectedCostume = cm.treatChar.costume_body_Id = c.body_costume_id;
+        SetField(cm, "_myChar", GameUtil.SetMyCharacterDetail(charId)); // what SetState writes
+        return cm;
+    }
+
+    static UIElement Element(ITEM_TYPE type)
+    {
+        var e = Make<UIElement>("UIElement");
+        e.itemType = type;
+        e.grayTarget = new Image[0];
+        return e;
+    }
+
+    [Fact]
+    public void B7_TheEquipAndReleaseButtonsWriteTheEquipmentIntoMyInfo()
+    {
+        Lobby("lobby1-equip");
+        UISectionCharacterManagement cm = CharacterScreen("cena");
+        UIElement costume = Element(ITEM_TYPE.COSTUME);
+        costume.costumeTableInfo = DataManager.Instance.GetData<Data_CostumeInfo>("head_cena_skin_01");
+        costume.spIcon.sprite = ResourceManager.Load<Sprite>(costume.costumeTableInfo.res_icon); // as UIElement.SetCostume shows it
+        cm.OnEquipClick(costume);                               // EquipCostume
+        Engine.Until(() => cm.wearHead.sprite == costume.spIcon.sprite);
         Assert.Equal("head_cena_skin_01", Char("cena").head_costume_id);
-        Assert.Equal("body_cena_skin_01", Char("cena").body_costume_id);
+
+        GameInstance.instance.myInfo.my_accessarys.Add(new Accessary { acc_id = "acc_01", level = 1 }); // one the account got
+        UIElement acc = Element(ITEM_TYPE.ACCESSARY);
+        acc.accTableInfo = DataManager.Instance.GetData<Data_AccessaryInfo>("acc_01");
+        acc.accLiveInfo = GameInstance.instance.myInfo.my_accessarys[0];
+        acc.owner = "cena";
+        cm.OnEquipClick(acc);                                   // shows the two slot buttons
+        Assert.True(cm.acc_btn_01.gameObject.activeSelf);
+        cm.OnClickAccButton(0);                                 // EquipAcc
+        Engine.Until(() => Char("cena").acc_id_01 == "acc_01");
+        Assert.True(cm.wearAcc1.gameObject.activeSelf);
+        cm.OnReleaseClick(acc);                                 // ClearAcc
+        Engine.Until(() => Char("cena").acc_id_01 == string.Empty);
+        Assert.False(cm.wearAcc1.gameObject.activeSelf);
     }
 
     [Fact]
-    public void B8_LevelUpCharacterWritesTheNewLevel()
+    public void B8_TheEnchantButtonSendsLevelUpCharacterFromTheEnchantScreen()
     {
-        Engine.SignIn("lobby1-levelup");
+        Lobby("lobby1-levelup");
+        UISectionCharacterManagement cm = CharacterScreen("yuna");
+        cm.itemType = ITEM_TYPE.CHARACTOR;
+        var show = Make<Show_Enchance>("Show_Enchance", false);   // the show_enchance prefab
+        show.gameObject.AddComponent<RectTransform>();
+        show.gameObject.AddComponent<Sfx>();
+        cm.show_enchance = show.gameObject;
         Char("yuna").qty = 10; // the cards a level-up from 1 needs (Character_level need_qty)
-        var res = Answer<P_LevelUpCharacter.ResCallback>(cb => NetInterfaceApi.instance.LevelUpCharacter(new P_LevelUpCharacter.Req { char_id = "yuna" }, cb));
-        Assert.Equal(ENET_ERRORCODE.EC_OK, res.result);
-        Assert.Equal(2, Char("yuna").level);
+
+        cm.OnClickEnchanceBtn();
+        Engine.Until(() => Char("yuna").level == 2);
+        // The answer then refreshes the character tab, which re-dresses the 3D character: it stops at the racket model (a prefab).
     }
 
     [Fact]
-    public void B9_TuningRacketIsAnswered()
+    public void B9_TuningSendsTuningRacketAndCancelSendsTuningRacketCancel()
     {
-        Engine.SignIn("lobby1-tuning");
-        var res = Answer<P_TuningRacket.ResCallback>(cb => NetInterfaceApi.instance.TuningRacket(new P_TuningRacket.Req { tuning_type = 1, tuning_racket_id = "racket_starter_01" }, cb));
-        Assert.Equal(ENET_ERRORCODE.EC_OK, res.result);
+        Lobby("lobby1-tuning");
+        GameInstance.instance.myInfo.nick = "Tuner"; // named (B2), so UILobby.Start opens no naming popup
+        Make<UILobby>("UILobby");
+        var up = Make<UISectionUpgradeManagement>("UISectionUpgradeManagement");
+        up.upgrade_btn.gameObject.AddComponent<UICustomButton>();
+        up.ReceiveData("racket_starter_01", "atk");             // what OnclickAtkUpgrade hands over
+
+        up.OnClickUpgradeRacketBtn();                           // TuningRacket
+        Engine.Until(() => up.cancel_tunnig_btn.activeSelf);    // the result waits for confirm or cancel
+        Assert.False(up.back_btn.enabled);
+        Assert.Throws<ArgumentException>(() => up.CancelTunning()); // the confirm popup's prefab is not here
+        Queued<Popup.TwoButton>().Callback(true);               // its OK: TuningRacketCancel
+        Engine.Until(() => !up.cancel_tunnig_btn.activeSelf);
+        Assert.True(up.back_btn.enabled);
     }
 
     [Fact]
-    public void B10_EquipSkillWritesTheSlotsIntoMyInfo()
+    public void B10_TheSkillPanelBuysALockedSlotWithBuySkillSlotAndOpensItForASkill()
     {
-        Engine.SignIn("lobby1-skill");
-        var req = new P_EquipSkill.Req { char_id = "yuna" };
-        req.equip_list.Add(new EquipSkillInfo { slot_name = "nb_1", skill_name = "yuna_nf_01" });
-        var res = Answer<P_EquipSkill.ResCallback>(cb => NetInterfaceApi.instance.EquipSkill(req, cb));
-        Assert.Equal(ENET_ERRORCODE.EC_OK, res.result);
-        Assert.Equal("yuna_nf_01", Char("yuna").nb_skill_slot_01);
+        Lobby("lobby1-skill");
+        GameInstance.instance.myInfo.nick = "Skiller";
+        Make<UILobby>("UILobby");
+        UI_top.instance.SettingCash();                          // the top bar as the main section left it (B1)
+        CharacterScreen("yuna");
+        var skills = Make<UI_SkillControl>("UI_SkillControl", false);
+        SkillPanel(skills);
+
+        skills.gameObject.SetActive(true);                      // OnEnable: the slots of yuna
+        Assert.Equal("lock", skills.equipSkillIcon[4].equipSkill_id);
+        Assert.Throws<ArgumentException>(() => skills.OnClickSlotButton(4)); // locked: PurchaseSlot's confirm popup (no prefab)
+        Queued<Popup.InfoElement>().Callback(true);             // its OK: BuySkillSlot
+        Engine.Until(() => Char("yuna").nb_skill_slot_02 == string.Empty);
+        Assert.Equal(string.Empty, skills.equipSkillIcon[4].equipSkill_id);
+        Assert.True(skills.block_slot_info_group.activeSelf);   // the open slot's "no skill" panel, with the stroke skills listed
+        Assert.True(skills.scrollView.GetComponent<ScrollRect>().content.GetChild(0).gameObject.activeSelf);
+        // A tap on a listed skill (then OnClickEquipBtn, and EquipSkill on OnDisable) reads the skill's next animation
+        // row, which Data_Skill here lacks (animation 1 only).
     }
 
-    [Fact]
-    public void B10_BuySkillSlotOpensTheSecondSlot()
+    /// <summary>The skill panel's slots as the scene sets them (the Shop table here has no slot row: a cash row stands in).</summary>
+    static void SkillPanel(UI_SkillControl skills)
     {
-        Engine.SignIn("lobby1-skillslot");
-        var buy = Answer<P_BuySkillSlot.ResCallback>(cb => NetInterfaceApi.instance.BuySkillSlot(new P_BuySkillSlot.Req { char_id = "yuna", slot_name = "nb_2" }, cb));
-        Assert.Equal(ENET_ERRORCODE.EC_OK, buy.result);
-        Assert.Equal(string.Empty, Char("yuna").nb_skill_slot_02);
+        GameObject go = skills.gameObject;
+        skills.scrollView = ScrollList("SkillList", typeof(UISkillElement));
+        skills.enableLeaderObj = new GameObject[0];
+        skills.slot_monetary_img = new[] { Child(go, "m0").AddComponent<Image>(), Child(go, "m1").AddComponent<Image>() };
+        skills.slot_price = new[] { Child(go, "p0").AddComponent<Text>(), Child(go, "p1").AddComponent<Text>() };
+        skills.slot_label = new[] { Child(go, "l0").AddComponent<Text>(), Child(go, "l1").AddComponent<Text>() };
+        string[] names = { "leader", "sb", "sf", "nb_1", "nb_2", "nf_1", "nf_2" };
+        skills.equipSkillIcon = new UI_SkillControl.EquipSkillIcon[names.Length];
+        for (int i = 0; i < names.Length; i++)
+        {
+            GameObject slot = Child(go, names[i]);
+            skills.equipSkillIcon[i] = new UI_SkillControl.EquipSkillIcon
+            {
+                equipSkill_obj = slot, equipSkill_icon = slot.AddComponent<Image>(), equipSkill_bg = Child(slot, "bg").AddComponent<Image>(),
+                equipSkill_level = Child(slot, "level").AddComponent<Text>(), equipSkill_select = Child(slot, "select").AddComponent<Image>(),
+                equipSkill_slot_name = names[i], equipSkill_slot_ctg = i < 3 ? "serve" : "stroke", equipSkill_slot_shop_id = "name_change",
+            };
+        }
+        foreach (GameObject button in new[] { skills.equipSkill_equip_btn, skills.equipSkill_enugh_levelup, skills.equipSkill_shortage_levelup })
+        {
+            Child(button, "label").AddComponent<MultiLanguageLabel>();
+            button.AddComponent<Image>();
+            button.AddComponent<Button>();
+        }
+        var levelUp = Child(go, "levelup_btn");
+        levelUp.AddComponent<Image>();
+        levelUp.AddComponent<Button>();
+        skills.equipSkill_enugh_levelup.transform.SetParent(levelUp.transform);
+        skills.equipSkill_shortage_levelup.transform.SetParent(levelUp.transform);
     }
 
     // ---- rules the jobs rest on ----

@@ -9,9 +9,9 @@ using Xunit;
 
 /// <summary>
 /// Match jobs (scene "03.InGame"). Headless stop: ClientPlayer.BuildCharacters instantiates the character
-/// prefabs (ResHelper.GetCharacterRoot), which do not exist here, so InGameManager.Start ends in StateTeamReady
-/// and the FSM coroutines (ball, camera, HUD, character animation) never run. The tests below drive the
-/// scheduler and the result step with the characters made as BuildCharacters makes them, minus the meshes.
+/// prefabs (ResHelper.GetCharacterRoot), which do not exist here, so InGameManager.Start ends in StateTeamReady.
+/// The tests below drive the scheduler, the FSM and the result step with the characters made as BuildCharacters
+/// makes them, minus the meshes, and the scene objects (HUD, hit controller) laid out as the scene holds them.
 /// </summary>
 public class MatchTests : System.IDisposable
 {
@@ -26,6 +26,8 @@ public class MatchTests : System.IDisposable
     static InGameManager OpenMatch(bool withCharacters)
     {
         if (scene != null) Object.DestroyImmediate(scene);
+        SceneManager.LoadScene("03.InGame");
+        Engine.Frames(1);
         scene = new GameObject("03.InGame");
         scene.AddComponent<InGameScheduler>();
         var mgr = scene.AddComponent<InGameManager>();
@@ -49,6 +51,39 @@ public class MatchTests : System.IDisposable
                         p.charsInstances[i] = c;
                     }
         return mgr;
+    }
+
+    /// <summary>A scene object with its inspector fields filled: child objects for GameObject/Component fields,
+    /// blank sprites for sprite lists.</summary>
+    static T Wired<T>() where T : Component
+    {
+        var go = new GameObject(typeof(T).Name);
+        go.transform.SetParent(scene.transform);
+        go.SetActive(false);
+        T c = go.AddComponent<T>();
+        foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance))
+        {
+            var child = new GameObject(f.Name);
+            child.transform.SetParent(go.transform);
+            if (f.FieldType == typeof(GameObject)) f.SetValue(c, child);
+            else if (typeof(Component).IsAssignableFrom(f.FieldType)) f.SetValue(c, child.AddComponent(f.FieldType));
+            else if (f.FieldType == typeof(Sprite[])) f.SetValue(c, Enumerable.Range(0, 9).Select(i => Resources.Load<Sprite>(f.Name)).ToArray());
+        }
+        go.SetActive(true);
+        return c;
+    }
+
+    /// <summary>The HUD, handed to the manager as its Start takes it (UI_InGameManager.instance).</summary>
+    static UI_InGameManager Hud(InGameManager mgr)
+    {
+        var ui = Wired<UI_InGameManager>();
+        typeof(InGameManager).GetField("_uiMgr", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(mgr, ui);
+        return ui;
+    }
+
+    static object Call(object target, string name, params object[] args)
+    {
+        return target.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, args);
     }
 
     static bool SceneLoaded(string name)
@@ -113,16 +148,68 @@ public class MatchTests : System.IDisposable
     }
 
     [Fact]
-    public void C2_CharacterSwitchAndAutoPlay()
+    public void C1_GameReadyRunsTheFsmIntoTheServeIntro()
     {
-        Engine.Boot();
+        Engine.SignIn("match-fsm");
         GameManager.instance.GoLeague(Rival(), true);
         var mgr = OpenMatch(true);
-        mgr.CharReplace(TEAM.A, "stephanie", true);
-        mgr.CharReplace(TEAM.A, "cena", true);                         // one pending change per side
-        Assert.Equal("cena", Assert.Single(InGameScheduler.instance.pvpChangeList).char_id);
-        mgr.CharReplace(TEAM.A, null, false);
+        var ui = Hud(mgr);
+        ui.serveArgumentPvp.gameObject.SetActive(false);
+        InGameScheduler.instance.CmdGameReady();
+        mgr.LateUpdate();                                               // the FSM step (the manager stays disabled)
+        Engine.Frames(3);
+
+        Assert.NotEqual(TEAM.DEFAULT, mgr.GetAttackTeam());
+        Assert.NotNull(mgr.stateEnumerator[InGameManager.State.eServeSelect]);
+        Assert.True(ui.serveArgumentPvp.gameObject.activeSelf);
+        Assert.Equal(GameInstance.instance.myInfo.nick, ui.myPlayerName.text);
+        Assert.Equal("rival", ui.enemyPlayerName.text);
+        // Stops here: StateServeArgument waits for the serve intro's animator controller (an asset) to reach "End";
+        // past it eServe needs the HUD prefab's hit-zone layout and ePingpong the swing event of the character prefab.
+    }
+
+    [Fact]
+    public void C2_ArrowKeyJudgesTheStrokeAgainstTheRequiredDirection()
+    {
+        Engine.SignIn("match-input");
+        GameManager.instance.GoLeague(Rival(), true);
+        var mgr = OpenMatch(true);
+        var hc = Wired<InGame_HitController>();
+        hc.enabled = false;                                             // its Update lays out the HUD prefab's hit zones
+        mgr.inputController = hc;
+        hc.CheckJudgeBackhand();                                        // what LeftArrow calls in UpdateKeyDown
+        hc.CheckJudgeForehand();                                        // a second key in the same round is ignored
+        Assert.True(hc.isJudged);
+        Assert.Equal(P_DIRECTION.BACKHAND, hc.lastJudgeDirection);
+
+        var hit = new ReqUserAttack { team = TEAM.A, seq = 1 };
+        var miss = new ReqUserAttack { team = TEAM.A, seq = 1 };
+        Call(mgr, "InputControllerNormal", hit, P_DIRECTION.BACKHAND, mgr.team[TEAM.A]);
+        Call(mgr, "InputControllerNormal", miss, P_DIRECTION.FOREHAND, mgr.team[TEAM.A]);
+        Assert.Equal(P_DIRECTION.BACKHAND, hit.judge_direction);
+        Assert.NotEqual(JUDGEMENT.FAIL, hit.judge);                     // a press at the guide's centre
+        Assert.Equal(JUDGEMENT.FAIL, miss.judge);
+        Assert.Equal(JUDGEMENT_FAIL.DIRECTION, miss.fail_reason);
+    }
+
+    [Fact]
+    public void C2_CharacterSwitchAndAutoPlay()
+    {
+        Engine.SignIn("match-switch");
+        GameManager.instance.GoLeague(Rival(), true);
+        var mgr = OpenMatch(true);
+        var ui = Hud(mgr);
+        ui.selectLeftGlow.gameObject.SetActive(false);
+        ui.selectRightGlow.gameObject.SetActive(false);
+        Engine.Frames(1);                                               // its Start takes InGameManager.instance
+        mgr.ShowSwitchCandidates(GameManager.instance.GetMyTeam().GetActiveCPlayer());   // as StateAddScore offers them
+        ui.SetAutoCharChange(mgr.AutoChangeCharCheck());                // no automatic pick
         Assert.Empty(InGameScheduler.instance.pvpChangeList);
+        ui.SwitchPlayerChangeIconLeft();                                // the left switch button
+        Assert.Equal("stephanie", Assert.Single(InGameScheduler.instance.pvpChangeList).char_id);
+        ui.SwitchPlayerChangeIconLeft();                                // tapped again: the pick is taken back
+        Assert.Empty(InGameScheduler.instance.pvpChangeList);
+        // StateServe then applies a pick with SwitchMyCharacter, which stops at the character prefab's change effect.
 
         var toggle = new GameObject("UI_AutoPlay").AddComponent<UnityEngine.UI.Toggle>();
         toggle.transform.SetParent(scene.transform);
@@ -133,7 +220,7 @@ public class MatchTests : System.IDisposable
     }
 
     [Fact]
-    public void C3_LeagueResultIsSentAndTheResultScreenOpens()
+    public void C3_LeagueResultScreenOpensAndItsButtonReturnsToTheLobby()
     {
         Engine.SignIn("match-result");
         GameManager.instance.GoLeague(Rival(), true);
@@ -144,8 +231,14 @@ public class MatchTests : System.IDisposable
         UIInGameResultUi ui = null;
         Engine.Until(() => (ui = Object.FindObjectOfType<UIInGameResultUi>()) != null && ui.gameObject.activeSelf);
         Assert.Single(mgr.playerResultList);                           // replaced by the server's result_info
-        // Left: ui.GotoMain() -> EffectScreenController fade -> GameManager.StateCleanUP -> "02.Main" does not
-        // complete within 10 s headless (see report).
+
+        LobbyManager._LobbyEventQueue.Clear();
+        ui.GotoLive();                                                 // fade, close, LobbyEvent, StateCleanUP
+        Engine.Until(() => SceneManager.GetActiveScene().name == "02.Main");
+        var evt = Assert.Single(LobbyManager._LobbyEventQueue);
+        Assert.Equal(LobbyManager.LobbyEventState.eUiOpen, evt._event);
+        Assert.All(GameManager.instance.team.Values, t => Assert.Empty(t.members));   // the match state is cleaned up
+        LobbyManager._LobbyEventQueue.Clear();                          // no lobby here to take it
     }
 
     [Fact]
@@ -157,6 +250,13 @@ public class MatchTests : System.IDisposable
         var mgr = OpenMatch(true);
         ClientPlayer me = GameManager.instance.GetMyTeam().GetActiveCPlayer();
         Assert.Equal("tutorial_1", me.remoteAttacks_now.game_title);
+
+        var active = (System.Collections.Generic.List<string>)typeof(GuideManager).GetField("activeGuides", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        active.Clear();
+        InGameScheduler.instance.EventInputBefore(me);                  // before the first scripted stroke
+        Assert.Equal("tutorial_Serve", Assert.Single(active));
+        active.Clear();
+        // Stops here: the GuideManager that would load "Guide/Phases/tutorial_Serve" is the "Guide/GuideManager" prefab.
 
         GuideManager.ClearRequestPhases();
         InGameScheduler.instance.EventEnd(me);                          // 1 character: no follow-up phase

@@ -1,46 +1,45 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Reflection;
-using System.Text;
 using Network;
 using Network.Packet;
 using Network.Protocols;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
 /// <summary>Lobby jobs B11-B20: shop (with the IAP cash path), missions, live events, league, season, friends, clubs, profiles.</summary>
-public class ShopSocialTests
+public class ShopSocialTests : IDisposable
 {
-    /// <summary>The protocols the game-server stand-in answered (it logs "[GameServer] X -> result").</summary>
-    static readonly List<string> served = new List<string>();
+    /// <summary>The requests of the running test, passed on to the game-server stand-in.</summary>
+    static Recorder rec;
 
-    sealed class ServerLog : TextWriter
+    static void SignIn(string account)
     {
-        readonly TextWriter inner;
-        public ServerLog(TextWriter inner) { this.inner = inner; }
-        public override Encoding Encoding => inner.Encoding;
-        public override void WriteLine(string value)
-        {
-            if (value != null && value.StartsWith("[GameServer] "))
-                lock (served) served.Add(value.Substring(13));
-            inner.WriteLine(value);
-        }
+        Engine.SignIn(account);
+        rec = new Recorder(Engine.Server());
     }
-
-    static ShopSocialTests() { Console.SetOut(new ServerLog(Console.Out)); }
 
     public ShopSocialTests()
     {
-        lock (served) served.Clear();
         // NetManager frees a protocol name a frame after its answer; a test that ended on a call lets it go here.
         Engine.Frames(1);
     }
 
+    /// <summary>The lobby objects a test laid out go with it.</summary>
+    public void Dispose()
+    {
+        roots.ForEach(UnityEngine.Object.Destroy);
+        roots.Clear();
+        Engine.Frames(1);
+        if (rec != null) rec.Dispose();
+        rec = null;
+    }
+
     static bool Served(string protocol)
     {
-        lock (served) return served.Exists(x => x.StartsWith(protocol + " -> "));
+        return rec.Count(protocol) > 0;
     }
 
     /// <summary>Sends through a NetInterfaceApi-style call and runs frames until its callback.</summary>
@@ -52,22 +51,148 @@ public class ShopSocialTests
         return got;
     }
 
-    // B11: the shop's OnEnableUI -> ReceiveShopAllList -> Net:ShopAllList fills GameInstance.shopInfo.
-    [Fact]
-    public void B11_ShopAllListFillsTheShop()
+    // ---- scene helpers (as in LobbyTests: the lobby's own objects, laid out as "02.Main" holds them) ----
+
+    static readonly List<GameObject> roots = new List<GameObject>();
+    static GameObject canvas;
+
+    /// <summary>Signs in and lays out the lobby: main canvas, top bar, section background, guide helper and LobbyManager.</summary>
+    static void Lobby(string account)
     {
-        Engine.SignIn("lobby2-shop");
-        var res = Call<P_ShopAllList.ResCallback>(cb => NetInterfaceApi.instance.ShopAllList(new P_ShopAllList.Req(), cb));
-        Assert.Equal(ENET_ERRORCODE.EC_OK, res.result);
-        Assert.NotNull(GameInstance.instance.shopInfo.limited_product);
+        SignIn(account);
+        SceneManager.LoadScene("02.Main");          // the lobby's scene (B13/B14 leave it for "03.InGame")
+        Engine.Frames(1);
+        UIManager.instance.SingleTonInit();
+        canvas = Root("MainCanvas");
+        canvas.tag = "MainCanvas";
+        Make<UI_top>("UI_top");
+        Make<UILobby>("UILobby");
+        var bg = Make<UI_SectionBgChang>("SectionBg");
+        bg.section_control_bg = new List<UI_SectionBgChang.SectionControlBG>();
+        for (int i = 0; i < 12; i++)
+            bg.section_control_bg.Add(new UI_SectionBgChang.SectionControlBG { section_obj = new GameObject("bg" + i, typeof(Image)) });
+        Make<OutGameGuideManager>("OutGameGuideManager").table_info = new OutGameGuideManager.OutGameGuideTable[0];
+        var lm = Root("LobbyManager");
+        lm.SetActive(false);
+        lm.AddComponent<LobbyManager>().charPos = new[] { Child(lm, "p0").transform, Child(lm, "p1").transform, Child(lm, "p2").transform };
+        Make<UISectionMainManagement>("UISectionMainManagement", false);
+        lm.SetActive(true);
+    }
+
+    static GameObject Root(string name)
+    {
+        var go = new GameObject(name);
+        roots.Add(go);
+        return go;
+    }
+
+    static GameObject Child(GameObject parent, string name)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent.transform);
+        return go;
+    }
+
+    /// <summary>A component whose empty object/component fields (and arrays of them, 4 long) get children; sections' tabs too.</summary>
+    static T Make<T>(string name, bool active = true) where T : Component
+    {
+        var go = typeof(UiCtrl).IsAssignableFrom(typeof(T)) ? Child(canvas, name) : Root(name);
+        go.SetActive(false);
+        T c = go.AddComponent<T>();
+        foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance))
+        {
+            object v = f.GetValue(c);
+            if (v != null && !(v is UnityEngine.Object && (UnityEngine.Object)v == null))
+                continue;
+            Type e = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
+            if (e != typeof(GameObject) && !(typeof(Component).IsAssignableFrom(e) && !e.IsAbstract))
+                continue;
+            Func<int, object> one = i =>
+            {
+                GameObject child = Child(go, f.Name + i);
+                if (typeof(Selectable).IsAssignableFrom(e)) child.AddComponent<Image>(); // a button's graphic
+                return e == typeof(GameObject) ? child : (object)(e == typeof(Transform) ? child.transform : child.AddComponent(e));
+            };
+            if (!f.FieldType.IsArray)
+                f.SetValue(c, one(0));
+            else
+            {
+                var a = Array.CreateInstance(e, 4);
+                for (int i = 0; i < 4; i++) a.SetValue(one(i), i);
+                f.SetValue(c, a);
+            }
+        }
+        if (c is UISectionBase)
+            for (int i = 0; i < ((UISectionBase)(object)c).buttons.Length; i++)
+            {
+                var tab = Child(go, "tab" + i);
+                tab.AddComponent<Image>();
+                var label = Child(tab, "label");
+                label.AddComponent<MultiLanguageLabel>();
+                label.AddComponent<CustomOutline>();
+                ((UISectionBase)(object)c).buttons[i] = new UISectionBase.TabInfo { button = tab.AddComponent<UICustomButton>() };
+            }
+        go.SetActive(active);
+        return c;
+    }
+
+    /// <summary>A list view as the scene holds it: scroll rect, viewport, content and a row prototype with TItem.</summary>
+    static DynamicScrollView Scroll<TItem>(Component owner) where TItem : Component
+    {
+        var go = Child(owner.gameObject, typeof(TItem).Name + "s");
+        var rect = go.AddComponent<ScrollRect>();
+        rect.viewport = Child(go, "viewport").AddComponent<RectTransform>();
+        rect.content = Child(rect.viewport.gameObject, "content").AddComponent<RectTransform>();
+        var view = go.AddComponent<DynamicVScrollView>();
+        view.itemPrototype = Make<TItem>("row").gameObject.AddComponent<RectTransform>();
+        view.itemPrototype.SetParent(go.transform);
+        return view;
+    }
+
+    static object Call(object target, string method, params object[] args)
+    {
+        return target.GetType().GetMethod(method, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, args);
+    }
+
+    /// <summary>Headless the popup prefab is missing, so Push throws at its Instantiate; the queued popup's OK is then pressed as its button would.</summary>
+    static void PopupOk(Action open)
+    {
+        Assert.Throws<ArgumentException>(open);
+        var queued = (List<PopupData>)typeof(PopupManager).GetField("_dialogQueue", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(PopupManager.Instance);
+        PopupData popup = queued[queued.Count - 1];
+        queued.Clear();
+        ((Action<bool>)popup.GetType().GetProperty("Callback").GetValue(popup))(true);
+    }
+
+    // B11: Button_Shop opens the shop: OnInit -> ReceiveShopAllList -> Net:ShopAllList (shopInfo), then the today product's buy button -> Net:BuyTodayProd.
+    [Fact]
+    public void B11_TheShopOpensOnTheServersListAndATodayProductIsBought()
+    {
+        Lobby("lobby2-shop");
+        GameInstance.instance.shopInfo.today_product_list.Clear();
+        Root("Show");
+        Make<PostProcessEffect>("PostProcessEffect");
+        Make<Char_Position>("Char_Position");
+        var shop = Make<UISectionShopManagement>("UISectionShopManagement", false);
+        shop.animLimitedFlip = new AnimationClip[2];
+        shop.LimitedGroup.AddComponent<Animation>();
+        shop.buttons = new UISectionBase.TabInfo[0]; // no tabs: OnInit's tab reset reads labels from the buttons Clear() just hid (reported)
+        UIManager.instance.ActiveUi(UiId.UISectionShopManagement);
+        Engine.Until(() => shop.shop_enable.activeSelf);
         Assert.NotEmpty(GameInstance.instance.shopInfo.today_product_list);
+
+        GameInstance.instance.shopInfo.today_product_list[0].sell_count = 3; // one still on sale
+        GameInstance.instance.curUTC = 0;
+        PopupOk(() => shop.OnClickBuyTodayBtn(0));
+        Engine.Until(() => GameInstance.instance.curUTC != 0); // the reward popup after it is a prefab (headless stop)
+        Assert.True(Served("BuyTodayProd"));
     }
 
     // B11 cash: OnClickCashListEntry -> IAPManager.IAPReady -> Net:IapReady -> store. Nothing is sold (billing unpaid), so no IapDone.
     [Fact]
     public void B11_CashPackAsksTheServerThenTheStoreWhichDoesNotSell()
     {
-        Engine.SignIn("lobby2-cash");
+        SignIn("lobby2-cash");
         IAPManager.instance.SingleTonInit();
         Engine.Frames(2);
         GameInstance.instance.shopInfo.cash_product_list = new List<ProductBase> { new ProductBase { shop_id = "cash_1", iap_id = "cash_pack_01" } };
@@ -86,33 +211,45 @@ public class ShopSocialTests
         UnityEngine.Object.Destroy(shop.gameObject);
     }
 
-    // B12: OnClickPtReward -> Net:MissionDailyPTReward writes the completed reward slots into myInfo.
+    // B12: a finished mission's reward button (OnClickMissionBtn) -> Net:MissionReward, answered with the account's mission.
     [Fact]
-    public void B12_DailyPointRewardIsRecorded()
+    public void B12_AFinishedMissionsRewardIsClaimed()
     {
-        Engine.SignIn("lobby2-mission");
-        GameInstance.instance.myInfo.my_daily_mission_complete_rewards = null;
-        var res = Call<P_MissionDailyPTReward.ResCallback>(cb => NetInterfaceApi.instance.MissionDailyPTReward(new P_MissionDailyPTReward.Req { complete_slot_id = "daily_pt_1" }, cb));
-        Assert.Equal(ENET_ERRORCODE.EC_OK, res.result);
-        Assert.NotNull(GameInstance.instance.myInfo.my_daily_mission_complete_rewards);
+        Lobby("lobby2-mission");
+        var row = new Data_MissionInfo { mission_id = "daily_01", mission_ctg = "daily" }; // the Mission table has no rows yet
+        GameInstance.instance.myInfo.my_missions.Add(new Mission { mission_id = row.mission_id, mission_ctg = row.mission_ctg, cur_complete_count = 1 });
+        var missions = Make<UISectionMissionManagement>("UISectionMissionManagement", false);
+        missions.prevent_Layer.SetActive(false); // as the list leaves it
+        var element = Make<UIMissionElement>("mission");
+        element._missionInfo = row;
+        missions.OnClickMissionBtn(element);
+        Engine.Until(() => missions.prevent_Layer.activeSelf); // the reward popup after it is a prefab (headless stop)
+        Assert.True(Served("MissionReward"));
+        // OnClickPtReward: the Mission_achievements table has no rows, so there is no point chest to tap.
     }
 
-    // B13: OnLiveToInGame (free ticket) -> Net:LiveEventEnter keeps the live token, then GoLiveEvent.
+    // B13: ShowLiveList -> Net:LiveEventList fills the list; a row's detail, then OnLiveToInGame -> Net:LiveEventEnter -> GoLiveEvent -> "03.InGame".
     [Fact]
-    public void B13_LiveEventEntryKeepsTheLiveToken()
+    public void B13_ALiveFromTheListIsEnteredAndPlayed()
     {
-        Engine.SignIn("lobby2-live");
-        NetManager.instance.live_token = string.Empty;
-        var res = Call<P_LiveEventEnter.ResCallback>(cb => NetInterfaceApi.instance.LiveEventEnter(new P_LiveEventEnter.Req { live_id = "live_event_02" }, cb));
-        Assert.Equal(ENET_ERRORCODE.EC_OK, res.result);
-        Assert.False(string.IsNullOrEmpty(NetManager.instance.live_token));
+        Lobby("lobby2-live");
+        var live = Make<UISectionLiveManagement>("UISectionLiveManagement", false);
+        live.scrollView = Scroll<UILiveElement>(live);
+        GameInstance.instance.liveInfo.live_event_list = new List<LiveEvent>();
+        live.ShowLiveList();
+        Engine.Until(() => GameInstance.instance.liveInfo.live_event_list.Count > 0);
+        var row = live.scrollView.GetComponentsInChildren<UILiveElement>(true)[0];
+        live.OnElementSelect(row);
+        live.OnLiveToInGame();
+        Engine.Until(() => SceneManager.GetActiveScene().name == "03.InGame");
+        Assert.Equal(row._LiveInfo.live_id, GameManager.instance.live_id);
     }
 
     // Live-event rule: OnLiveToInGame enters free while free tickets remain; without them it goes to the cash check, which stops short of cash.
     [Fact]
     public void LiveEntryIsFreeWhileTicketsRemainThenNeedsCash()
     {
-        Engine.SignIn("lobby2-liverule");
+        SignIn("lobby2-liverule");
         var live = new GameObject("Live").AddComponent<UISectionLiveManagement>();
         var element = new GameObject("LiveElement").AddComponent<UILiveElement>();
         element._LiveInfo = DataManager.Instance.GetData<Data_LiveEventInfo>("live_event_02");
@@ -138,34 +275,50 @@ public class ShopSocialTests
         target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
     }
 
-    // B14: StartMatching -> MatchingProcess -> Net:StartLeague; the answer is kept for the reveal 4 s later.
+    // B14: the league section result "matching" -> MatchingProcess -> Net:StartLeague -> reveal -> GoLeague(enemy) -> "03.InGame".
     [Fact]
-    public void B14_MatchingAsksForALeagueOpponent()
+    public void B14_MatchingFindsALeagueOpponentAndStartsTheMatch()
     {
-        Engine.SignIn("lobby2-league");
+        Lobby("lobby2-league");
+        GameInstance.instance.season_end_time = DateTimeOffset.UtcNow.AddDays(1).ToUnixTimeSeconds();
         NetManager.instance.league_token = "none";
-        var matching = new GameObject("SMatching").AddComponent<UISectionSMatchingManagement>();
-        matching.MatchingProcess(enemy => { });
+        var matching = Make<UISectionSMatchingManagement>("UISectionSMatchingManagement"); // the open section
+        var reveal = matching.gameObject.AddComponent<Sfx>();
+        for (int i = 1; i <= 3; i++) Child(matching.gameObject, "enemy" + i);
+        // What LobbyManager's Button_Season route does on the section's "matching" result (from StartMatching).
+        matching.MatchingProcess(enemy => GameManager.instance.GoLeague(enemy));
         Engine.Until(() => NetManager.instance.league_token != "none");
-        Assert.True(Served("StartLeague"));
-        UnityEngine.Object.Destroy(matching.gameObject);
+        Engine.Until(() => reveal.eventCallback != null, 0.1f); // the reveal starts after a 4 s wait
+        Assert.StartsWith("#new#", matching.enemyName.text); // a stored account's nick
+        foreach (string impact in new[] { "0", "1", "2", "3" })
+            reveal.AnimEvent_Impact(impact); // the reveal animation's events
+        Engine.Until(() => SceneManager.GetActiveScene().name == "03.InGame");
+        Assert.Equal(GAME_TYPE.LEAGUE, GameManager.instance.gameType);
     }
 
-    // B15: the season screen's OnInit -> Net:RankingList; my row in league_ranking sets myInfo.league_rank.
+    // B15: Button_Achivement -> OnInit -> Net:RankingList (my row sets my league rank); OnClickMyProfile -> Net:UserProfile -> the profile section.
     [Fact]
-    public void B15_RankingListIsRead()
+    public void B15_TheRankingShowsMyRankAndMyProfileOpens()
     {
-        Engine.SignIn("lobby2-rank");
-        var res = Call<P_RankingList.ResCallback>(cb => NetInterfaceApi.instance.RankingList(new P_RankingList.Req(), cb));
-        Assert.Equal(ENET_ERRORCODE.EC_OK, res.result);
-        Assert.NotNull(res.league_ranking);
+        Lobby("lobby2-rank");
+        GameInstance.instance.myInfo.league_rank = 0;
+        var season = Make<UISectionSeasonManagement>("UISectionSeasonManagement", false);
+        season.buttons = new UISectionBase.TabInfo[0]; // no tabs: OnInit's tab reset reads labels from the buttons Clear() just hid (reported)
+        season.season_scroll_view = Scroll<UISeasonRankElement>(season);
+        Make<UISectionUserProfileManagement>("UISectionUserProfileManagement", false);
+        UIManager.instance.ActiveUi(UiId.UISectionSeasonManagement);
+        Engine.Until(() => season.active_group.activeSelf);
+        Assert.Equal(1, GameInstance.instance.myInfo.league_rank);
+        season.OnClickMyProfile();
+        Engine.Until(() => UIManager.instance.GetCurrUiId() == UiId.UISectionUserProfileManagement);
+        Assert.NotNull(UI_top.instance.user_profile_info);
     }
 
     // B16: UISeasonStart.OnEnable -> Net:SeasonNoticeComplete("start") -> PlayerPrefs "season_start" = "finish".
     [Fact]
     public void B16_SeasonStartNoticeIsConfirmed()
     {
-        Engine.SignIn("lobby2-season");
+        SignIn("lobby2-season");
         var canvas = new GameObject("MainCanvas") { tag = "MainCanvas" };
         canvas.AddComponent<RectTransform>();
         PlayerPrefs.SetString("season_start", "s1_1_1");
@@ -181,50 +334,68 @@ public class ShopSocialTests
         UnityEngine.Object.Destroy(canvas);
     }
 
-    // B17: OnClickFriendsListEntry accept -> Net:FriendAccept moves the request into my friends.
+    // B17: OnClickSearchbtn -> Net:SearchFriend; a request row's accept button (OnClickFriendsListEntry) -> Net:FriendAccept makes a friend.
     [Fact]
-    public void B17_AcceptingAFriendRequestMakesAFriend()
+    public void B17_FriendsAreSearchedAndARequestIsAccepted()
     {
-        Engine.SignIn("lobby2-friend");
-        var social = GameInstance.instance.mySocialInfo;
-        social.my_friends.Clear();
-        social.res_friends.Clear();
-        social.res_friends.Add(new FriendInfo { user_seq = 0 });
-        var res = Call<P_FriendAccept.ResCallback>(cb => NetInterfaceApi.instance.FriendAccept(new P_FriendAccept.Req { target_user_seq = 0 }, cb));
-        Assert.Equal(ENET_ERRORCODE.EC_OK, res.result);
-        Assert.Single(social.my_friends);
-        Assert.Empty(social.res_friends);
+        Lobby("lobby2-friend");
+        var social = Make<UISectionSocialManagement>("UISectionSocialManagement", false);
+        social.user_search_scroll_view = Scroll<UIUserSearchElement>(social);
+        social.friends_scroll_view = Scroll<UIFriendsElement>(social);
+        Set(social, "clubOruser_check", true);
+        social.clubOruser_nick.text = social.frinedOrclub_search_inputfield.text = "someone";
+        social.OnClickSearchbtn();
+        Engine.Until(() => social.frinedOrclub_search_inputfield.text == string.Empty);
+        Assert.True(Served("SearchFriend"));
+
+        var mine = GameInstance.instance.mySocialInfo;
+        mine.my_friends.Clear();
+        mine.res_friends.Clear();
+        mine.res_friends.Add(new FriendInfo { user_seq = 0 });
+        social.OnClickFriends();
+        UICustomButton.current = Make<UICustomButton>("user_add_member_btn");
+        social.OnClickFriendsListEntry(social.friends_scroll_view.GetComponentsInChildren<UIFriendsElement>(true)[1].gameObject, 1);
+        Engine.Until(() => mine.my_friends.Count == 1);
+        Assert.Empty(mine.res_friends);
     }
 
-    // B18: OnClickClubCreateBtn -> Net:CreateClub makes me a member (club_state 2) of the new club.
+    // B18: OnClickClubCreateBtn (confirmed) -> Net:CreateClub joins the new club; a join request's refuse button -> Net:ClubJoinReject.
     [Fact]
-    public void B18_CreatingAClubJoinsIt()
+    public void B18_AClubIsCreatedAndAJoinRequestRefused()
     {
-        Engine.SignIn("lobby2-club");
+        Lobby("lobby2-club");
         GameInstance.instance.mySocialInfo.club_state = 0;
-        var req = new P_CreateClub.Req { club_nick = "Lobby2", join_type = "free", club_icon_id = "club_icon_01", club_memo = "hi" };
-        var res = Call<P_CreateClub.ResCallback>(cb => NetInterfaceApi.instance.CreateClub(req, cb));
-        Assert.Equal(ENET_ERRORCODE.EC_OK, res.result);
-        Assert.Equal(2, GameInstance.instance.mySocialInfo.club_state);
-        Assert.Same(res.new_club, GameInstance.instance.mySocialInfo.my_club);
+        var social = Make<UISectionSocialManagement>("UISectionSocialManagement", false);
+        Set(social, "shop_data", DataManager.Instance.GetDataTableOnce<Data_ShopInfo>(x => x.shop_id == "create_club")); // what OnEnableUI reads
+        social.club_create_name.text = "Lobby2";
+        PopupOk(() => social.OnClickClubCreateBtn());
+        Engine.Until(() => GameInstance.instance.mySocialInfo.club_state == 2);
+
+        Set(social, "club_user_base_info", new List<ClubUserBase> { new ClubUserBase(), new ClubUserBase { user_seq = 7 } });
+        UICustomButton.current = Make<UICustomButton>("user_refuse_member_btn");
+        social.OnClickClubMemberListEntry(Make<UIClubMemberElement>("member").gameObject, 1);
+        Engine.Until(() => Served("ClubJoinReject"));
     }
 
-    // B19: UISectionClubProfileManagement.OnEnableUI -> Net:ClubProfile hands back the club and its members.
+    // B19: the club profile's OnEnableUI -> Net:ClubProfile shows the club's icon, level and members.
     [Fact]
-    public void B19_ClubProfileIsFetched()
+    public void B19_TheClubProfileShowsTheClub()
     {
-        Engine.SignIn("lobby2-clubprofile");
-        var res = Call<P_ClubProfile.ResCallback>(cb => NetInterfaceApi.instance.ClubProfile(new P_ClubProfile.Req { club_tag = "#C1" }, cb));
-        Assert.Equal(ENET_ERRORCODE.EC_OK, res.result);
-        Assert.True(Served("ClubProfile"));
-        Assert.NotNull(res.profile_club);
+        Lobby("lobby2-clubprofile");
+        UI_top.instance.click_club_tag = "#C1";
+        var profile = Make<UISectionClubProfileManagement>("UISectionClubProfileManagement", false);
+        profile.club_user_ScrollView = Scroll<UIClubProfileElement>(profile);
+        UIManager.instance.ActiveUi(UiId.UISectionClubProfileManagement);
+        Engine.Until(() => profile.club_level.text != string.Empty);
+        Assert.Equal("Lv " + DataManager.Instance.GetDataTable<Data_Club_LevelInfo>()[0].current_level, profile.club_level.text);
+        Assert.NotNull(profile.club_icon.sprite);
     }
 
     // B20: Net:UserProfile (what a profile tap sends), then the profile's OnClickAddFriendsBtn -> Net:FriendRequest greys the button.
     [Fact]
     public void B20_UserProfileThenFriendRequest()
     {
-        Engine.SignIn("lobby2-profile");
+        SignIn("lobby2-profile");
         var res = Call<P_UserProfile.ResCallback>(cb => NetInterfaceApi.instance.UserProfile(new P_UserProfile.Req { profile_user_seq = 1 }, cb));
         Assert.Equal(ENET_ERRORCODE.EC_OK, res.result);
         var profile = new GameObject("UserProfile").AddComponent<UISectionUserProfileManagement>();
@@ -241,7 +412,7 @@ public class ShopSocialTests
     [Fact]
     public void ClubNoticeIsPostedAndRememberedAsSeen()
     {
-        Engine.SignIn("lobby2-notice");
+        SignIn("lobby2-notice");
         GameInstance.instance.mySocialInfo.my_club.notify_dt = "old notice";
         PlayerPrefs.SetInt("folding", 1);
         PlayerPrefs.SetInt("never", 1);
@@ -268,7 +439,7 @@ public class ShopSocialTests
     [Fact]
     public void GoldPurchaseShortagesAreCaughtBeforeSending()
     {
-        Engine.SignIn("lobby2-gold");
+        SignIn("lobby2-gold");
         var shop = GameInstance.instance.shopInfo;
         shop.gold_product_list = new List<ProductBase>();
         Assert.Equal(ENET_ERRORCODE.EC_NOT_DATA, Call<P_BuyGoldProd.ResCallback>(cb => NetInterfaceApi.instance.BuyGoldProd(new P_BuyGoldProd.Req { shop_id = "gold_1" }, cb)).result);

@@ -126,6 +126,7 @@ public class GameServer
                 inRes.user_seq = account.player.user_seq;
                 inRes.player_info = account.player;
                 inRes.tomorrowUTC = new DateTimeOffset(DateTime.UtcNow.Date.AddDays(1)).ToUnixTimeSeconds();
+                inRes.season_end_time = new DateTimeOffset(DateTime.UtcNow.Date.AddDays(7)).ToUnixTimeSeconds();  // a season running
                 return ENET_ERRORCODE.EC_OK;
             case "PlatformLink":
                 var link = (P_PlatformLink.Req)req;
@@ -222,6 +223,53 @@ public class GameServer
                 r.limited_list.Add(Product<PackageProduct>("limited"));
                 break;
             }
+            case P_LiveEventList.Req _:
+            {
+                // One entry per LiveEvent table row, with the row's daily free and cash ticket counts.
+                foreach (Data_LiveEventInfo row in DataManager.Instance.GetDataTable<Data_LiveEventInfo>())
+                    ((P_LiveEventList.Res)res).live_event_list.Add(new LiveEvent { live_id = row.live_id, max_free_ticket_count = row.free_play_count, max_cash_ticket_count = row.cash_play_count });
+                break;
+            }
+            case P_MissionReward.Req mission:
+            {
+                // The claimed mission as the account holds it (else by the requested id).
+                Mission own = user.player.my_missions.Find(x => x.mission_id == mission.mission_id);
+                ((P_MissionReward.Res)res).reward_mission = own ?? new Mission { mission_id = mission.mission_id };
+                break;
+            }
+            case P_StartLeague.Req _:
+            {
+                // The opponent: another stored account (else the player's own team), with a league token.
+                Account enemy = user;
+                foreach (var a in accounts.Values)
+                    if (a != user)
+                        enemy = a;
+                var r = (P_StartLeague.Res)res;
+                r.enemy = Common(enemy.player);
+                r.league_token = Guid.NewGuid().ToString("N");
+                break;
+            }
+            case P_RankingList.Req _:
+            {
+                // The player's own row in both lists.
+                var row = new UserRankInfo { rank = 1, user_seq = user.player.user_seq, nick = user.player.nick, country = user.player.country, fan = user.player.exp };
+                var r = (P_RankingList.Res)res;
+                r.league_ranking.Add(row);
+                r.total_ranking.Add(row);
+                r.my_total_rank = 1;
+                r.total_user = accounts.Count;
+                break;
+            }
+            case P_ClubProfile.Req club:
+            {
+                // The requested club at the first Club_Icon and Club_Level rows, with the player as its member.
+                var r = (P_ClubProfile.Res)res;
+                r.profile_club.club_tag = club.club_tag;
+                r.profile_club.club_icon_id = DataManager.Instance.GetDataTable<Data_Club_IconInfo>()[0].club_icon_id;
+                r.profile_club.level = DataManager.Instance.GetDataTable<Data_Club_LevelInfo>()[0].current_level;
+                r.profile_club_users.Add(new ClubUserInfo { user_seq = user.player.user_seq, nickname = user.player.nick });
+                break;
+            }
             case P_LiveEventEnter.Req live:
             {
                 // A free entry with its own live token.
@@ -270,7 +318,11 @@ public class GameServer
         foreach (DeckChar c in p.my_decks.Find(d => d.deck_num == p.deck_num).deck_characters)
         {
             CharacterInfo_Summary owned = p.my_characters.Find(x => x.char_id == c.char_id);
-            info.equip_characters.Add(new CharacterInfo_Detail { char_id = owned.char_id, level = owned.level, qty = owned.qty, slot = c.slot });
+            info.equip_characters.Add(new CharacterInfo_Detail
+            {
+                char_id = owned.char_id, level = owned.level, qty = owned.qty, slot = c.slot, racket = new Racket { racket_id = owned.racket_id },
+                head_costume = new Costume { costume_id = owned.head_costume_id }, body_costume = new Costume { costume_id = owned.body_costume_id },
+            });
         }
         return info;
     }
