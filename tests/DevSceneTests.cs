@@ -394,7 +394,9 @@ public class DevSceneTests
         Table();
         var hit = Scene<InGame_HitController>();
         var scene = Scene<HitControllerTest>(s => Wired(s));
-        // Start stops at GetRandomCharacterInfo("pang"): the data tables hold only yuna, stephanie and cena.
+        // Start takes "pang"'s random costume, racket and skills from the tables, then stops at SetCostume -> SetCharacter
+        // (the character model prefab is absent headless).
+        Assert.Equal("pang", ((Character)Get(scene, "_testChar")).char_Id);
         Assert.Same(hit, scene.inputController);
         Assert.Same(BallManager.instance, Get(scene, "_ballMgr"));
         Assert.Contains(GameInstance.instance.myInfo.my_characters, c => c.char_id == "pang");   // MyInfoInit's fake player

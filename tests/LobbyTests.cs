@@ -330,29 +330,48 @@ public class LobbyTests
     }
 
     [Fact]
-    public void B10_TheSkillPanelBuysALockedSlotWithBuySkillSlotAndOpensItForASkill()
+    public void B10_TheSkillPanelBuysASlotLevelsASkillUpAndEquipsTheSkillItUnlocked()
     {
         Lobby("lobby1-skill");
         GameInstance.instance.myInfo.nick = "Skiller";
         Make<UILobby>("UILobby");
         UI_top.instance.SettingCash();                          // the top bar as the main section left it (B1)
+        UI_top.instance.SettingGold();
+        Char("yuna").level = 2;                                 // a skill levels up to its character's level (B8 raised it)
         CharacterScreen("yuna");
         var skills = Make<UI_SkillControl>("UI_SkillControl", false);
         SkillPanel(skills);
 
         skills.gameObject.SetActive(true);                      // OnEnable: the slots of yuna
         Assert.Equal("lock", skills.equipSkillIcon[4].equipSkill_id);
+        Assert.Equal("100", skills.slot_price[0].text);         // the "skill_slot" shop row
         Assert.Throws<ArgumentException>(() => skills.OnClickSlotButton(4)); // locked: PurchaseSlot's confirm popup (no prefab)
         Queued<Popup.InfoElement>().Callback(true);             // its OK: BuySkillSlot
         Engine.Until(() => Char("yuna").nb_skill_slot_02 == string.Empty);
         Assert.Equal(string.Empty, skills.equipSkillIcon[4].equipSkill_id);
         Assert.True(skills.block_slot_info_group.activeSelf);   // the open slot's "no skill" panel, with the stroke skills listed
-        Assert.True(skills.scrollView.GetComponent<ScrollRect>().content.GetChild(0).gameObject.activeSelf);
-        // A tap on a listed skill (then OnClickEquipBtn, and EquipSkill on OnDisable) reads the skill's next animation
-        // row, which Data_Skill here lacks (animation 1 only).
+
+        Row(skills, 0).OnClickBt();                             // a tap on yuna's nb (animation 1), equipped in nb_1
+        Assert.False(skills.equipSkill_equip_btn.GetComponent<Button>().enabled); // "in use"
+        skills.OnClickLevelUpBtn();                             // LevelUpSkill: at level 2 nb unlocks its animation 2
+        Engine.Until(() => Char("yuna").skill_list.Exists(x => x.skill_id == "nb" && x.ani_num == 2));
+        Assert.Equal(2, Char("yuna").skill_list.Find(x => x.skill_id == "nb" && x.ani_num == 1).level);
+
+        Row(skills, 2).OnClickBt();                             // nb animation 2 (the list: animation 1 nb, nf, then 2)
+        Assert.True(skills.equipSkill_equip_btn.GetComponent<Button>().enabled);
+        skills.OnClickEquipBtn();
+        Assert.Equal("yuna_nb_02", skills.equipSkillIcon[4].equipSkill_id);
+        skills.gameObject.SetActive(false);                     // OnDisable: EquipSkill with the changed slot
+        Engine.Until(() => Char("yuna").nb_skill_slot_02 == "yuna_nb_02");
     }
 
-    /// <summary>The skill panel's slots as the scene sets them (the Shop table here has no slot row: a cash row stands in).</summary>
+    /// <summary>The skill list's row for a list index, as the scroll list laid it out.</summary>
+    static UISkillElement Row(UI_SkillControl skills, int index)
+    {
+        return Array.Find(skills.scrollView.GetComponent<ScrollRect>().content.GetComponentsInChildren<UISkillElement>(), e => e.index == index);
+    }
+
+    /// <summary>The skill panel's slots as the scene sets them.</summary>
     static void SkillPanel(UI_SkillControl skills)
     {
         GameObject go = skills.gameObject;
@@ -370,7 +389,8 @@ public class LobbyTests
             {
                 equipSkill_obj = slot, equipSkill_icon = slot.AddComponent<Image>(), equipSkill_bg = Child(slot, "bg").AddComponent<Image>(),
                 equipSkill_level = Child(slot, "level").AddComponent<Text>(), equipSkill_select = Child(slot, "select").AddComponent<Image>(),
-                equipSkill_slot_name = names[i], equipSkill_slot_ctg = i < 3 ? "serve" : "stroke", equipSkill_slot_shop_id = "name_change",
+                equipSkill_slot_name = names[i], equipSkill_slot_ctg = i < 3 ? "serve" : "stroke", equipSkill_slot_shop_id = "skill_slot",
+                equipSkill_id = string.Empty, // a serialized string field is never null
             };
         }
         foreach (GameObject button in new[] { skills.equipSkill_equip_btn, skills.equipSkill_enugh_levelup, skills.equipSkill_shortage_levelup })

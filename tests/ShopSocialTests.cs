@@ -211,21 +211,34 @@ public class ShopSocialTests : IDisposable
         UnityEngine.Object.Destroy(shop.gameObject);
     }
 
-    // B12: a finished mission's reward button (OnClickMissionBtn) -> Net:MissionReward, answered with the account's mission.
+    // B12: the Daily tab (OnClickDailyMission) lists the account's missions and point chests; a finished mission's reward
+    // button (OnClickMissionBtn) -> Net:MissionReward; a reached point chest (OnClickPtReward) -> Net:MissionDailyPTReward.
     [Fact]
-    public void B12_AFinishedMissionsRewardIsClaimed()
+    public void B12_AFinishedMissionsRewardAndAPointChestAreClaimed()
     {
         Lobby("lobby2-mission");
-        var row = new Data_MissionInfo { mission_id = "daily_01", mission_ctg = "daily" }; // the Mission table has no rows yet
-        GameInstance.instance.myInfo.my_missions.Add(new Mission { mission_id = row.mission_id, mission_ctg = row.mission_ctg, cur_complete_count = 1 });
-        var missions = Make<UISectionMissionManagement>("UISectionMissionManagement", false);
+        GameInstance.instance.myInfo.my_missions.Find(m => m.mission_ctg == "daily").cur_complete_count = 1; // played, reward not taken
+        var missions = Make<UISectionMissionManagement>("UISectionMissionManagement"); // shown (the tab handlers need no OnInit)
+        missions.scrollView = Scroll<UIMissionElement>(missions);
+        missions.pt_reward_group = new List<UISectionMissionManagement.PT_under_group> { new UISectionMissionManagement.PT_under_group {
+            reward_obj = Child(missions.gameObject, "chest"), box_icon = Child(missions.gameObject, "box").AddComponent<Image>(),
+            pt_text = Child(missions.gameObject, "pt").AddComponent<Text>(), get_reward_check = Child(missions.gameObject, "check") } };
+        missions.pt_reward_arrow = new List<RectTransform> { Child(missions.gameObject, "arrow").AddComponent<RectTransform>() };
+        missions.reward_element = new List<rewardElement> { Make<rewardElement>("big_reward") };
         missions.prevent_Layer.SetActive(false); // as the list leaves it
-        var element = Make<UIMissionElement>("mission");
-        element._missionInfo = row;
-        missions.OnClickMissionBtn(element);
+
+        missions.OnClickDailyMission();
+        Assert.Equal("100PT", missions.pt_reward_group[0].pt_text.text);  // the daily_pt chest of Mission_achievements
+        var row = Array.Find(missions.scrollView.GetComponentsInChildren<UIMissionElement>(), e => e.index == 0);
+        Assert.Equal("mission_daily_01", row._missionInfo.mission_id);
+        Assert.True(row.mission_getReward.gameObject.activeSelf);
+        missions.OnClickMissionBtn(row);
         Engine.Until(() => missions.prevent_Layer.activeSelf); // the reward popup after it is a prefab (headless stop)
         Assert.True(Served("MissionReward"));
-        // OnClickPtReward: the Mission_achievements table has no rows, so there is no point chest to tap.
+
+        missions.OnClickPtReward(0);                            // 1000 daily points reach the 100-point chest
+        Engine.Until(() => GameInstance.instance.myInfo.my_daily_mission_complete_rewards.Contains("daily_pt_01"));
+        // Its reward popup (RewardProduction) is a prefab: the chest's grey redraw after it is not reached headless.
     }
 
     // B13: ShowLiveList -> Net:LiveEventList fills the list; a row's detail, then OnLiveToInGame -> Net:LiveEventEnter -> GoLiveEvent -> "03.InGame".

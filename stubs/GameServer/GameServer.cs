@@ -211,6 +211,42 @@ public class GameServer
                 ((P_BuySkillSlot.Res)res).change_monetary = Wallet(user, "cash");
                 break;
             }
+            case P_LevelUpSkill.Req skillUp:
+            {
+                // The skill goes up a level; at its Skill row's unlock_level the row's unlock_next_skill joins the account.
+                CharacterInfo_Summary c = user.player.my_characters.Find(x => x.char_id == skillUp.char_id);
+                Skill skill = c == null ? null : c.skill_list.Find(x => x.skill_id == skillUp.skill_id && x.ani_num == skillUp.ani_num);
+                if (skill == null)
+                    return ENET_ERRORCODE.EC_NOT_EXIST_SKILL;
+                skill.level++;
+                var r = (P_LevelUpSkill.Res)res;
+                r.skillinfo = skill;
+                r.change_monetary = Wallet(user, "gold");
+                var row = DataManager.Instance.GetDataTableOnce<Data_SkillInfo>(x => x.char_id == c.char_id && x.skill_id == skill.skill_id && x.skill_anim == skill.ani_num);
+                if (row != null && row.unlock_level == skill.level && !string.IsNullOrEmpty(row.unlock_next_skill))
+                {
+                    string[] next = row.unlock_next_skill.Split('_');
+                    var unlocked = NewSkill(c.char_id, next[1], skill.ctg, int.Parse(next[2]));
+                    c.skill_list.Add(unlocked);
+                    r.unlockSkill.Add(unlocked);
+                }
+                break;
+            }
+            case P_MissionDailyPTReward.Req daily:
+            {
+                // The claimed point slot joins the account's claimed list; the answer carries the whole list.
+                if (!user.player.my_daily_mission_complete_rewards.Contains(daily.complete_slot_id))
+                    user.player.my_daily_mission_complete_rewards.Add(daily.complete_slot_id);
+                ((P_MissionDailyPTReward.Res)res).complete_list = user.player.my_daily_mission_complete_rewards;
+                break;
+            }
+            case P_MissionAchievePTReward.Req achieve:
+            {
+                if (!user.player.my_main_mission_complete_rewards.Contains(achieve.complete_slot_id))
+                    user.player.my_main_mission_complete_rewards.Add(achieve.complete_slot_id);
+                ((P_MissionAchievePTReward.Res)res).complete_list = user.player.my_main_mission_complete_rewards;
+                break;
+            }
             case P_ShopAllList.Req _:
             {
                 // One product per shop list, from the Shop table row of the list's category (else the table's first row).
@@ -318,11 +354,13 @@ public class GameServer
         foreach (DeckChar c in p.my_decks.Find(d => d.deck_num == p.deck_num).deck_characters)
         {
             CharacterInfo_Summary owned = p.my_characters.Find(x => x.char_id == c.char_id);
-            info.equip_characters.Add(new CharacterInfo_Detail
-            {
-                char_id = owned.char_id, level = owned.level, qty = owned.qty, slot = c.slot, racket = new Racket { racket_id = owned.racket_id },
-                head_costume = new Costume { costume_id = owned.head_costume_id }, body_costume = new Costume { costume_id = owned.body_costume_id },
-            });
+            var detail = new CharacterInfo_Detail();
+            detail.BaseCopy(owned);  // with the character's stats
+            detail.slot = c.slot;
+            detail.racket = new Racket { racket_id = owned.racket_id };
+            detail.head_costume = new Costume { costume_id = owned.head_costume_id };
+            detail.body_costume = new Costume { costume_id = owned.body_costume_id };
+            info.equip_characters.Add(detail);
         }
         return info;
     }
@@ -366,18 +404,22 @@ public class GameServer
         p.tutorial = string.Empty;
         p.deck_num = 1;
         var deck = new Deck { deck_num = 1 };
-        p.my_rackets.Add(new Racket { racket_id = "racket_starter_01" });
+        p.my_rackets.Add(new Racket { racket_id = "racket_starter_01", is_starter = true });
         foreach (string id in StartCharacters)
         {
+            // A level-1 character's stats are its Character row's base values, as the client sets them for a new character.
+            var data = DataManager.Instance.GetDataTableOnce<Data_CharacterInfo>(x => x.char_id == id);
             var c = new CharacterInfo_Summary
             {
                 char_id = id, level = 1, qty = 1, slot = deck.deck_characters.Count,
+                atk = data.atk_base, hp = data.hp_base, chance = data.chance_base, accuracy = data.accuracy_base,
                 racket_id = "racket_starter_01", head_costume_id = "head_" + id + "_skin_01", body_costume_id = "body_" + id + "_skin_01",
                 sb_skill_slot = id + "_sb_01", sf_skill_slot = id + "_sf_01", nb_skill_slot_01 = id + "_nb_01", nb_skill_slot_02 = "lock",
                 nf_skill_slot_01 = id + "_nf_01", nf_skill_slot_02 = "lock",
             };
-            foreach (string skill in new[] { "sb", "sf", "nb", "nf" })
-                c.skill_list.Add(new Skill { skill_id = skill, ctg = skill[0] == 's' ? "serve" : "stroke", level = 1, ani_num = 1 });
+            // The skills a character starts with: its Skill rows that need no other skill's level.
+            foreach (Data_SkillInfo row in DataManager.Instance.GetDataTable<Data_SkillInfo>(x => x.char_id == id && x.unlock_target_level == 0))
+                c.skill_list.Add(NewSkill(id, row.skill_id, row.skill_ctg, row.skill_anim));
             p.my_characters.Add(c);
             p.my_costumes.Add(new Costume { costume_id = c.head_costume_id, char_id = id });
             p.my_costumes.Add(new Costume { costume_id = c.body_costume_id, char_id = id });
@@ -386,7 +428,14 @@ public class GameServer
         p.my_decks.Add(deck);
         foreach (string ctg in new[] { "gold", "cash", "daily_pt", "achieve_pt" })
             p.my_monetarys.Add(new MonetaryBase { ctg = ctg, amount = 1000 });
+        foreach (Data_MissionInfo row in DataManager.Instance.GetDataTable<Data_MissionInfo>())
+            p.my_missions.Add(new Mission { mission_id = row.mission_id, mission_ctg = row.mission_ctg });
         return a;
+    }
+
+    static Skill NewSkill(string char_id, string skill_id, string ctg, int ani)
+    {
+        return new Skill { skill_id = skill_id, ctg = ctg, level = 1, ani_num = ani, skill_full_id = char_id + "_" + skill_id + "_" + ani.ToString("D2") };
     }
 
     /// <summary>The characters a new account starts with: rows of the Character table.</summary>
