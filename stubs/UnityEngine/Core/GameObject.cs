@@ -146,7 +146,9 @@ namespace UnityEngine
         public T GetComponentInChildren<T>()
         {
             var list = new List<T>();
-            Engine.CollectInChildren(this, false, list, true);
+            // Active objects only; asked of an object that is itself inactive, its own inactive hierarchy is searched
+            // (the screens read the labels of the tab buttons they have just hidden).
+            Engine.CollectInChildren(this, !activeInHierarchy, list, true);
             return list.Count > 0 ? list[0] : default(T);
         }
 
