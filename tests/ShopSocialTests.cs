@@ -176,10 +176,12 @@ public class ShopSocialTests : IDisposable
         var shop = Make<UISectionShopManagement>("UISectionShopManagement", false);
         shop.animLimitedFlip = new AnimationClip[2];
         shop.LimitedGroup.AddComponent<Animation>();
-        shop.buttons = new UISectionBase.TabInfo[0]; // no tabs: OnInit's tab reset reads labels from the buttons Clear() just hid (reported)
         UIManager.instance.ActiveUi(UiId.UISectionShopManagement);
         Engine.Until(() => shop.shop_enable.activeSelf);
         Assert.NotEmpty(GameInstance.instance.shopInfo.today_product_list);
+        Assert.Equal(0, shop.currIdx);                          // the special tab, as the list arrives
+        Assert.True(shop.specialGroup.activeSelf);
+        Assert.True(shop.buttons[0].button.GetComponentInChildren<CustomOutline>().enabled);
 
         GameInstance.instance.shopInfo.today_product_list[0].sell_count = 3; // one still on sale
         GameInstance.instance.curUTC = 0;
@@ -211,14 +213,15 @@ public class ShopSocialTests : IDisposable
         UnityEngine.Object.Destroy(shop.gameObject);
     }
 
-    // B12: the Daily tab (OnClickDailyMission) lists the account's missions and point chests; a finished mission's reward
-    // button (OnClickMissionBtn) -> Net:MissionReward; a reached point chest (OnClickPtReward) -> Net:MissionDailyPTReward.
+    // B12: Button_Mission opens the missions on the Daily tab (OnClickDailyMission: missions and point chests); a finished
+    // mission's reward button (OnClickMissionBtn) -> Net:MissionReward; a reached point chest (OnClickPtReward) -> Net:MissionDailyPTReward.
     [Fact]
     public void B12_AFinishedMissionsRewardAndAPointChestAreClaimed()
     {
         Lobby("lobby2-mission");
         GameInstance.instance.myInfo.my_missions.Find(m => m.mission_ctg == "daily").cur_complete_count = 1; // played, reward not taken
-        var missions = Make<UISectionMissionManagement>("UISectionMissionManagement"); // shown (the tab handlers need no OnInit)
+        Make<PostProcessEffect>("PostProcessEffect");
+        var missions = Make<UISectionMissionManagement>("UISectionMissionManagement", false);
         missions.scrollView = Scroll<UIMissionElement>(missions);
         missions.pt_reward_group = new List<UISectionMissionManagement.PT_under_group> { new UISectionMissionManagement.PT_under_group {
             reward_obj = Child(missions.gameObject, "chest"), box_icon = Child(missions.gameObject, "box").AddComponent<Image>(),
@@ -226,8 +229,10 @@ public class ShopSocialTests : IDisposable
         missions.pt_reward_arrow = new List<RectTransform> { Child(missions.gameObject, "arrow").AddComponent<RectTransform>() };
         missions.reward_element = new List<rewardElement> { Make<rewardElement>("big_reward") };
         missions.prevent_Layer.SetActive(false); // as the list leaves it
+        UIManager.instance.ActiveUi(UiId.UISectionMissionManagement);
 
-        missions.OnClickDailyMission();
+        Assert.Equal(0, missions.currIdx);                      // the Daily tab
+        Assert.True(missions.daily_on.activeSelf);
         Assert.Equal("100PT", missions.pt_reward_group[0].pt_text.text);  // the daily_pt chest of Mission_achievements
         var row = Array.Find(missions.scrollView.GetComponentsInChildren<UIMissionElement>(), e => e.index == 0);
         Assert.Equal("mission_daily_01", row._missionInfo.mission_id);
@@ -316,12 +321,12 @@ public class ShopSocialTests : IDisposable
         Lobby("lobby2-rank");
         GameInstance.instance.myInfo.league_rank = 0;
         var season = Make<UISectionSeasonManagement>("UISectionSeasonManagement", false);
-        season.buttons = new UISectionBase.TabInfo[0]; // no tabs: OnInit's tab reset reads labels from the buttons Clear() just hid (reported)
         season.season_scroll_view = Scroll<UISeasonRankElement>(season);
         Make<UISectionUserProfileManagement>("UISectionUserProfileManagement", false);
         UIManager.instance.ActiveUi(UiId.UISectionSeasonManagement);
         Engine.Until(() => season.active_group.activeSelf);
         Assert.Equal(1, GameInstance.instance.myInfo.league_rank);
+        Assert.Equal(0, season.currIdx);                                  // the league tab
         season.OnClickMyProfile();
         Engine.Until(() => UIManager.instance.GetCurrUiId() == UiId.UISectionUserProfileManagement);
         Assert.NotNull(UI_top.instance.user_profile_info);
@@ -347,15 +352,40 @@ public class ShopSocialTests : IDisposable
         UnityEngine.Object.Destroy(canvas);
     }
 
-    // B17: OnClickSearchbtn -> Net:SearchFriend; a request row's accept button (OnClickFriendsListEntry) -> Net:FriendAccept makes a friend.
+    /// <summary>Button_Social opens the social section: OnInit -> Net:SocialInfo, then the tabs as the club state allows.</summary>
+    static UISectionSocialManagement Social()
+    {
+        var social = Make<UISectionSocialManagement>("UISectionSocialManagement", false);
+        social.club_join_scroll_view = Scroll<UIClubJoinElement>(social);
+        social.club_search_scroll_view = Scroll<UIClubSearchElement>(social);
+        social.user_search_scroll_view = Scroll<UIUserSearchElement>(social);
+        social.friends_scroll_view = Scroll<UIFriendsElement>(social);
+        foreach (GameObject tab in new[] { social.user_search_tab, social.club_search_tab }) // the search's user/club sub-tabs
+        {
+            tab.AddComponent<Image>();
+            Child(tab, "label").AddComponent<Text>().gameObject.AddComponent<CustomOutline>();
+        }
+        UIManager.instance.ActiveUi(UiId.UISectionSocialManagement);
+        Engine.Until(() => social.active_group.activeSelf);
+        return social;
+    }
+
+    /// <summary>A tab button's click, as UICustomButton fires it.</summary>
+    static void Tab(UISectionBase section, int i)
+    {
+        UICustomButton.current = section.buttons[i].button;
+        section.buttons[i].button.onCustomClick.Invoke();
+    }
+
+    // B17: the Search tab (user sub-tab: Net:RecommendFriendList), OnClickSearchbtn -> Net:SearchFriend; on the Friends tab
+    // a request row's accept button (OnClickFriendsListEntry) -> Net:FriendAccept makes a friend.
     [Fact]
     public void B17_FriendsAreSearchedAndARequestIsAccepted()
     {
         Lobby("lobby2-friend");
-        var social = Make<UISectionSocialManagement>("UISectionSocialManagement", false);
-        social.user_search_scroll_view = Scroll<UIUserSearchElement>(social);
-        social.friends_scroll_view = Scroll<UIFriendsElement>(social);
-        Set(social, "clubOruser_check", true);
+        var social = Social();
+        Tab(social, 3);
+        Engine.Until(() => Served("RecommendFriendList"));
         social.clubOruser_nick.text = social.frinedOrclub_search_inputfield.text = "someone";
         social.OnClickSearchbtn();
         Engine.Until(() => social.frinedOrclub_search_inputfield.text == string.Empty);
@@ -365,21 +395,23 @@ public class ShopSocialTests : IDisposable
         mine.my_friends.Clear();
         mine.res_friends.Clear();
         mine.res_friends.Add(new FriendInfo { user_seq = 0 });
-        social.OnClickFriends();
+        Tab(social, 2);
         UICustomButton.current = Make<UICustomButton>("user_add_member_btn");
         social.OnClickFriendsListEntry(social.friends_scroll_view.GetComponentsInChildren<UIFriendsElement>(true)[1].gameObject, 1);
         Engine.Until(() => mine.my_friends.Count == 1);
         Assert.Empty(mine.res_friends);
     }
 
-    // B18: OnClickClubCreateBtn (confirmed) -> Net:CreateClub joins the new club; a join request's refuse button -> Net:ClubJoinReject.
+    // B18: the social section opens on Club join (Net:ClubList); on the Club create tab OnClickClubCreateBtn (confirmed)
+    // -> Net:CreateClub joins the new club; a join request's refuse button -> Net:ClubJoinReject.
     [Fact]
     public void B18_AClubIsCreatedAndAJoinRequestRefused()
     {
         Lobby("lobby2-club");
         GameInstance.instance.mySocialInfo.club_state = 0;
-        var social = Make<UISectionSocialManagement>("UISectionSocialManagement", false);
-        Set(social, "shop_data", DataManager.Instance.GetDataTableOnce<Data_ShopInfo>(x => x.shop_id == "create_club")); // what OnEnableUI reads
+        var social = Social();
+        Engine.Until(() => Served("ClubList"));             // the Club join tab
+        Tab(social, 1);
         social.club_create_name.text = "Lobby2";
         PopupOk(() => social.OnClickClubCreateBtn());
         Engine.Until(() => GameInstance.instance.mySocialInfo.club_state == 2);

@@ -287,13 +287,14 @@ public class GameServer
             }
             case P_RankingList.Req _:
             {
-                // The player's own row in both lists.
-                var row = new UserRankInfo { rank = 1, user_seq = user.player.user_seq, nick = user.player.nick, country = user.player.country, fan = user.player.exp };
+                // The player's own row in both lists, in league tier 1 of season 1 ("<version>_<tier>_<season>").
+                var row = new UserRankInfo { rank = 1, user_seq = user.player.user_seq, nick = user.player.nick, country = user.player.country, fan = user.player.exp, tier = user.player.level };
                 var r = (P_RankingList.Res)res;
                 r.league_ranking.Add(row);
                 r.total_ranking.Add(row);
                 r.my_total_rank = 1;
                 r.total_user = accounts.Count;
+                r.season_id = "s1_1_1";
                 break;
             }
             case P_ClubProfile.Req club:
