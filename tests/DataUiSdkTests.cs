@@ -52,11 +52,11 @@ public class DataUiSdkTests
         GameInstance.instance.tomorrowUTC = 2000;
         try
         {
-            ClockManager.instance.SetServerTime(1000);
+            GameInstance.instance.curUTC = 1000;                    // the server time the last answer brought
             PauseAndResume(gm);
             Assert.True(gm.keep_alive_check);                       // same day: nothing
 
-            ClockManager.instance.SetServerTime(2000);
+            GameInstance.instance.curUTC = 2000;
             // OverTimePopup stops the keep-alive, then pushes its popup, whose prefab is not here.
             Assert.IsType<ArgumentException>(Record.Exception(() => PauseAndResume(gm)).GetBaseException());
             Assert.False(gm.keep_alive_check);
@@ -93,7 +93,6 @@ public class DataUiSdkTests
         Assert.Equal(new[] { "3", "" }, args);
         Assert.Equal("Use 3 backhand skills\n", GameUtil.GetLiveNotices(new[] { "live_cond_desc_07", "", "" }, args));
         Assert.Equal("\n", GameUtil.GetLiveNotices(new[] { "live_cond_desc_07", "" }, new string[0]));   // too few args
-        Assert.Equal("no_such_key", DataManager.Instance.TranslateKeyArgs(LANGUAGE_TYPE.ENGLISH, UI_TEXT_TYPE.SYSTEM, "no_such_key"));
     }
 
     // ---- issue 6: UI framework ----
@@ -129,18 +128,26 @@ public class DataUiSdkTests
     }
 
     [Fact]
-    public void ALabelShowsItsLanguageRowWithItsArguments()
+    public void TheQuitPopupFillsItsLabelsFromTheLanguageRowsWithItsArguments()
     {
         Engine.Boot();
-        var label = new GameObject("Label").AddComponent<MultiLanguageLabel>();
-        label.SetText("Time_day", 3);
-        Assert.Equal("3d ", label.text);
-        label.SetText("UI_Confirm");
-        Assert.Equal("OK", label.text);
-        label.SetText("no_such_key");
-        Assert.Equal("no_such_key", label.text);
-        label.SetText(string.Empty);
-        Assert.Equal(string.Empty, label.text);
+        var go = new GameObject("Popup_Quit");
+        go.SetActive(false);                                  // its Build alone, as PopupManager calls it
+        var popup = go.AddComponent<Popup_Quit>();
+        popup.title = go.AddComponent<MultiLanguageLabel>();
+        popup.content = new GameObject("content").AddComponent<MultiLanguageLabel>();
+        popup.content_param = new GameObject("content_param").AddComponent<MultiLanguageLabel>();
+        popup.secondbtn_txt = new GameObject("secondbtn_txt").AddComponent<MultiLanguageLabel>();
+
+        popup.Build(new Popup.QuitButton { Title = "UI_Confirm", Message = "Time_day", S_First_Param = "no_such_key", SecondBtn_Txt = "" });
+        Assert.Equal("OK", popup.title.text);
+        Assert.Equal("no_such_key", popup.content_param.text);   // a key with no row shows as it is
+        Assert.Equal("no_such_keyd ", popup.content.text);       // ... and is filled into the message's row
+        Assert.Equal(string.Empty, popup.secondbtn_txt.text);
+
+        popup.Build(new Popup.QuitButton { Message = "Time_day", S_First_Param = "3", S_Second_Param = "x" });
+        Assert.Equal("3d ", popup.content.text);                 // two parameters go in raw
+        UnityEngine.Object.Destroy(go);
     }
 
     [Fact]

@@ -11,7 +11,7 @@ using Xunit;
 /// <summary>
 /// The foundation the jobs rest on, through the first commit's own code: Singleton, GameUtil.AddChild,
 /// CoroutineUtil, the P_* round trip through NetManager, PlayerOption over PlayerPrefs, judgement arithmetic,
-/// TEAM's sides, ENET_ERRORCODE success/error in a NetInterfaceApi callback, Vibration.
+/// TEAM's sides, ENET_ERRORCODE success/error in a NetInterfaceApi callback, the match status vibration.
 /// </summary>
 public class FoundationTests
 {
@@ -188,28 +188,42 @@ public class FoundationTests
     }
 
     [Fact]
-    public void VibratePlayPlaysTheDataVibRowAndNothingForAnUnknownId()
+    public void TheMatchStatusMessageVibratesItsDataVibRowAndARallyOnlyOnce()
     {
         Engine.Boot();
+        var go = new GameObject("UI_InGameManager");
+        go.SetActive(false);                                  // the HUD's status step alone
+        var hud = go.AddComponent<UI_InGameManager>();
         int pulses = 0;
         Application.LogCallback count = (text, stack, type) => { if (text == "Handheld.Vibrate") pulses++; };
         Application.logMessageReceived += count;
         try
         {
-            Vibration.VibratePlay(99);
+            hud.SetStatusMessage(ATTACK_PATTERN.SERVE);
             Engine.Frames(2);
             Assert.Equal(0, pulses);
 
             int loop = int.Parse(DataManager.Instance.GetData<Data_VibInfo>(7).loop);
-            Vibration.VibratePlay(7);
+            hud.SetStatusMessage(ATTACK_PATTERN.LEADER_SKILL_FIRST);   // Data_Vib row 7
             Engine.Until(() => pulses >= loop);
             System.Threading.Thread.Sleep(300);
             Engine.Frames(5);
             Assert.Equal(loop, pulses);
+
+            hud.SetStatusMessage(ATTACK_PATTERN.RALLY);                // row 9, then the rally holds every later message
+            Engine.Until(() => pulses > loop);
+            System.Threading.Thread.Sleep(300);
+            Engine.Frames(5);
+            int afterRally = pulses;
+            hud.SetStatusMessage(ATTACK_PATTERN.LEADER_SKILL_FIRST);
+            System.Threading.Thread.Sleep(300);
+            Engine.Frames(5);
+            Assert.Equal(afterRally, pulses);
         }
         finally
         {
             Application.logMessageReceived -= count;
+            UnityEngine.Object.Destroy(go);
         }
     }
 }
