@@ -9,7 +9,8 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Lobby jobs B11-B20: shop (with the IAP cash path), missions, live events, league, season, friends, clubs, profiles.</summary>
+/// <summary>Lobby jobs B11-B20: shop (with the IAP cash path), missions, live events, league, season, friends, clubs, profiles;
+/// and the lobby phases of the tutorial (C4).</summary>
 public class ShopSocialTests : IDisposable
 {
     /// <summary>The requests of the running test, passed on to the game-server stand-in.</summary>
@@ -312,6 +313,38 @@ public class ShopSocialTests : IDisposable
             reveal.AnimEvent_Impact(impact); // the reveal animation's events
         Engine.Until(() => SceneManager.GetActiveScene().name == "03.InGame");
         Assert.Equal(GAME_TYPE.LEAGUE, GameManager.instance.gameType);
+    }
+
+    // C4 lobby phases: a guide step's TutorialComplete action sends the phases done; its Custom "league" action
+    // -> MatchingProcess(isTutorial) -> Net:StartLeague -> reveal -> GoTutorial(enemy) -> scenario "tutorial_2".
+    [Fact]
+    public void C4_TheLobbyGuideSendsItsProgressAndItsLeagueStepStartsTheSecondTutorial()
+    {
+        Lobby("lobby2-guide");
+        var guide = Root("_GuideManager");                          // the "Guide/GuideManager" prefab's object
+        guide.SetActive(false);
+        guide.AddComponent<GuideManager>().guideSettings = new List<GuideSetting>();
+        guide.SetActive(true);
+        GuideManager.SetGuideMode(true, false);
+        GuideManager.ClearRequestPhases();
+        GuideManager.AddRequestPhases("tutorial_05");
+        GuideManager.DoAction(GuideActionKind.TutorialComplete);
+        Engine.Until(() => Served("TutorialComplete"));
+        Assert.Contains("tutorial_05", rec.Body("TutorialComplete"));
+
+        GameInstance.instance.season_end_time = DateTimeOffset.UtcNow.AddDays(1).ToUnixTimeSeconds();
+        var matching = Make<UISectionSMatchingManagement>("UISectionSMatchingManagement");
+        var reveal = matching.gameObject.AddComponent<Sfx>();
+        for (int i = 1; i <= 3; i++) Child(matching.gameObject, "enemy" + i);
+        GuideManager.DoAction(GuideActionKind.Custom, "league");
+        Engine.Until(() => reveal.eventCallback != null, 0.1f);     // StartLeague answered, then the 4 s wait
+        Assert.Contains("\"isTutorial\":true", rec.Body("StartLeague"));
+        foreach (string impact in new[] { "0", "1", "2", "3" })
+            reveal.AnimEvent_Impact(impact);                          // the reveal animation's events
+        Engine.Until(() => SceneManager.GetActiveScene().name == "03.InGame");
+        Assert.Equal(GAME_TYPE.TUTORIAL, GameManager.instance.gameType);
+        Assert.Equal("tutorial_2", GameManager.instance.GetMyTeam().GetActiveCPlayer().remoteAttacks_now.game_title);
+        GuideManager.SetGuideMode(false, false);
     }
 
     // B15: Button_Achivement -> OnInit -> Net:RankingList (my row sets my league rank); OnClickMyProfile -> Net:UserProfile -> the profile section.
