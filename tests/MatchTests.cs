@@ -187,7 +187,7 @@ public class MatchTests : System.IDisposable
         Call(mgr, "InputControllerNormal", hit, P_DIRECTION.BACKHAND, mgr.team[TEAM.A]);
         Call(mgr, "InputControllerNormal", miss, P_DIRECTION.FOREHAND, mgr.team[TEAM.A]);
         Assert.Equal(P_DIRECTION.BACKHAND, hit.judge_direction);
-        Assert.NotEqual(JUDGEMENT.FAIL, hit.judge);                     // a press at the guide's centre
+        Assert.Equal(JUDGEMENT.PERFECT, hit.judge);                     // a press at the guide's centre
         Assert.Equal(JUDGEMENT.FAIL, miss.judge);
         Assert.Equal(JUDGEMENT_FAIL.DIRECTION, miss.fail_reason);
     }
