@@ -284,23 +284,16 @@ public class DataUiSdkTests
         return go;
     }
 
-    static T Child<T>(GameObject parent, string name) where T : Component
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform, false);
-        return go.AddComponent<T>();
-    }
-
     /// <summary>The lobby top bar with the fields its setters write.</summary>
     static UI_top NewTopBar()
     {
         GameObject go = Inactive("UI_top");
         UI_top top = go.AddComponent<UI_top>();
-        top.player_tier = Child<Image>(go, "tier");
-        top.player_fan = Child<Text>(go, "fan");
-        top.player_rank = Child<Text>(go, "rank");
-        top.txtGold = Child<Text>(go, "gold");
-        top.txtCash = Child<Text>(go, "cash");
+        top.player_tier = Layout.Child(go, "tier").AddComponent<Image>();
+        top.player_fan = Layout.Child(go, "fan").AddComponent<Text>();
+        top.player_rank = Layout.Child(go, "rank").AddComponent<Text>();
+        top.txtGold = Layout.Child(go, "gold").AddComponent<Text>();
+        top.txtCash = Layout.Child(go, "cash").AddComponent<Text>();
         top.main_section_top_line = new GameObject("main_line");
         top.other_section_top_line = new GameObject("other_line");
         go.SetActive(true);
@@ -325,13 +318,7 @@ public class DataUiSdkTests
     {
         GameObject go = new GameObject(typeof(T).Name);
         T screen = go.AddComponent<T>();
-        for (int i = 0; i < screen.buttons.Length; i++)
-        {
-            UICustomButton button = Child<UICustomButton>(go, "tab" + i);
-            button.gameObject.AddComponent<Image>();
-            Child<MultiLanguageLabel>(button.gameObject, "label").gameObject.AddComponent<CustomOutline>();
-            screen.buttons[i] = new UISectionBase.TabInfo { button = button };
-        }
+        Layout.Tabs(screen);
         return screen;
     }
 }

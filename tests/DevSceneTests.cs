@@ -4,6 +4,7 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Layout;
 
 /// <summary>
 /// The developer test scenes: each scene's component laid out with the fields its scene wires, then
@@ -25,20 +26,6 @@ public class DevSceneTests
         return c;
     }
 
-    /// <summary>Fills every unset public Component/GameObject field with a new object, as a scene holds them.</summary>
-    static T Wired<T>(T c) where T : Component
-    {
-        foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
-        {
-            if (f.GetValue(c) is UnityEngine.Object o && o != null) continue;
-            if (f.FieldType == typeof(GameObject))
-                f.SetValue(c, Child(c, f.Name));
-            else if (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract)
-                f.SetValue(c, f.FieldType == typeof(Transform) ? Child(c, f.Name).transform : Child(c, f.Name).AddComponent(f.FieldType));
-        }
-        return c;
-    }
-
     /// <summary>A scene of its own, as each developer scene is: what earlier scenes left is gone.</summary>
     static void Fresh(string scene)
     {
@@ -50,27 +37,10 @@ public class DevSceneTests
     /// <summary>The table, ball and camera objects of the match scenes.</summary>
     static TableTemplate Table()
     {
-        var table = Scene<TableTemplate>(t => Wired(t));
+        var table = Scene<TableTemplate>(t => Wire(t));
         Scene<BallManager>();
         Scene<CameraMamanger>(c => c.gameObject.AddComponent<Camera>());
         return table;
-    }
-
-    static GameObject Child(Component parent, string name)
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform);
-        return go;
-    }
-
-    static object Call(object o, string method, params object[] args)
-    {
-        return o.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(o, args);
-    }
-
-    static object Get(object o, string field)
-    {
-        return o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
     }
 
     /// <summary>Runs a and returns the errors and exceptions logged meanwhile.</summary>
@@ -121,7 +91,7 @@ public class DevSceneTests
     [Fact]
     public void MultiLanguageLabelTestShowsTheTranslatedHourText()
     {
-        var scene = Scene<MultiLanguageLabelTest>(s => Wired(s));
+        var scene = Scene<MultiLanguageLabelTest>(s => Wire(s));
         Assert.False(string.IsNullOrEmpty(scene.label.text));
         Assert.NotEqual("Time_hour", scene.label.text);
     }
@@ -129,7 +99,7 @@ public class DevSceneTests
     [Fact]
     public void ButtonTestLabelShowsThePressStateAndSemiHoldRatio()
     {
-        var scene = Scene<ButtonTest>(s => Wired(s));
+        var scene = Scene<ButtonTest>(s => Wire(s));
         scene.checker.OnPointerDown(new UnityEngine.EventSystems.PointerEventData(null));
         Engine.Frames(90);                                                         // 1.5 s: past semi (1 s), short of hold (2 s)
         Assert.Equal("SemiHold1", scene.t.text);
@@ -165,7 +135,7 @@ public class DevSceneTests
     [Fact]
     public void LiveConditionTestCountsBackhandSkillsToTheCommon07Goal()
     {
-        var scene = Scene<LiveConditionTest>(s => Wired(s));
+        var scene = Scene<LiveConditionTest>(s => Wire(s));
         var list = (ConditionSumList)Get(scene, "list");
         TEAM team;
         for (int i = 0; i < 2; i++)
@@ -187,7 +157,7 @@ public class DevSceneTests
         Engine.Frames(2);
         var scene = Scene<IAPTest>(s =>
         {
-            Wired(s);
+            Wire(s);
             s.buttonText = new[] { new GameObject("price1").AddComponent<Text>() };
             s.product_id = new[] { "g_cash_01" };
         });
@@ -203,7 +173,7 @@ public class DevSceneTests
     {
         Engine.Boot();
         var auth = Scene<Auth_Behaviour>();
-        var scene = Scene<AuthTest>(s => { Wired(s); s.auth_Behaviour = auth; s.googleText.text = "none"; });
+        var scene = Scene<AuthTest>(s => { Wire(s); s.auth_Behaviour = auth; s.googleText.text = "none"; });
         bool? reported = null;
         scene.OnClickGoogleLogin();
         var cb = auth.OnProgressAuth;
@@ -222,7 +192,7 @@ public class DevSceneTests
     public void UITestAndSfxTestImpactEventsToggleTheirEffects()
     {
         var swing = new GameObject("swing").AddComponent<Sfx>();
-        var trail = Child(swing, "trail");
+        var trail = Child(swing.gameObject, "trail");
         trail.SetActive(false);
         Scene<UITest>(s => s.swingTest = swing);
         swing.AnimEvent_Impact("0");
@@ -231,7 +201,7 @@ public class DevSceneTests
         Assert.False(trail.activeSelf);
 
         var effect = new GameObject("passive").AddComponent<Sfx>();
-        Child(effect, "icon").AddComponent<ParticleSystem>();
+        Child(effect.gameObject, "icon").AddComponent<ParticleSystem>();
         effect.gameObject.SetActive(false);
         var sfxTest = Scene<SfxTest>(s => { s.uiSfxTest = swing; s._passiveEffectTransform = effect.transform; });
         int ran = 0;
@@ -337,7 +307,7 @@ public class DevSceneTests
     {
         Fresh("InGameUiTest");
         Table();
-        var ui = Scene<UI_InGameManager>(u => Wired(u));
+        var ui = Scene<UI_InGameManager>(u => Wire(u));
         var scene = Scene<InGameUiTest>();
         // Start stops at the first ClientPlayer.BuildCharacters (the character model prefab is absent headless).
         var team = GameManager.instance.team;
@@ -364,7 +334,7 @@ public class DevSceneTests
     {
         Fresh("AttackTest");
         var table = Table();
-        var scene = Scene<AttackTest>(s => Wired(s));
+        var scene = Scene<AttackTest>(s => Wire(s));
         // Start stops at SetCostume -> SetCharacter (the character model prefab is absent headless),
         // before the dropdowns that PlayAttack reads are filled.
         Assert.Same(table, Get(scene, "_table"));
@@ -379,7 +349,7 @@ public class DevSceneTests
     {
         Fresh("AnimationTest");
         var table = Table();
-        var scene = Scene<AnimationTestManager>(s => Wired(s));
+        var scene = Scene<AnimationTestManager>(s => Wire(s));
         // Start stops at SetCharacter (the character model prefab is absent headless), before the dropdowns are filled.
         Assert.False(table.centerTable.activeSelf);
         var character = (CharacterBase)Get(scene, "_testChar");
@@ -393,7 +363,7 @@ public class DevSceneTests
         Fresh("HitControllerTest");
         Table();
         var hit = Scene<InGame_HitController>();
-        var scene = Scene<HitControllerTest>(s => Wired(s));
+        var scene = Scene<HitControllerTest>(s => Wire(s));
         // Start takes "pang"'s random costume, racket and skills from the tables, then stops at SetCostume -> SetCharacter
         // (the character model prefab is absent headless).
         Assert.Equal("pang", ((Character)Get(scene, "_testChar")).char_Id);
@@ -407,7 +377,7 @@ public class DevSceneTests
     {
         Fresh("SkillPreviewTest");
         var table = Table();
-        var preview = Scene<SkillPreviewUi>(u => Wired(u));
+        var preview = Scene<SkillPreviewUi>(u => Wire(u));
         Scene<SkillPreviewTest>();
         Assert.False(preview.Panel_SkillPreview.gameObject.activeSelf);
         Assert.False(table.centerTable.activeSelf);
@@ -423,9 +393,9 @@ public class DevSceneTests
         Fresh("MatchingUiTest");
         EffectScreenController._ScreenEventQueue.Clear();                                        // a stalled fade left by another test's scene
         var canvas = new GameObject("MainCanvas") { tag = "MainCanvas" };
-        var matching = Wired(Child(canvas.transform, "Matching").AddComponent<UISectionSMatchingManagement>());
+        var matching = Wire(Child(canvas, "Matching").AddComponent<UISectionSMatchingManagement>());
         matching.livePlayerInfo = new GameObject[0];
-        for (int i = 0; i < matching.buttons.Length; i++) matching.buttons[i] = new UISectionBase.TabInfo { button = Child(matching, "tab" + i).AddComponent<UICustomButton>() };
+        Tabs(matching);
         matching.gameObject.SetActive(false);
         Scene<MatchingUiTest>();
         Engine.Until(() => UIManager.instance.GetCurrUi() == matching);

@@ -89,6 +89,15 @@ public static class Engine
         }
     }
 
+    /// <summary>Sends through a NetInterfaceApi call and runs frames until its callback has the answer.</summary>
+    public static T Answer<T>(Action<Action<T>> send) where T : class
+    {
+        T res = null;
+        send(r => res = r);
+        Until(() => res != null);
+        return res;
+    }
+
     public static void Frames(int n, float dt = 1f / 60f)
     {
         for (int i = 0; i < n; i++)

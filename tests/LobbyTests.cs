@@ -7,127 +7,18 @@ using Network.Protocols;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Layout;
 
 /// <summary>Lobby jobs B1-B10 in scene "02.Main", on objects the scene would hold.</summary>
 public class LobbyTests
 {
-    // ---- scene helpers ----
+    // ---- scene helpers (Layout: the objects "02.Main" would hold) ----
 
-    /// <summary>Signs in, loads an empty "02.Main" and creates what the lobby's handlers reach for.</summary>
+    /// <summary>Signs in, then lays out what the lobby's handlers reach for.</summary>
     static void Lobby(string account)
     {
         Engine.SignIn(account);
-        // Each test's scene objects go away before the next (the engine's own objects stay).
-        roots.ForEach(UnityEngine.Object.Destroy);
-        roots.Clear();
-        Engine.Frames(1);
-        UIManager.instance.SingleTonInit();
-        canvas = Root("MainCanvas");
-        canvas.tag = "MainCanvas";
-        Make<UI_top>("UI_top");
-        var bg = Make<UI_SectionBgChang>("SectionBg");
-        bg.section_control_bg = new List<UI_SectionBgChang.SectionControlBG>();
-        for (int i = 0; i < 8; i++)
-            bg.section_control_bg.Add(new UI_SectionBgChang.SectionControlBG { section_obj = new GameObject("bg" + i, typeof(Image)) });
-        Make<OutGameGuideManager>("OutGameGuideManager").table_info = new OutGameGuideManager.OutGameGuideTable[0];
-    }
-
-    /// <summary>A component on an inactive object whose null GameObject/Component fields get objects first, then woken.</summary>
-    static readonly List<GameObject> roots = new List<GameObject>();
-    static GameObject canvas;
-
-    static GameObject Root(string name)
-    {
-        var go = new GameObject(name);
-        roots.Add(go);
-        return go;
-    }
-
-    static T Make<T>(string name, bool active = true) where T : Component
-    {
-        var go = typeof(UiCtrl).IsAssignableFrom(typeof(T)) ? Child(canvas, name) : Root(name);
-        go.SetActive(false);
-        T c = Wire(go.AddComponent<T>());
-        if (c is UISectionBase)
-            for (int i = 0; i < ((UISectionBase)(object)c).buttons.Length; i++)
-                ((UISectionBase)(object)c).buttons[i] = new UISectionBase.TabInfo { button = Child(go, "tab" + i).AddComponent<UICustomButton>() };
-        go.SetActive(active);
-        return c;
-    }
-
-    /// <summary>Gives the null GameObject/Component fields objects (a list field gets a scroll list).</summary>
-    static T Wire<T>(T c) where T : Component
-    {
-        foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
-        {
-            if (f.GetValue(c) != null && !(f.GetValue(c) is UnityEngine.Object && (UnityEngine.Object)f.GetValue(c) == null))
-                continue;
-            if (f.FieldType == typeof(GameObject))
-                f.SetValue(c, Child(c.gameObject, f.Name));
-            else if (f.FieldType == typeof(DynamicScrollView))
-                f.SetValue(c, ScrollList(f.Name));
-            else if (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract)
-                f.SetValue(c, Child(c.gameObject, f.Name).AddComponent(f.FieldType));
-        }
-        return c;
-    }
-
-    /// <summary>A scroll list as the scene holds it: viewport, content and a cell prototype (with its item component).</summary>
-    static DynamicScrollView ScrollList(string name, Type item = null)
-    {
-        var go = Root(name);
-        go.SetActive(false);
-        var view = go.AddComponent<DynamicVScrollView>();
-        var rect = go.GetComponent<ScrollRect>();
-        rect.viewport = Child(go, "Viewport").AddComponent<RectTransform>();
-        rect.content = Child(rect.viewport.gameObject, "Content").AddComponent<RectTransform>();
-        var cell = Child(go, "Cell");
-        view.itemPrototype = cell.AddComponent<RectTransform>();
-        if (item != null)
-            Wire((Component)cell.AddComponent(item));
-        go.SetActive(true);
-        return view;
-    }
-
-    /// <summary>The popup a handler queued last (its prefab does not exist headless), taken off the queue.</summary>
-    static T Queued<T>() where T : PopupData
-    {
-        var queue = (List<PopupData>)typeof(PopupManager).GetField("_dialogQueue", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(PopupManager.Instance);
-        var popup = (T)queue[queue.Count - 1];
-        queue.RemoveAt(queue.Count - 1);
-        return popup;
-    }
-
-    static GameObject Child(GameObject parent, string name)
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform);
-        return go;
-    }
-
-    static object Call(object target, string method, params object[] args)
-    {
-        return target.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, args);
-    }
-
-    static LobbyManager MakeLobbyManager()
-    {
-        var go = Root("LobbyManager");
-        go.SetActive(false);
-        var lm = go.AddComponent<LobbyManager>();
-        lm.charPos = new[] { Child(go, "p0").transform, Child(go, "p1").transform, Child(go, "p2").transform };
-        lm.setPos = new[] { Child(go, "s0").transform, Child(go, "s1").transform, Child(go, "s2").transform };
-        Make<UISectionMainManagement>("UISectionMainManagement", false);
-        go.SetActive(true);
-        return lm;
-    }
-
-    static T Answer<T>(Action<Action<T>> send) where T : ResCallbackBase
-    {
-        T res = null;
-        send(r => res = r);
-        Engine.Until(() => res != null);
-        return res;
+        Layout.Lobby();
     }
 
     static CharacterInfo_Summary Char(string id)
@@ -141,7 +32,7 @@ public class LobbyTests
     public void B1_TheLobbyOpensOnTheMainSectionWithTheDeckAndTopBarAndRunsQueuedEvents()
     {
         Lobby("lobby1-hub");
-        LobbyManager lm = MakeLobbyManager();
+        LobbyManager lm = Layout.LobbyManager();
         Engine.Frames(2);
         Assert.Equal(UiId.UISectionMainManagement, UIManager.instance.GetCurrUiId());
         // (The deck's 3D characters need their model prefabs, which do not exist headless.)
@@ -159,7 +50,7 @@ public class LobbyTests
     {
         Lobby("lobby1-nick");
         Assert.Contains("#new#", GameInstance.instance.myInfo.nick);
-        MakeLobbyManager();
+        Layout.LobbyManager();
         Engine.Frames(1);
         var lobby = Make<UILobby>("UILobby");
         Make<Popup_NickName>("Popup_NickName").changNickName.text = "Racketeer";
@@ -173,7 +64,7 @@ public class LobbyTests
     public void B3_MyProfileButtonAsksUserProfileAndOpensTheProfileSection()
     {
         Lobby("lobby1-profile");
-        MakeLobbyManager();
+        Layout.LobbyManager();
         Engine.Frames(1);
         Make<UISectionUserProfileManagement>("UISectionUserProfileManagement", false);
 
@@ -186,7 +77,7 @@ public class LobbyTests
     public void B4_OptionsOpenFromTheMainSectionAndTheFpsToggleShowsTheCounter()
     {
         Lobby("lobby1-options");
-        MakeLobbyManager();
+        Layout.LobbyManager();
         Engine.Frames(1);
         var options = Make<UISectionOptionManagement>("UISectionOptionManagement", false);
         options.PostProcessToggle = new Toggle[0];
@@ -206,7 +97,7 @@ public class LobbyTests
     public void B5_TheHelpButtonShowsTheCurrentSectionsPagesOneAfterAnother()
     {
         Lobby("lobby1-help");
-        MakeLobbyManager();
+        Layout.LobbyManager();
         Engine.Frames(1);
         var pages = new List<GameObject> { Root("page1"), Root("page2") };
         pages.ForEach(p => p.SetActive(false));
@@ -226,8 +117,8 @@ public class LobbyTests
         Lobby("lobby1-team");
         var team = Make<UISectionTeamManagement>("UISectionTeamManagement", false);
         // What OnEnableUI keeps on entry: a copy of the decks and the deck number.
-        SetField(team, "cloneDeck", GameInstance.instance.myInfo.my_decks.ConvertAll(d => d.Clone()));
-        SetField(team, "init_deck_num", 1);
+        Set(team, "cloneDeck", GameInstance.instance.myInfo.my_decks.ConvertAll(d => d.Clone()));
+        Set(team, "init_deck_num", 1);
         List<DeckChar> deck = GameInstance.instance.myInfo.my_decks[0].deck_characters;
         deck[0].char_id = "cena";
         deck[2].char_id = "yuna";
@@ -238,10 +129,6 @@ public class LobbyTests
         Assert.Equal("cena", GameInstance.instance.myInfo.my_decks[0].deck_characters[0].char_id);
     }
 
-    static void SetField(object target, string name, object value)
-    {
-        target.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
-    }
 
     /// <summary>The character screen as OnEnableUI leaves it for a character of the deck.</summary>
     static UISectionCharacterManagement CharacterScreen(string charId)
@@ -254,7 +141,7 @@ public class LobbyTests
         cm._selectedRacket = cm.treatChar.racket_id = c.racket_id;
         cm._selectedCostume_head = cm.treatChar.costume_head_Id = c.head_costume_id;
         cm._selectedCostume = cm.treatChar.costume_body_Id = c.body_costume_id;
-        SetField(cm, "_myChar", GameUtil.SetMyCharacterDetail(charId)); // what SetState writes
+        Set(cm, "_myChar", GameUtil.SetMyCharacterDetail(charId)); // what SetState writes
         return cm;
     }
 
@@ -375,7 +262,7 @@ public class LobbyTests
     static void SkillPanel(UI_SkillControl skills)
     {
         GameObject go = skills.gameObject;
-        skills.scrollView = ScrollList("SkillList", typeof(UISkillElement));
+        skills.scrollView = ScrollList(Root("SkillList"), typeof(UISkillElement));
         skills.enableLeaderObj = new GameObject[0];
         skills.slot_monetary_img = new[] { Child(go, "m0").AddComponent<Image>(), Child(go, "m1").AddComponent<Image>() };
         skills.slot_price = new[] { Child(go, "p0").AddComponent<Text>(), Child(go, "p1").AddComponent<Text>() };
@@ -414,18 +301,18 @@ public class LobbyTests
         Engine.SignIn("lobby1-rules");
         MonetaryBase cash = GameInstance.instance.myInfo.my_monetarys.Find(m => m.ctg == "cash");
         cash.amount = 99; // the "name_change" row costs 100 cash
-        Assert.Equal(ENET_ERRORCODE.EC_NOT_ENOUGH_MONETARY, Answer<P_ChangeNick.ResCallback>(cb => NetInterfaceApi.instance.ChangeNick(new P_ChangeNick.Req { nick = "Poor" }, cb)).result);
+        Assert.Equal(ENET_ERRORCODE.EC_NOT_ENOUGH_MONETARY, Engine.Answer<P_ChangeNick.ResCallback>(cb => NetInterfaceApi.instance.ChangeNick(new P_ChangeNick.Req { nick = "Poor" }, cb)).result);
         GameInstance.instance.myInfo.change_nick = -1; // a free change skips the price
-        Assert.Equal(ENET_ERRORCODE.EC_OK, Answer<P_ChangeNick.ResCallback>(cb => NetInterfaceApi.instance.ChangeNick(new P_ChangeNick.Req { nick = "Free" }, cb)).result);
+        Assert.Equal(ENET_ERRORCODE.EC_OK, Engine.Answer<P_ChangeNick.ResCallback>(cb => NetInterfaceApi.instance.ChangeNick(new P_ChangeNick.Req { nick = "Free" }, cb)).result);
         Assert.Equal("Free", GameInstance.instance.myInfo.nick);
 
         // One racket per character; a costume only for its own character; level-up needs the cards.
-        Assert.Equal(ENET_ERRORCODE.EC_EXIST_EQUIP_RACKET, Answer<P_EquipRacket.ResCallback>(cb => NetInterfaceApi.instance.EquipRacket(new P_EquipRacket.Req { charid = "yuna", racketid = "racket_starter_01" }, cb)).result);
-        Assert.Equal(ENET_ERRORCODE.EC_NOT_MATCH_CHAR_COSTUME, Answer<P_EquipCostume.ResCallback>(cb => NetInterfaceApi.instance.EquipCostume(new P_EquipCostume.Req { charid = "yuna", costumeid = "head_cena_skin_01" }, cb)).result);
-        Assert.Equal(ENET_ERRORCODE.EC_NOT_ENOUGH_QTY, Answer<P_LevelUpCharacter.ResCallback>(cb => NetInterfaceApi.instance.LevelUpCharacter(new P_LevelUpCharacter.Req { char_id = "yuna" }, cb)).result);
+        Assert.Equal(ENET_ERRORCODE.EC_EXIST_EQUIP_RACKET, Engine.Answer<P_EquipRacket.ResCallback>(cb => NetInterfaceApi.instance.EquipRacket(new P_EquipRacket.Req { charid = "yuna", racketid = "racket_starter_01" }, cb)).result);
+        Assert.Equal(ENET_ERRORCODE.EC_NOT_MATCH_CHAR_COSTUME, Engine.Answer<P_EquipCostume.ResCallback>(cb => NetInterfaceApi.instance.EquipCostume(new P_EquipCostume.Req { charid = "yuna", costumeid = "head_cena_skin_01" }, cb)).result);
+        Assert.Equal(ENET_ERRORCODE.EC_NOT_ENOUGH_QTY, Engine.Answer<P_LevelUpCharacter.ResCallback>(cb => NetInterfaceApi.instance.LevelUpCharacter(new P_LevelUpCharacter.Req { char_id = "yuna" }, cb)).result);
         var skill = new P_EquipSkill.Req { char_id = "yuna" };
         skill.equip_list.Add(new EquipSkillInfo { slot_name = "nb_1", skill_name = "yuna_nb_02" });
-        Assert.Equal(ENET_ERRORCODE.EC_NOT_EXIST_SKILL, Answer<P_EquipSkill.ResCallback>(cb => NetInterfaceApi.instance.EquipSkill(skill, cb)).result);
+        Assert.Equal(ENET_ERRORCODE.EC_NOT_EXIST_SKILL, Engine.Answer<P_EquipSkill.ResCallback>(cb => NetInterfaceApi.instance.EquipSkill(skill, cb)).result);
     }
 
     [Fact]
@@ -433,8 +320,8 @@ public class LobbyTests
     {
         Lobby("lobby1-team-same");
         var team = Make<UISectionTeamManagement>("UISectionTeamManagement", false);
-        SetField(team, "cloneDeck", GameInstance.instance.myInfo.my_decks.ConvertAll(d => d.Clone()));
-        SetField(team, "init_deck_num", 1);
+        Set(team, "cloneDeck", GameInstance.instance.myInfo.my_decks.ConvertAll(d => d.Clone()));
+        Set(team, "init_deck_num", 1);
         Call(team, "TeamOrDeckChangeCheck");
         // NetManager.Request registers a request in flight at once, by protocol name.
         var inFlight = (System.Collections.IDictionary)typeof(NetManager).GetField("reqCoroutineDic",

@@ -60,15 +60,10 @@ public class MatchTests : System.IDisposable
         var go = new GameObject(typeof(T).Name);
         go.transform.SetParent(scene.transform);
         go.SetActive(false);
-        T c = go.AddComponent<T>();
+        T c = Layout.Wire(go.AddComponent<T>());
         foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance))
-        {
-            var child = new GameObject(f.Name);
-            child.transform.SetParent(go.transform);
-            if (f.FieldType == typeof(GameObject)) f.SetValue(c, child);
-            else if (typeof(Component).IsAssignableFrom(f.FieldType)) f.SetValue(c, child.AddComponent(f.FieldType));
-            else if (f.FieldType == typeof(Sprite[])) f.SetValue(c, Enumerable.Range(0, 9).Select(i => Resources.Load<Sprite>(f.Name)).ToArray());
-        }
+            if (f.FieldType == typeof(Sprite[]))
+                f.SetValue(c, Enumerable.Range(0, 9).Select(i => Resources.Load<Sprite>(f.Name)).ToArray());
         go.SetActive(true);
         return c;
     }
@@ -77,13 +72,8 @@ public class MatchTests : System.IDisposable
     static UI_InGameManager Hud(InGameManager mgr)
     {
         var ui = Wired<UI_InGameManager>();
-        typeof(InGameManager).GetField("_uiMgr", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(mgr, ui);
+        Layout.Set(mgr, "_uiMgr", ui);
         return ui;
-    }
-
-    static object Call(object target, string name, params object[] args)
-    {
-        return target.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, args);
     }
 
     static bool SceneLoaded(string name)
@@ -184,8 +174,8 @@ public class MatchTests : System.IDisposable
 
         var hit = new ReqUserAttack { team = TEAM.A, seq = 1 };
         var miss = new ReqUserAttack { team = TEAM.A, seq = 1 };
-        Call(mgr, "InputControllerNormal", hit, P_DIRECTION.BACKHAND, mgr.team[TEAM.A]);
-        Call(mgr, "InputControllerNormal", miss, P_DIRECTION.FOREHAND, mgr.team[TEAM.A]);
+        Layout.Call(mgr, "InputControllerNormal", hit, P_DIRECTION.BACKHAND, mgr.team[TEAM.A]);
+        Layout.Call(mgr, "InputControllerNormal", miss, P_DIRECTION.FOREHAND, mgr.team[TEAM.A]);
         Assert.Equal(P_DIRECTION.BACKHAND, hit.judge_direction);
         Assert.Equal(JUDGEMENT.PERFECT, hit.judge);                     // a press at the guide's centre
         Assert.Equal(JUDGEMENT.FAIL, miss.judge);

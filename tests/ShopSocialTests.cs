@@ -8,6 +8,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Layout;
 
 /// <summary>Lobby jobs B11-B20: shop (with the IAP cash path), missions, live events, league, season, friends, clubs, profiles;
 /// and the lobby phases of the tutorial (C4).</summary>
@@ -31,9 +32,7 @@ public class ShopSocialTests : IDisposable
     /// <summary>The lobby objects a test laid out go with it.</summary>
     public void Dispose()
     {
-        roots.ForEach(UnityEngine.Object.Destroy);
-        roots.Clear();
-        Engine.Frames(1);
+        Layout.Clear();
         if (rec != null) rec.Dispose();
         rec = null;
     }
@@ -43,125 +42,30 @@ public class ShopSocialTests : IDisposable
         return rec.Count(protocol) > 0;
     }
 
-    /// <summary>Sends through a NetInterfaceApi-style call and runs frames until its callback.</summary>
-    static T Call<T>(Action<Action<T>> send) where T : class
-    {
-        T got = null;
-        send(r => got = r);
-        Engine.Until(() => got != null);
-        return got;
-    }
+    // ---- scene helpers (Layout: the objects "02.Main" would hold) ----
 
-    // ---- scene helpers (as in LobbyTests: the lobby's own objects, laid out as "02.Main" holds them) ----
-
-    static readonly List<GameObject> roots = new List<GameObject>();
-    static GameObject canvas;
-
-    /// <summary>Signs in and lays out the lobby: main canvas, top bar, section background, guide helper and LobbyManager.</summary>
+    /// <summary>Signs in and lays out the lobby: Layout's common objects, UILobby, and LobbyManager with the main section.</summary>
     static void Lobby(string account)
     {
         SignIn(account);
         SceneManager.LoadScene("02.Main");          // the lobby's scene (B13/B14 leave it for "03.InGame")
         Engine.Frames(1);
-        UIManager.instance.SingleTonInit();
-        canvas = Root("MainCanvas");
-        canvas.tag = "MainCanvas";
-        Make<UI_top>("UI_top");
+        Layout.Lobby();
         Make<UILobby>("UILobby");
-        var bg = Make<UI_SectionBgChang>("SectionBg");
-        bg.section_control_bg = new List<UI_SectionBgChang.SectionControlBG>();
-        for (int i = 0; i < 12; i++)
-            bg.section_control_bg.Add(new UI_SectionBgChang.SectionControlBG { section_obj = new GameObject("bg" + i, typeof(Image)) });
-        Make<OutGameGuideManager>("OutGameGuideManager").table_info = new OutGameGuideManager.OutGameGuideTable[0];
-        var lm = Root("LobbyManager");
-        lm.SetActive(false);
-        lm.AddComponent<LobbyManager>().charPos = new[] { Child(lm, "p0").transform, Child(lm, "p1").transform, Child(lm, "p2").transform };
-        Make<UISectionMainManagement>("UISectionMainManagement", false);
-        lm.SetActive(true);
+        Layout.LobbyManager();
     }
 
-    static GameObject Root(string name)
-    {
-        var go = new GameObject(name);
-        roots.Add(go);
-        return go;
-    }
-
-    static GameObject Child(GameObject parent, string name)
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform);
-        return go;
-    }
-
-    /// <summary>A component whose empty object/component fields (and arrays of them, 4 long) get children; sections' tabs too.</summary>
-    static T Make<T>(string name, bool active = true) where T : Component
-    {
-        var go = typeof(UiCtrl).IsAssignableFrom(typeof(T)) ? Child(canvas, name) : Root(name);
-        go.SetActive(false);
-        T c = go.AddComponent<T>();
-        foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance))
-        {
-            object v = f.GetValue(c);
-            if (v != null && !(v is UnityEngine.Object && (UnityEngine.Object)v == null))
-                continue;
-            Type e = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
-            if (e != typeof(GameObject) && !(typeof(Component).IsAssignableFrom(e) && !e.IsAbstract))
-                continue;
-            Func<int, object> one = i =>
-            {
-                GameObject child = Child(go, f.Name + i);
-                if (typeof(Selectable).IsAssignableFrom(e)) child.AddComponent<Image>(); // a button's graphic
-                return e == typeof(GameObject) ? child : (object)(e == typeof(Transform) ? child.transform : child.AddComponent(e));
-            };
-            if (!f.FieldType.IsArray)
-                f.SetValue(c, one(0));
-            else
-            {
-                var a = Array.CreateInstance(e, 4);
-                for (int i = 0; i < 4; i++) a.SetValue(one(i), i);
-                f.SetValue(c, a);
-            }
-        }
-        if (c is UISectionBase)
-            for (int i = 0; i < ((UISectionBase)(object)c).buttons.Length; i++)
-            {
-                var tab = Child(go, "tab" + i);
-                tab.AddComponent<Image>();
-                var label = Child(tab, "label");
-                label.AddComponent<MultiLanguageLabel>();
-                label.AddComponent<CustomOutline>();
-                ((UISectionBase)(object)c).buttons[i] = new UISectionBase.TabInfo { button = tab.AddComponent<UICustomButton>() };
-            }
-        go.SetActive(active);
-        return c;
-    }
-
-    /// <summary>A list view as the scene holds it: scroll rect, viewport, content and a row prototype with TItem.</summary>
+    /// <summary>A list view of the owner, with rows of TItem.</summary>
     static DynamicScrollView Scroll<TItem>(Component owner) where TItem : Component
     {
-        var go = Child(owner.gameObject, typeof(TItem).Name + "s");
-        var rect = go.AddComponent<ScrollRect>();
-        rect.viewport = Child(go, "viewport").AddComponent<RectTransform>();
-        rect.content = Child(rect.viewport.gameObject, "content").AddComponent<RectTransform>();
-        var view = go.AddComponent<DynamicVScrollView>();
-        view.itemPrototype = Make<TItem>("row").gameObject.AddComponent<RectTransform>();
-        view.itemPrototype.SetParent(go.transform);
-        return view;
-    }
-
-    static object Call(object target, string method, params object[] args)
-    {
-        return target.GetType().GetMethod(method, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, args);
+        return ScrollList(Child(owner.gameObject, typeof(TItem).Name + "s"), typeof(TItem));
     }
 
     /// <summary>Headless the popup prefab is missing, so Push throws at its Instantiate; the queued popup's OK is then pressed as its button would.</summary>
     static void PopupOk(Action open)
     {
         Assert.Throws<ArgumentException>(open);
-        var queued = (List<PopupData>)typeof(PopupManager).GetField("_dialogQueue", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(PopupManager.Instance);
-        PopupData popup = queued[queued.Count - 1];
-        queued.Clear();
+        PopupData popup = Queued<PopupData>();
         ((Action<bool>)popup.GetType().GetProperty("Callback").GetValue(popup))(true);
     }
 
@@ -277,9 +181,7 @@ public class ShopSocialTests : IDisposable
         Set(live, "_curLiveEvent", ev);
         Set(live, "cash_price", 1000000);
         Assert.Throws<ArgumentException>(() => live.OnLiveToInGame()); // the popup prefab does not exist headless
-        var queued = (List<PopupData>)typeof(PopupManager).GetField("_dialogQueue", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(PopupManager.Instance);
-        Assert.IsType<Popup.ShortageMonetary>(queued[queued.Count - 1]);
-        queued.RemoveAt(queued.Count - 1);
+        Queued<Popup.ShortageMonetary>();
         Engine.Frames(3);
         Assert.False(Served("LiveEventEnter"));
         ev.cur_free_success_count = 2;
@@ -289,10 +191,6 @@ public class ShopSocialTests : IDisposable
         UnityEngine.Object.Destroy(element.gameObject);
     }
 
-    static void Set(object target, string field, object value)
-    {
-        target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
-    }
 
     // B14: the league section result "matching" -> MatchingProcess -> Net:StartLeague -> reveal -> GoLeague(enemy) -> "03.InGame".
     [Fact]
@@ -474,7 +372,7 @@ public class ShopSocialTests : IDisposable
     public void B20_UserProfileThenFriendRequest()
     {
         SignIn("lobby2-profile");
-        var res = Call<P_UserProfile.ResCallback>(cb => NetInterfaceApi.instance.UserProfile(new P_UserProfile.Req { profile_user_seq = 1 }, cb));
+        var res = Engine.Answer<P_UserProfile.ResCallback>(cb => NetInterfaceApi.instance.UserProfile(new P_UserProfile.Req { profile_user_seq = 1 }, cb));
         Assert.Equal(ENET_ERRORCODE.EC_OK, res.result);
         var profile = new GameObject("UserProfile").AddComponent<UISectionUserProfileManagement>();
         typeof(UISectionUserProfileManagement).GetField("user_profile_info", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(profile, res.profile);
@@ -520,12 +418,12 @@ public class ShopSocialTests : IDisposable
         SignIn("lobby2-gold");
         var shop = GameInstance.instance.shopInfo;
         shop.gold_product_list = new List<ProductBase>();
-        Assert.Equal(ENET_ERRORCODE.EC_NOT_DATA, Call<P_BuyGoldProd.ResCallback>(cb => NetInterfaceApi.instance.BuyGoldProd(new P_BuyGoldProd.Req { shop_id = "gold_1" }, cb)).result);
+        Assert.Equal(ENET_ERRORCODE.EC_NOT_DATA, Engine.Answer<P_BuyGoldProd.ResCallback>(cb => NetInterfaceApi.instance.BuyGoldProd(new P_BuyGoldProd.Req { shop_id = "gold_1" }, cb)).result);
         shop.gold_product_list.Add(new ProductBase { shop_id = "gold_1", currency = "cash", price = 1000000 });
-        Assert.Equal(ENET_ERRORCODE.EC_NOT_DATA, Call<P_BuyGoldProd.ResCallback>(cb => NetInterfaceApi.instance.BuyGoldProd(new P_BuyGoldProd.Req { shop_id = "gold_2" }, cb)).result);
-        Assert.Equal(ENET_ERRORCODE.EC_NOT_ENOUGH_MONETARY, Call<P_BuyGoldProd.ResCallback>(cb => NetInterfaceApi.instance.BuyGoldProd(new P_BuyGoldProd.Req { shop_id = "gold_1" }, cb)).result);
+        Assert.Equal(ENET_ERRORCODE.EC_NOT_DATA, Engine.Answer<P_BuyGoldProd.ResCallback>(cb => NetInterfaceApi.instance.BuyGoldProd(new P_BuyGoldProd.Req { shop_id = "gold_2" }, cb)).result);
+        Assert.Equal(ENET_ERRORCODE.EC_NOT_ENOUGH_MONETARY, Engine.Answer<P_BuyGoldProd.ResCallback>(cb => NetInterfaceApi.instance.BuyGoldProd(new P_BuyGoldProd.Req { shop_id = "gold_1" }, cb)).result);
         Assert.False(Served("BuyGoldProd"));
         shop.gold_product_list[0].price = 10;
-        Assert.Equal(ENET_ERRORCODE.EC_OK, Call<P_BuyGoldProd.ResCallback>(cb => NetInterfaceApi.instance.BuyGoldProd(new P_BuyGoldProd.Req { shop_id = "gold_1" }, cb)).result);
+        Assert.Equal(ENET_ERRORCODE.EC_OK, Engine.Answer<P_BuyGoldProd.ResCallback>(cb => NetInterfaceApi.instance.BuyGoldProd(new P_BuyGoldProd.Req { shop_id = "gold_1" }, cb)).result);
     }
 }
