@@ -1,6 +1,7 @@
 /// <summary>
-/// Skill kinds. The first six are the equip slots 0 to 5 (cast from the slot index); the rest
-/// index the AI's skill arrays. The names are parsed from AI neuron ids.
+/// Skill kinds. The first six are the equip slots 0 to 5 (cast from the slot index), and the six
+/// attack names stand for the same slots; the rest index the AI's skill arrays. The names are
+/// parsed from AI neuron ids.
 /// </summary>
 public enum SKILL_TYPE
 {
@@ -16,10 +17,10 @@ public enum SKILL_TYPE
     CHANCE,
     DEFENCE_1,
     DEFENCE_FINNAL,
-    FOREHAND_ATTACK,
-    FOREHAND_ATTACK_DOWN,
-    FOREHAND_ATTACK_UP2_FRONT,
-    BACKHAND_ATTACK,
-    BACKHAND_ATTACK_DOWN,
-    BACKHAND_ATTACK_UP2_FRONT,
+    FOREHAND_ATTACK = 0,
+    FOREHAND_ATTACK_DOWN = 2,
+    FOREHAND_ATTACK_UP2_FRONT = 1,
+    BACKHAND_ATTACK = 3,
+    BACKHAND_ATTACK_DOWN = 5,
+    BACKHAND_ATTACK_UP2_FRONT = 4,
 }

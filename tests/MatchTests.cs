@@ -159,6 +159,30 @@ public class MatchTests : System.IDisposable
     }
 
     [Fact]
+    public void C1_AiStrokeAndInputRoundEnableTheSkillOfEachSlot()
+    {
+        Engine.SignIn("match-skills");
+        GameManager.instance.GoLeague(Rival(), true);
+        var mgr = OpenMatch(true);
+        Hud(mgr);
+        var hc = Wired<InGame_HitController>();
+        hc.enabled = false;
+        mgr.inputController = hc;
+        foreach (Team t in mgr.team.Values) t.chancePoint = 99;       // every skill paid for, short of a chance
+        var filled = new bool[6];
+        for (int s = 0; s < 6; s++) filled[s] = !mgr.team[TEAM.A].GetActiveCPlayer().GetActiveChar().skills[s].IsNull();
+
+        var param = new AIParam();
+        Layout.Call(mgr, "AIParamSetting", new ReqUserAttack { team = TEAM.B, seq = 1 }, param);       // the rival's rally stroke
+        Assert.Equal(filled.Select((f, s) => f && s % 3 != 0), param.isMySkillEnable);
+        mgr.SetAttackTeam(TEAM.A);
+        hc.hitZone.AddComponent<RectTransform>();                      // as the HUD prefab lays it out
+        Layout.Call(mgr, "ShowInputControl", new ReqUserAttack { team = TEAM.A, seq = 0 }, P_POSITION.CENTER, P_DIRECTION.FOREHAND);   // the player's serve
+        Assert.Equal(filled.Select((f, s) => f && s % 3 == 0), hc.isSkillEnable);
+        Assert.Contains(true, hc.isSkillEnable);
+    }
+
+    [Fact]
     public void C2_ArrowKeyJudgesTheStrokeAgainstTheRequiredDirection()
     {
         Engine.SignIn("match-input");
