@@ -67,7 +67,7 @@ public class OutGameGuideManager : MonoBehaviour {
 
     }
 
-    public void OnHelpGuide(UiCtrl curUI, string situation = null)
+    public void OnHelpGuide(UiCtrl curUI, string situation = null, bool once = false)
     {
         // Drops the previous page sequence. Pages already visible are not hidden here.
         guide_list.Clear();
@@ -169,6 +169,14 @@ public class OutGameGuideManager : MonoBehaviour {
             return;
         }
 
+        // From OnGameGuide the pages show only the first time: the entry's key_value marks them seen.
+        if (once)
+        {
+            if (PlayerPrefs.GetInt(curRuleSheet.key_value) == 1)
+                return;
+            PlayerPrefs.SetInt(curRuleSheet.key_value, 1);
+        }
+
         for(int i = 0; i < curRuleSheet.guids.Count; i++)
         {
             guide_list.Add(curRuleSheet.guids[i]);
@@ -181,8 +189,12 @@ public class OutGameGuideManager : MonoBehaviour {
         }
     }
 
+    /// <summary>
+    /// Called as a screen opens: its help pages show once, the first time.
+    /// </summary>
     public void OnGameGuide(UiCtrl curUI, string situation = null)
     {
+        OnHelpGuide(curUI, situation, true);
     }
 
     public void OnClickGuideBtn()

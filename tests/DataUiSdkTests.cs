@@ -105,7 +105,7 @@ public class DataUiSdkTests
         SceneLoadingManager.instance.LoadScene("02.Main");
         Engine.Frames(1);
         NewTopBar();
-        new GameObject("Guide").AddComponent<OutGameGuideManager>();
+        new GameObject("Guide").AddComponent<OutGameGuideManager>().table_info = new OutGameGuideManager.OutGameGuideTable[0];
         NewBackgrounds();
         UISectionMainManagement main = NewTabScreen<UISectionMainManagement>();
 

@@ -94,16 +94,22 @@ public class LobbyTests
     }
 
     [Fact]
-    public void B5_TheHelpButtonShowsTheCurrentSectionsPagesOneAfterAnother()
+    public void B5_ASectionsHelpPagesShowOnItsFirstOpeningAndFromTheHelpButtonOneAfterAnother()
     {
         Lobby("lobby1-help");
-        Layout.LobbyManager();
-        Engine.Frames(1);
         var pages = new List<GameObject> { Root("page1"), Root("page2") };
         pages.ForEach(p => p.SetActive(false));
-        OutGameGuideManager.instance.table_info = new[] { new OutGameGuideManager.OutGameGuideTable { title = OutGameGuideManager.OutGameGuide.Lobby, guids = pages } };
-        var help = Make<UIHelp>("UIHelp");
+        OutGameGuideManager.instance.table_info = new[] { new OutGameGuideManager.OutGameGuideTable { title = OutGameGuideManager.OutGameGuide.Lobby, guids = pages, key_value = "guide_lobby" } };
+        PlayerPrefs.DeleteKey("guide_lobby");                   // as on a new install
+        GameInstance.instance.myInfo.my_decks[0].deck_characters.Clear();   // their models are prefabs: none here
+        Layout.LobbyManager();                                  // opens the main section
+        Engine.Frames(1);
+        Assert.True(pages[0].activeSelf);
+        pages[0].SetActive(false);
+        UIManager.instance.ActiveUi(UiId.UISectionMainManagement);   // opened again: seen already
+        Assert.False(pages[0].activeSelf);
 
+        var help = Make<UIHelp>("UIHelp");
         help.OnClickHelpBtn();
         Assert.True(pages[0].activeSelf);
         OutGameGuideManager.instance.OnClickCancel();
