@@ -45,7 +45,7 @@ public class BootTests
     }
 
     /// <summary>Runs the action and returns the stack traces of the exceptions logged meanwhile.</summary>
-    static string Logged(Action run)
+    static string Logged(Action<StringBuilder> run)
     {
         var traces = new StringBuilder();
         Application.LogCallback hook = (msg, trace, type) => { if (type == LogType.Exception) traces.Append(trace); };
@@ -53,7 +53,7 @@ public class BootTests
         Application.logMessageReceived -= EALogUtil.HandleLog;
         Application.logMessageReceived += hook;
         Application.logMessageReceived += EALogUtil.HandleLog;
-        try { run(); }
+        try { run(traces); }
         finally { Application.logMessageReceived -= hook; }
         return traces.ToString();
     }
@@ -94,11 +94,10 @@ public class BootTests
     {
         var rec = new Recorder();
         rec.server.lowestVersion = ClientVersion.Current.ToInt() + 1;
-        string traces = Logged(() =>
+        string traces = Logged(seen =>
         {
             Launch();
-            Engine.Until(() => rec.Count("GateInfo") == 1);
-            Engine.Frames(300, 0.05f);
+            Engine.Until(() => seen.ToString().Contains("IntroManager"));   // the gate's answer pushes the popup
         });
         Assert.Contains("IntroManager", traces); // the popup's prefab is not here: its Push is what is seen
         Assert.Equal(new[] { "GateInfo" }, rec.Sent());
@@ -117,7 +116,7 @@ public class BootTests
         GameInstance.instance.curUTC = 0;
         Engine.Until(() => GameInstance.instance.curUTC != 0, 0f); // the gate has answered; no game time has passed
         Engine.Frames(29, 0.1f);
-        Thread.Sleep(300);
+        Engine.Answered();
         Assert.Equal(0, rec.Count("SignIn"));
         Engine.Until(() => SceneManager.GetActiveScene().name != "01.Launcher", 0.1f);
         Assert.Equal(new[] { "GateInfo", "SignIn", "SignUp", "SignIn" }, rec.Sent());
@@ -141,10 +140,10 @@ public class BootTests
     {
         var rec = new Recorder();
         Lobby("tutorial_02");
-        Thread.Sleep(200);
+        Engine.Answered();
         int before = rec.Count("KeepAlive");   // one may have left while the sign-in ran under an earlier test's complete guide
         Engine.Frames(50, 0.5f);
-        Thread.Sleep(200);
+        Engine.Answered();
         Assert.Equal(before, rec.Count("KeepAlive"));
 
         GuideManager.SetSavePhases("tutorial_02;tutorial_06");
@@ -152,7 +151,7 @@ public class BootTests
         for (int second = 1; second <= 25 && sentAt.Count < 2; second++)
         {
             Engine.Frames(20, 0.05f);
-            Thread.Sleep(100);
+            Engine.Answered();                 // a KeepAlive sent in this second has had its answer
             if (rec.Count("KeepAlive") - before > sentAt.Count)
                 sentAt.Add(second);
         }
@@ -164,7 +163,7 @@ public class BootTests
     {
         Engine.Server();
         Lobby("tutorial_02");
-        string traces = Logged(() => Engine.Frames(305, 1f));
+        string traces = Logged(seen => Engine.Frames(305, 1f));
         Assert.Contains("OverTimePopup", traces); // the popup's prefab is not here: its Push is what is seen
         Assert.False(GameManager.instance.keep_alive_check);
         GameManager.instance.keep_alive_check = true;

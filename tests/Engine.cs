@@ -37,7 +37,7 @@ public static class Engine
         // missing) never ends: it is dropped, as it would otherwise hold every later fade or request of its protocol.
         var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
         NetManager net = NetManager.instance;
-        var inFlight = net == null ? null : (System.Collections.IDictionary)typeof(NetManager).GetField("reqCoroutineDic", flags).GetValue(net);
+        var inFlight = net == null ? null : InFlight();
         for (int i = 0; i < 120 && (EffectScreenController._ScreenEventQueue.Count > 0 || (inFlight != null && inFlight.Count > 0)); i++)
         {
             PlayerLoop.RunFrame(1f / 60f);
@@ -51,6 +51,20 @@ public static class Engine
             inFlight.Clear();
             ((List<string>)typeof(NetManager).GetField("completeProtocol", flags).GetValue(net)).Clear();
         }
+    }
+
+    /// <summary>NetManager's requests in flight, by protocol.</summary>
+    static System.Collections.IDictionary InFlight()
+    {
+        var field = typeof(NetManager).GetField("reqCoroutineDic", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        return (System.Collections.IDictionary)field.GetValue(NetManager.instance);
+    }
+
+    /// <summary>Runs frames with no game time until no request is in flight: each one sent so far has had its answer.</summary>
+    public static void Answered()
+    {
+        var inFlight = InFlight();
+        Until(() => inFlight.Count == 0, 0f);
     }
 
     /// <summary>The game-server stand-in, started once, with NetManager's address pointed at it.</summary>
