@@ -58,6 +58,8 @@ public class LobbyTests
         Call(lobby, "SettingNickName"); // what the popup's OK calls
         Engine.Until(() => GameInstance.instance.myInfo.nick == "Racketeer");
         Assert.Equal("Racketeer", UI_top.instance.nickName.text);
+        Engine.SignIn("lobby1-nick");   // the next start: the server kept the name
+        Assert.Equal("Racketeer", GameInstance.instance.myInfo.nick);
     }
 
     [Fact]
@@ -68,9 +70,13 @@ public class LobbyTests
         Engine.Frames(1);
         Make<UISectionUserProfileManagement>("UISectionUserProfileManagement", false);
 
+        var profile = (UISectionUserProfileManagement)UIManager.instance.GetUi(UiId.UISectionUserProfileManagement);
+        profile.user_add_friends_btn.SetActive(true);
+
         UI_top.instance.OnClickMyProfile();
         Engine.Until(() => UIManager.instance.GetCurrUiId() == UiId.UISectionUserProfileManagement);
-        Assert.NotNull(UI_top.instance.user_profile_info);
+        Assert.Equal(GameInstance.instance.myInfo.nick, profile.user_nick.text);
+        Assert.False(profile.user_add_friends_btn.activeSelf);      // one's own profile: no friend request
     }
 
     [Fact]
@@ -132,6 +138,7 @@ public class LobbyTests
 
         Call(team, "TeamOrDeckChangeCheck");
         Engine.Until(() => GameInstance.instance.curUTC != before);
+        Engine.SignIn("lobby1-team");   // the next start: the server kept the deck
         Assert.Equal("cena", GameInstance.instance.myInfo.my_decks[0].deck_characters[0].char_id);
     }
 
@@ -187,7 +194,7 @@ public class LobbyTests
     }
 
     [Fact]
-    public void B8_TheEnchantButtonSendsLevelUpCharacterFromTheEnchantScreen()
+    public void B8_TheEnchantScreenLevelsUpACharacterAndACostume()
     {
         Lobby("lobby1-levelup");
         UISectionCharacterManagement cm = CharacterScreen("yuna");
@@ -201,6 +208,15 @@ public class LobbyTests
         cm.OnClickEnchanceBtn();
         Engine.Until(() => Char("yuna").level == 2);
         // The answer then refreshes the character tab, which re-dresses the 3D character: it stops at the racket model (a prefab).
+
+        Costume head = GameInstance.instance.myInfo.my_costumes.Find(c => c.costume_id == "head_yuna_skin_01");
+        head.qty = 5;          // the cards a level-up from 1 needs (Costume_level need_qty)
+        cm.itemType = ITEM_TYPE.COSTUME;
+        cm.currentProductionElement = Element(ITEM_TYPE.COSTUME);
+        cm.currentProductionElement.costumeTableInfo = DataManager.Instance.GetData<Data_CostumeInfo>(head.costume_id);
+        cm.currentProductionElement.costumeLiveInfo = head;
+        cm.OnClickEnchanceBtn();
+        Engine.Until(() => head.level == 2);
     }
 
     [Fact]
@@ -212,14 +228,20 @@ public class LobbyTests
         var up = Make<UISectionUpgradeManagement>("UISectionUpgradeManagement");
         up.upgrade_btn.gameObject.AddComponent<UICustomButton>();
         up.ReceiveData("racket_starter_01", "atk");             // what OnclickAtkUpgrade hands over
+        Racket racket = GameInstance.instance.myInfo.my_rackets.Find(r => r.racket_id == "racket_starter_01");
+        string before = JsonUtility.ToJson(racket);
+        int atk = (int)DataManager.Instance.GetData<Data_RacketInfo>("racket_starter_01").base_atk;   // min and max are both 100 %
 
         up.OnClickUpgradeRacketBtn();                           // TuningRacket
         Engine.Until(() => up.cancel_tunnig_btn.activeSelf);    // the result waits for confirm or cancel
         Assert.False(up.back_btn.enabled);
+        Assert.Equal(atk + " / " + atk, up.stat_txt.text);      // the tuned atk out of its bound
+        Assert.True(racket.is_starter);
         Assert.Throws<ArgumentException>(() => up.CancelTunning()); // the confirm popup's prefab is not here
         Queued<Popup.TwoButton>().Callback(true);               // its OK: TuningRacketCancel
         Engine.Until(() => !up.cancel_tunnig_btn.activeSelf);
         Assert.True(up.back_btn.enabled);
+        Assert.Equal(before, JsonUtility.ToJson(racket));
     }
 
     [Fact]
@@ -256,6 +278,8 @@ public class LobbyTests
         Assert.Equal("yuna_nb_02", skills.equipSkillIcon[4].equipSkill_id);
         skills.gameObject.SetActive(false);                     // OnDisable: EquipSkill with the changed slot
         Engine.Until(() => Char("yuna").nb_skill_slot_02 == "yuna_nb_02");
+        Engine.SignIn("lobby1-skill");
+        Assert.Equal("yuna_nb_02", Char("yuna").nb_skill_slot_02);
     }
 
     /// <summary>The skill list's row for a list index, as the scroll list laid it out.</summary>
@@ -307,6 +331,7 @@ public class LobbyTests
         Engine.SignIn("lobby1-rules");
         MonetaryBase cash = GameInstance.instance.myInfo.my_monetarys.Find(m => m.ctg == "cash");
         cash.amount = 99; // the "name_change" row costs 100 cash
+        GameInstance.instance.myInfo.change_nick = 0; // named once already: a change is paid
         Assert.Equal(ENET_ERRORCODE.EC_NOT_ENOUGH_MONETARY, Engine.Answer<P_ChangeNick.ResCallback>(cb => NetInterfaceApi.instance.ChangeNick(new P_ChangeNick.Req { nick = "Poor" }, cb)).result);
         GameInstance.instance.myInfo.change_nick = -1; // a free change skips the price
         Assert.Equal(ENET_ERRORCODE.EC_OK, Engine.Answer<P_ChangeNick.ResCallback>(cb => NetInterfaceApi.instance.ChangeNick(new P_ChangeNick.Req { nick = "Free" }, cb)).result);

@@ -83,12 +83,13 @@ public class ShopSocialTests : IDisposable
         shop.LimitedGroup.AddComponent<Animation>();
         UIManager.instance.ActiveUi(UiId.UISectionShopManagement);
         Engine.Until(() => shop.shop_enable.activeSelf);
-        Assert.NotEmpty(GameInstance.instance.shopInfo.today_product_list);
+        ShopDataInfo lists = GameInstance.instance.shopInfo;
+        Assert.Equal("today", DataManager.Instance.GetDataTableOnce<Data_ShopInfo>(x => x.shop_id == lists.today_product_list[0].shop_id).shop_category);
+        Assert.Equal("gold", DataManager.Instance.GetDataTableOnce<Data_ShopInfo>(x => x.shop_id == lists.gold_product_list[0].shop_id).shop_category);
         Assert.Equal(0, shop.currIdx);                          // the special tab, as the list arrives
         Assert.True(shop.specialGroup.activeSelf);
         Assert.True(shop.buttons[0].button.GetComponentInChildren<CustomOutline>().enabled);
 
-        GameInstance.instance.shopInfo.today_product_list[0].sell_count = 3; // one still on sale
         GameInstance.instance.curUTC = 0;
         PopupOk(() => shop.OnClickBuyTodayBtn(0));
         Engine.Until(() => GameInstance.instance.curUTC != 0); // the reward popup after it is a prefab (headless stop)
@@ -313,14 +314,18 @@ public class ShopSocialTests : IDisposable
     [Fact]
     public void B17_FriendsAreSearchedAndARequestIsAccepted()
     {
+        SignIn("lobby2-found");
+        string found = GameInstance.instance.myInfo.nick;
         Lobby("lobby2-friend");
         var social = Social();
         Tab(social, 3);
         Engine.Until(() => Served("RecommendFriendList"));
-        social.clubOruser_nick.text = social.frinedOrclub_search_inputfield.text = "someone";
+        social.clubOruser_nick.text = social.frinedOrclub_search_inputfield.text = found;
         social.OnClickSearchbtn();
         Engine.Until(() => social.frinedOrclub_search_inputfield.text == string.Empty);
-        Assert.True(Served("SearchFriend"));
+        var results = (List<SearchFriendInfo>)Get(social, "search_friend");
+        Assert.Contains(results, f => f.nickname == found);
+        Assert.DoesNotContain(results, f => f.user_seq == GameInstance.instance.myInfo.user_seq);
 
         var mine = GameInstance.instance.mySocialInfo;
         mine.my_friends.Clear();

@@ -20,9 +20,12 @@ public class GameServer
     {
         public string token;
         public MyPlayerInfo player = new MyPlayerInfo();
+        /// <summary>Each racket as it was before its last tuning, for TuningRacketCancel.</summary>
+        public readonly Dictionary<string, Racket> untuned = new Dictionary<string, Racket>();
     }
 
     readonly HttpListener listener = new HttpListener();
+    readonly System.Random random = new System.Random();
     readonly Dictionary<string, Account> accounts = new Dictionary<string, Account>();
     long lastSeq, lastPvp;
     public readonly string address;
@@ -129,12 +132,10 @@ public class GameServer
                 inRes.season_end_time = new DateTimeOffset(DateTime.UtcNow.Date.AddDays(7)).ToUnixTimeSeconds();  // a season running
                 return ENET_ERRORCODE.EC_OK;
             case "PlatformLink":
+                // The device's guest account takes the platform's account id.
                 var link = (P_PlatformLink.Req)req;
-                Account linked = null;
-                foreach (var a in accounts.Values)
-                    if (a.player.uuid == link.deviceid)
-                        linked = a;
-                if (linked == null)
+                Account linked;
+                if (!accounts.TryGetValue("guest", out linked) || linked.player.uuid != link.deviceid)
                     return ENET_ERRORCODE.EC_NOT_EXIST_USER;
                 accounts.Remove(linked.player.account_id);
                 linked.player.account_id = link.accountid;
@@ -146,7 +147,7 @@ public class GameServer
                 if (player == null)
                     return ENET_ERRORCODE.EC_NOT_EXIST_USER;
                 ((P_PlayInfo.Res)res).user_seq = player.player.user_seq;
-                ((P_PlayInfo.Res)res).player_info = Common(player.player);
+                ((P_PlayInfo.Res)res).player_info = Common<CommonPlayerInfo>(player.player);
                 return ENET_ERRORCODE.EC_OK;
             case "StartPvp":
                 ((P_StartPvp.Res)res).pvp_seq = ++lastPvp;
@@ -197,6 +198,117 @@ public class GameServer
                 var r = (P_LevelUpCharacter.Res)res;
                 r.levelup_char = new CharacterInfo_Base { char_id = c.char_id, level = c.level, qty = c.qty, atk = c.atk, hp = c.hp, chance = c.chance, accuracy = c.accuracy };
                 r.change_monetary = Wallet(user, "gold");
+                break;
+            }
+            case P_LevelUpRacket.Req up:
+            {
+                // As LevelUpCharacter: the account's item goes up one level and comes back.
+                Racket racket = user.player.my_rackets.Find(x => x.racket_id == up.racket_id);
+                if (racket == null)
+                    return ENET_ERRORCODE.EC_NOT_EXIST_RACKET;
+                racket.level++;
+                ((P_LevelUpRacket.Res)res).levelup_racket = racket;
+                ((P_LevelUpRacket.Res)res).change_monetary = Wallet(user, "gold");
+                break;
+            }
+            case P_LevelUpCostume.Req up:
+            {
+                Costume costume = user.player.my_costumes.Find(x => x.costume_id == up.costume_id);
+                if (costume == null)
+                    return ENET_ERRORCODE.EC_NOT_EXIST_COSTUME;
+                costume.level++;
+                ((P_LevelUpCostume.Res)res).levelup_costume = costume;
+                ((P_LevelUpCostume.Res)res).change_monetary = Wallet(user, "gold");
+                break;
+            }
+            case P_LevelUpAcc.Req up:
+            {
+                Accessary acc = user.player.my_accessarys.Find(x => x.acc_id == up.acc_id);
+                if (acc == null)
+                    return ENET_ERRORCODE.EC_NOT_EXIST_ACC;
+                acc.level++;
+                ((P_LevelUpAcc.Res)res).levelup_acc = acc;
+                ((P_LevelUpAcc.Res)res).change_monetary = Wallet(user, "gold");
+                break;
+            }
+            case P_TuningRacket.Req tuning:
+            {
+                // The tuned stat (atk, hp, chance, accuracy) takes a value between the Racket row's bounds at the
+                // racket's level; the racket as it was is kept for a cancel.
+                Racket racket = user.player.my_rackets.Find(x => x.racket_id == tuning.tuning_racket_id);
+                var row = DataManager.Instance.GetData<Data_RacketInfo>(tuning.tuning_racket_id);
+                if (racket == null || row == null)
+                    return ENET_ERRORCODE.EC_NOT_EXIST_RACKET;
+                var before = new Racket();
+                before.copy(racket);
+                user.untuned[racket.racket_id] = before;
+                int gained = racket.level - 1;
+                if (tuning.tuning_type == 0)
+                    racket.atk = Tuned(row.base_atk, row.min_atk_per, row.max_atk_per) + row.atk_inc * gained;
+                else if (tuning.tuning_type == 1)
+                    racket.hp = Tuned(row.base_hp, row.min_hp_per, row.max_hp_per) + row.hp_inc * gained;
+                else if (tuning.tuning_type == 2)
+                    racket.chance = Tuned(row.base_chance, row.min_chance_per, row.max_chance_per) + row.chance_inc * gained;
+                else if (tuning.tuning_type == 3)
+                    racket.accuracy = Tuned(row.base_accuracy, row.min_accuracy_per, row.max_accuracy_per) + row.accuracy_inc * gained;
+                ((P_TuningRacket.Res)res).tuning_racket = racket;
+                break;
+            }
+            case P_TuningRacketCancel.Req cancel:
+            {
+                Racket racket = user.player.my_rackets.Find(x => x.racket_id == cancel.cancel_racket_id);
+                Racket before;
+                if (racket == null)
+                    return ENET_ERRORCODE.EC_NOT_EXIST_RACKET;
+                if (user.untuned.TryGetValue(racket.racket_id, out before))
+                    racket.copy(before);
+                user.untuned.Remove(racket.racket_id);
+                ((P_TuningRacketCancel.Res)res).cancel_racket = racket;
+                break;
+            }
+            case P_ChangeNick.Req nick:
+            {
+                // The first naming (change_nick -1) is free; each naming is counted.
+                ((P_ChangeNick.Res)res).isfree = user.player.change_nick == -1;
+                user.player.nick = nick.nick;
+                ((P_ChangeNick.Res)res).change_nick = ++user.player.change_nick;
+                break;
+            }
+            case P_TeamChange.Req team:
+            {
+                // As the client applies it: the deck number, and each sent deck's characters by slot.
+                if (team.deck_num > 0)
+                    user.player.deck_num = team.deck_num;
+                foreach (Deck deck in team.change_deck)
+                    foreach (DeckChar c in deck.deck_characters)
+                        user.player.my_decks.Find(d => d.deck_num == deck.deck_num).deck_characters.Find(x => x.slot == c.slot).char_id = c.char_id;
+                break;
+            }
+            case P_EquipRacket.Req _:
+            case P_ClearRacket.Req _:
+            case P_EquipAcc.Req _:
+            case P_ClearAcc.Req _:
+            case P_EquipSkill.Req _:
+                if (!Equip(user, req))
+                    return ENET_ERRORCODE.EC_NOT_EXIST_CHARACTER;
+                break;
+            case P_UserProfile.Req profile:
+            {
+                // The profiled player as the account holds it.
+                Account seen = FindSeq(profile.profile_user_seq);
+                if (seen == null)
+                    return ENET_ERRORCODE.EC_NOT_EXIST_USER;
+                var r = (P_UserProfile.Res)res;
+                r.profile = Common<UserProfileInfo>(seen.player);
+                r.profile.profile_stats = seen.player.my_profile_stats;
+                break;
+            }
+            case P_SearchFriend.Req search:
+            {
+                // The other players whose nick holds the searched text; a request may be sent to each.
+                foreach (var a in accounts.Values)
+                    if (a != user && a.player.nick.Contains(search.search_name ?? string.Empty))
+                        ((P_SearchFriend.Res)res).search_friends.Add(new SearchFriendInfo { user_seq = a.player.user_seq, nickname = a.player.nick, tier = a.player.level, fan = a.player.exp, friendReq = true });
                 break;
             }
             case P_BuySkillSlot.Req slot:
@@ -281,7 +393,7 @@ public class GameServer
                     if (a != user)
                         enemy = a;
                 var r = (P_StartLeague.Res)res;
-                r.enemy = Common(enemy.player);
+                r.enemy = Common<CommonPlayerInfo>(enemy.player);
                 r.league_token = Guid.NewGuid().ToString("N");
                 break;
             }
@@ -320,6 +432,49 @@ public class GameServer
         return ENET_ERRORCODE.EC_OK;
     }
 
+    /// <summary>Keeps an equip or release on the account's character, as the client applies it; false for a character
+    /// the account does not hold.</summary>
+    static bool Equip(Account user, ReqBase req)
+    {
+        string char_id = (string)(req.GetType().GetField("charid") ?? req.GetType().GetField("char_id")).GetValue(req);
+        CharacterInfo_Summary c = user.player.my_characters.Find(x => x.char_id == char_id);
+        if (c == null)
+            return false;
+        if (req is P_EquipRacket.Req racket)
+            c.racket_id = racket.racketid;
+        else if (req is P_ClearRacket.Req)
+            c.racket_id = user.player.my_rackets.Find(x => x.is_starter).racket_id;
+        else if (req is P_EquipAcc.Req acc)
+            Slot(c, acc.accslot, acc.accid);
+        else if (req is P_ClearAcc.Req clear)
+            Slot(c, clear.accslot, string.Empty);
+        else
+            foreach (EquipSkillInfo slot in ((P_EquipSkill.Req)req).equip_list)
+            {
+                if (slot.slot_name == "sb") c.sb_skill_slot = slot.skill_name;
+                else if (slot.slot_name == "sf") c.sf_skill_slot = slot.skill_name;
+                else if (slot.slot_name == "nb_1") c.nb_skill_slot_01 = slot.skill_name;
+                else if (slot.slot_name == "nb_2") c.nb_skill_slot_02 = slot.skill_name;
+                else if (slot.slot_name == "nf_1") c.nf_skill_slot_01 = slot.skill_name;
+                else if (slot.slot_name == "nf_2") c.nf_skill_slot_02 = slot.skill_name;
+            }
+        return true;
+    }
+
+    static void Slot(CharacterInfo_Summary c, int accslot, string acc_id)
+    {
+        if (accslot == 0)
+            c.acc_id_01 = acc_id;
+        else if (accslot == 1)
+            c.acc_id_02 = acc_id;
+    }
+
+    /// <summary>A stat of a tuning: the base value times a share between the row's min and max percent.</summary>
+    float Tuned(float value, float min, float max)
+    {
+        return value * (min + (max - min) * (float)random.NextDouble());
+    }
+
     static MonetaryBase Wallet(Account user, string ctg)
     {
         MonetaryBase m = user.player.my_monetarys.Find(x => x.ctg == ctg);
@@ -348,10 +503,10 @@ public class GameServer
         return null;
     }
 
-    /// <summary>What the match server is told of a player: the profile and the characters of the current deck.</summary>
-    static CommonPlayerInfo Common(MyPlayerInfo p)
+    /// <summary>What the match server or another player is told of a player: the profile and the characters of the current deck.</summary>
+    static T Common<T>(MyPlayerInfo p) where T : CommonPlayerInfo, new()
     {
-        var info = new CommonPlayerInfo { user_seq = p.user_seq, nick = p.nick, level = p.level, exp = p.exp, country = p.country };
+        var info = new T { user_seq = p.user_seq, nick = p.nick, level = p.level, exp = p.exp, country = p.country };
         foreach (DeckChar c in p.my_decks.Find(d => d.deck_num == p.deck_num).deck_characters)
         {
             CharacterInfo_Summary owned = p.my_characters.Find(x => x.char_id == c.char_id);
@@ -401,11 +556,13 @@ public class GameServer
         p.account_type = type;
         p.country = country;
         p.nick = "#new#" + p.user_seq;
+        p.change_nick = -1;  // the first naming is free
         p.level = 1;
         p.tutorial = string.Empty;
         p.deck_num = 1;
         var deck = new Deck { deck_num = 1 };
-        p.my_rackets.Add(new Racket { racket_id = "racket_starter_01", is_starter = true });
+        var racket = DataManager.Instance.GetData<Data_RacketInfo>("racket_starter_01");
+        p.my_rackets.Add(new Racket { racket_id = racket.racket_id, is_starter = true, atk = racket.base_atk, hp = racket.base_hp, chance = racket.base_chance, accuracy = racket.base_accuracy });
         foreach (string id in StartCharacters)
         {
             // A level-1 character's stats are its Character row's base values, as the client sets them for a new character.
