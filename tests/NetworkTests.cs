@@ -27,8 +27,9 @@ public class NetworkTests
         Assert.Equal("Racket", game.myInfo.nick);
         Assert.NotEqual(0, game.curUTC);
 
-        Send<P_TeamChange.ResCallback>(cb => NetInterfaceApi.instance.TeamChange(new P_TeamChange.Req { deck_num = 2 }, cb));
-        Assert.Equal(2, game.myInfo.deck_num);
+        game.myInfo.deck_num = 0;
+        Send<P_TeamChange.ResCallback>(cb => NetInterfaceApi.instance.TeamChange(new P_TeamChange.Req { deck_num = 1 }, cb));
+        Assert.Equal(1, game.myInfo.deck_num);
 
         game.liveInfo.live_event_list = null;
         Send<P_LiveEventList.ResCallback>(cb => NetInterfaceApi.instance.LiveEventList(new P_LiveEventList.Req(), cb));

@@ -276,7 +276,11 @@ public class GameServer
             }
             case P_TeamChange.Req team:
             {
-                // As the client applies it: the deck number, and each sent deck's characters by slot.
+                // As the client applies it: the deck number, and each sent deck's characters by slot. A deck the
+                // account does not hold is refused.
+                Predicate<int> held = n => user.player.my_decks.Exists(d => d.deck_num == n);
+                if (team.deck_num > 0 && !held(team.deck_num) || !team.change_deck.TrueForAll(d => held(d.deck_num)))
+                    return ENET_ERRORCODE.EC_NOT_DATA;
                 if (team.deck_num > 0)
                     user.player.deck_num = team.deck_num;
                 foreach (Deck deck in team.change_deck)
