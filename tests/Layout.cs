@@ -126,6 +126,13 @@ public static class Layout
         }
     }
 
+    /// <summary>A tab button's click, as UICustomButton fires it.</summary>
+    public static void Tab(UISectionBase section, int i)
+    {
+        UICustomButton.current = section.buttons[i].button;
+        section.buttons[i].button.onCustomClick.Invoke();
+    }
+
     /// <summary>A list view on go as the scene holds it: viewport, content and a row prototype (with item, wired).</summary>
     public static DynamicScrollView ScrollList(GameObject go, Type item)
     {

@@ -142,6 +142,32 @@ public class LobbyTests
         Assert.Equal("cena", GameInstance.instance.myInfo.my_decks[0].deck_characters[0].char_id);
     }
 
+    [Fact]
+    public void B6_TheTeamScreenListsTheCharactersByLevelQtyAndIdAndADeckButtonsDeckIsKept()
+    {
+        Lobby("lobby1-decks");
+        Char("stephanie").qty = 2;                              // of equal level, more cards first
+        GameInstance.instance.myInfo.my_decks.ForEach(d => d.deck_characters.Clear());   // their models are prefabs: none here
+        Layout.LobbyManager();
+        Engine.Frames(1);
+        var team = Make<UISectionTeamManagement>("UISectionTeamManagement", false);
+        team.menu_anims = new[] { new AnimationClip(), new AnimationClip() };
+        Wire(team.way).pathNode.Add(Make<CameraNode>("CameraNode"));   // the camera and its path: one node
+        team.charToggleName.gameObject.AddComponent<CustomOutline>();
+        team.itemToggleName.gameObject.AddComponent<CustomOutline>();
+        Tab((UISectionMainManagement)UIManager.instance.GetCurrUi(), 0);   // the Team tab
+        Engine.Until(() => UIManager.instance.GetCurrUiId() == UiId.UISectionTeamManagement);
+        var list = Array.ConvertAll((CharacterInfo_Summary[])Get(team, "_characterInfos"), c => c.char_id);
+        Assert.Equal(new[] { "stephanie", "cena", "yuna" }, list);
+
+        team.ChangeTeamDeck(2);                                 // deck button 2
+        team.OnClickLobbyBtn();                                 // leaving sends TeamChange
+        Engine.Until(() => UIManager.instance.GetCurrUiId() == UiId.UISectionMainManagement);
+        Engine.Answered();
+        Engine.SignIn("lobby1-decks");                          // the next start: the server kept the deck
+        Assert.Equal(2, GameInstance.instance.myInfo.deck_num);
+    }
+
 
     /// <summary>The character screen as OnEnableUI leaves it for a character of the deck.</summary>
     static UISectionCharacterManagement CharacterScreen(string charId)

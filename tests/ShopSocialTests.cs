@@ -302,13 +302,6 @@ public class ShopSocialTests : IDisposable
         return social;
     }
 
-    /// <summary>A tab button's click, as UICustomButton fires it.</summary>
-    static void Tab(UISectionBase section, int i)
-    {
-        UICustomButton.current = section.buttons[i].button;
-        section.buttons[i].button.onCustomClick.Invoke();
-    }
-
     // B17: the Search tab (user sub-tab: Net:RecommendFriendList), OnClickSearchbtn -> Net:SearchFriend; on the Friends tab
     // a request row's accept button (OnClickFriendsListEntry) -> Net:FriendAccept makes a friend.
     [Fact]

@@ -587,7 +587,9 @@ public class GameServer
             p.my_costumes.Add(new Costume { costume_id = c.body_costume_id, char_id = id });
             deck.deck_characters.Add(new DeckChar { char_id = id, slot = c.slot });
         }
-        p.my_decks.Add(deck);
+        // Decks 1, 2 and 3 of the starting characters, as the client's own offline player holds them.
+        for (int n = 1; n <= 3; n++)
+            p.my_decks.Add(new Deck(deck) { deck_num = n });
         foreach (string ctg in new[] { "gold", "cash", "daily_pt", "achieve_pt" })
             p.my_monetarys.Add(new MonetaryBase { ctg = ctg, amount = 1000 });
         foreach (Data_MissionInfo row in DataManager.Instance.GetDataTable<Data_MissionInfo>())
