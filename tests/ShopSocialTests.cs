@@ -365,21 +365,27 @@ public class ShopSocialTests : IDisposable
         Assert.NotNull(profile.club_icon.sprite);
     }
 
-    // B20: Net:UserProfile (what a profile tap sends), then the profile's OnClickAddFriendsBtn -> Net:FriendRequest greys the button.
+    // B20: Net:UserProfile for another player (what a profile button sends) opens the profile section as its answer is
+    // handed on; the profile's OnClickAddFriendsBtn -> Net:FriendRequest greys the button.
     [Fact]
-    public void B20_UserProfileThenFriendRequest()
+    public void B20_AnotherPlayersProfileOpensWithItsAddFriendButtonThatSendsFriendRequest()
     {
-        SignIn("lobby2-profile");
-        var res = Engine.Answer<P_UserProfile.ResCallback>(cb => NetInterfaceApi.instance.UserProfile(new P_UserProfile.Req { profile_user_seq = 1 }, cb));
-        Assert.Equal(ENET_ERRORCODE.EC_OK, res.result);
-        var profile = new GameObject("UserProfile").AddComponent<UISectionUserProfileManagement>();
-        typeof(UISectionUserProfileManagement).GetField("user_profile_info", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(profile, res.profile);
-        profile.user_add_friends_btn = new GameObject("user_add_friends_btn");
+        SignIn("lobby2-seen");
+        long seen = GameInstance.instance.myInfo.user_seq;
+        string nick = GameInstance.instance.myInfo.nick;
+        Lobby("lobby2-profile");
+        var profile = Make<UISectionUserProfileManagement>("UISectionUserProfileManagement", false);
         var button = profile.user_add_friends_btn.AddComponent<UICustomButton>();
+        var res = Engine.Answer<P_UserProfile.ResCallback>(cb => NetInterfaceApi.instance.UserProfile(new P_UserProfile.Req { profile_user_seq = seen }, cb));
+        UI_top.instance.user_profile_info = res.profile;
+        UI_top.instance.friendReq = res.friendReq;
+        UIManager.instance.ActiveUi(UiId.UISectionUserProfileManagement, null, true, false);
+        Assert.Equal(nick, profile.user_nick.text);
+        Assert.True(button.enabled);
+
         profile.OnClickAddFriendsBtn();
         Engine.Until(() => !button.enabled);
         Assert.True(Served("FriendRequest"));
-        UnityEngine.Object.Destroy(profile.gameObject);
     }
 
     // Club notice rule: OnOKInputField -> Net:ClubNotify shows the memo and marks the notice seen and unfolded in PlayerPrefs.

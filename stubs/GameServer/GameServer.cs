@@ -305,6 +305,7 @@ public class GameServer
                 var r = (P_UserProfile.Res)res;
                 r.profile = Common<UserProfileInfo>(seen.player);
                 r.profile.profile_stats = seen.player.my_profile_stats;
+                r.friendReq = seen != user;     // as SearchFriend's rows: a request may be sent to another player
                 break;
             }
             case P_SearchFriend.Req search:
