@@ -72,6 +72,8 @@ public class LobbyTests
 
         var profile = (UISectionUserProfileManagement)UIManager.instance.GetUi(UiId.UISectionUserProfileManagement);
         profile.user_add_friends_btn.SetActive(true);
+        GameInstance.instance.myInfo.my_rackets.Clear();   // as in the stand-in's own process: the answer reads the account only
+        GameInstance.instance.myInfo.my_costumes.Clear();
 
         UI_top.instance.OnClickMyProfile();
         Engine.Until(() => UIManager.instance.GetCurrUiId() == UiId.UISectionUserProfileManagement);

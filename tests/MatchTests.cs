@@ -240,11 +240,14 @@ public class MatchTests : System.IDisposable
         GameManager.instance.GoLeague(Rival(), true);
         var mgr = OpenMatch(true);
         mgr.playerResultList.Add(new GameUserResult());
+        InGameScheduler.instance.setPlayerResultList(InGameScheduler.instance.calcLeagueGameResult(TEAM.A));   // as the last point fills it
         var stateResult = typeof(InGameManager).GetMethod("StateResult", BindingFlags.NonPublic | BindingFlags.Instance);
         stateResult.Invoke(mgr, new object[] { true });                // what StateGameEnd calls
         UIInGameResultUi ui = null;
         Engine.Until(() => (ui = Object.FindObjectOfType<UIInGameResultUi>()) != null && ui.gameObject.activeSelf);
-        Assert.Single(mgr.playerResultList);                           // replaced by the server's result_info
+        GameUserResult mine = Assert.Single(mgr.playerResultList);     // replaced by the server's result_info
+        Assert.Equal(GameManager.instance.GetMyTeam().teamSide, mine.teamSide);   // the row the result screen looks for
+        Assert.Equal(1, GameInstance.instance.myInfo.level);           // the account's tier, not 0
 
         LobbyManager._LobbyEventQueue.Clear();
         ui.GotoLive();                                                 // fade, close, LobbyEvent, StateCleanUP

@@ -146,6 +146,8 @@ public class PvpTests
         Assert.Equal(2, unet.numPlayers);
         Assert.Equal(seqA, ServerGameManager.instance.team[TEAM.A].members.Single().playerInfo.user_seq);
         Assert.Equal(3, ServerGameManager.instance.team[TEAM.B].members.Single().playerInfo.equip_characters.Count);
+        Racket racket = ServerGameManager.instance.team[TEAM.B].members.Single().playerInfo.equip_characters[0].racket;
+        Assert.Equal(DataManager.Instance.GetData<Data_RacketInfo>(racket.racket_id).base_hp, racket.hp);     // the account's racket, with its stats
     }
 
     [Fact]

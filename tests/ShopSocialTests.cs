@@ -212,6 +212,8 @@ public class ShopSocialTests : IDisposable
             reveal.AnimEvent_Impact(impact); // the reveal animation's events
         Engine.Until(() => SceneManager.GetActiveScene().name == "03.InGame");
         Assert.Equal(GAME_TYPE.LEAGUE, GameManager.instance.gameType);
+        Racket racket = GameManager.instance.team[TEAM.B].GetActiveCPlayer().playerInfo.equip_characters[0].racket;
+        Assert.Equal(DataManager.Instance.GetData<Data_RacketInfo>(racket.racket_id).base_atk, racket.atk);   // the opponent's own racket, with its stats
     }
 
     // C4 lobby phases: a guide step's TutorialComplete action sends the phases done; its Custom "league" action
@@ -226,6 +228,9 @@ public class ShopSocialTests : IDisposable
         guide.SetActive(true);
         GuideManager.SetGuideMode(true, false);
         GuideManager.ClearRequestPhases();
+        GuideManager.AddRequestPhases("tutorial_02");                // the naming step sends its phase with ChangeNick (the name kept)
+        Engine.Answer<P_ChangeNick.ResCallback>(cb => NetInterfaceApi.instance.ChangeNick(new P_ChangeNick.Req { nick = GameInstance.instance.myInfo.nick }, cb));
+        Assert.Contains("tutorial_02", GameInstance.instance.myInfo.tutorial);
         GuideManager.AddRequestPhases("tutorial_05");
         GuideManager.DoAction(GuideActionKind.TutorialComplete);
         Engine.Until(() => Served("TutorialComplete"));
@@ -244,6 +249,8 @@ public class ShopSocialTests : IDisposable
         Assert.Equal(GAME_TYPE.TUTORIAL, GameManager.instance.gameType);
         Assert.Equal("tutorial_2", GameManager.instance.GetMyTeam().GetActiveCPlayer().remoteAttacks_now.game_title);
         GuideManager.SetGuideMode(false, false);
+        Engine.SignIn("lobby2-guide");                                // the next start: the account kept the phase
+        Assert.Contains("tutorial_02", GameInstance.instance.myInfo.tutorial);
     }
 
     // B15: Button_Achivement -> OnInit -> Net:RankingList (my row sets my league rank); OnClickMyProfile -> Net:UserProfile -> the profile section.

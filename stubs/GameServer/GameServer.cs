@@ -161,16 +161,18 @@ public class GameServer
         if (user == null)
             return ENET_ERRORCODE.EC_NOT_EXIST_USER;
         Fill(res, req, user);
-        if (req is P_TutorialComplete.Req done)
+        FieldInfo sent = req.GetType().GetField("tutorial_id");
+        if (sent != null)
         {
-            // The finished phases join the account's saved ones; the answer carries the whole saved list.
+            // Guide phases sent with a request (TutorialComplete, ChangeNick, LeagueResult...) join the account's saved
+            // ones; the answer echoes them (req_tutorial_id) with the whole saved list (res_tutorial_id).
             var phases = new List<string>((user.player.tutorial ?? "").Split(';', StringSplitOptions.RemoveEmptyEntries));
-            foreach (string phase in (done.tutorial_id ?? "").Split(';', StringSplitOptions.RemoveEmptyEntries))
+            foreach (string phase in ((string)sent.GetValue(req) ?? "").Split(';', StringSplitOptions.RemoveEmptyEntries))
                 if (!phases.Contains(phase))
                     phases.Add(phase);
             user.player.tutorial = string.Join(";", phases);
-            ((P_TutorialComplete.Res)res).req_tutorial_id = done.tutorial_id;
-            ((P_TutorialComplete.Res)res).res_tutorial_id = user.player.tutorial;
+            res.GetType().GetField("req_tutorial_id").SetValue(res, sent.GetValue(req));
+            res.GetType().GetField("res_tutorial_id").SetValue(res, user.player.tutorial);
         }
         switch (req)
         {
@@ -390,6 +392,18 @@ public class GameServer
                 ((P_MissionReward.Res)res).reward_mission = own ?? new Mission { mission_id = mission.mission_id };
                 break;
             }
+            case P_LeagueResult.Req league:
+            {
+                // The player's result row: its team side as the request lists it, its tier and exp and league rank as the
+                // account holds them (no tier or exp rule here).
+                var r = (P_LeagueResult.Res)res;
+                UserLeagueInfo mine = league.userLeagueInfoList.Find(x => x.playerInfo.user_seq == user.player.user_seq);
+                r.result_info.teamSide = mine == null ? TEAM.NONE : (TEAM)mine.team;
+                r.result_info.tier = user.player.level;
+                r.result_info.exp = user.player.exp;
+                r.league_rank = user.player.league_rank;
+                break;
+            }
             case P_StartLeague.Req _:
             {
                 // The opponent: another stored account (else the player's own team), with a league token.
@@ -508,22 +522,35 @@ public class GameServer
         return null;
     }
 
-    /// <summary>What the match server or another player is told of a player: the profile and the characters of the current deck.</summary>
+    /// <summary>What the match server or another player is told of a player: the profile and the characters of the current
+    /// deck, each with its stats and the account's own racket, costumes, accessories and slotted skills.</summary>
     static T Common<T>(MyPlayerInfo p) where T : CommonPlayerInfo, new()
     {
         var info = new T { user_seq = p.user_seq, nick = p.nick, level = p.level, exp = p.exp, country = p.country };
         foreach (DeckChar c in p.my_decks.Find(d => d.deck_num == p.deck_num).deck_characters)
         {
-            CharacterInfo_Summary owned = p.my_characters.Find(x => x.char_id == c.char_id);
-            var detail = new CharacterInfo_Detail();
-            detail.BaseCopy(owned);  // with the character's stats
-            detail.slot = c.slot;
-            detail.racket = new Racket { racket_id = owned.racket_id };
-            detail.head_costume = new Costume { costume_id = owned.head_costume_id };
-            detail.body_costume = new Costume { costume_id = owned.body_costume_id };
-            info.equip_characters.Add(detail);
+            CharacterInfo_Summary o = p.my_characters.Find(x => x.char_id == c.char_id);
+            info.equip_characters.Add(new CharacterInfo_Detail
+            {
+                char_id = o.char_id, name_code = o.name_code, level = o.level, qty = o.qty, slot = c.slot, atk = o.atk, hp = o.hp, chance = o.chance, accuracy = o.accuracy,
+                racket = p.my_rackets.Find(x => x.racket_id == o.racket_id),
+                head_costume = p.my_costumes.Find(x => x.costume_id == o.head_costume_id),
+                body_costume = p.my_costumes.Find(x => x.costume_id == o.body_costume_id),
+                acc_01 = p.my_accessarys.Find(x => x.acc_id == o.acc_id_01) ?? new Accessary(),
+                acc_02 = p.my_accessarys.Find(x => x.acc_id == o.acc_id_02) ?? new Accessary(),
+                sb_skill = Slotted(o, o.sb_skill_slot), sf_skill = Slotted(o, o.sf_skill_slot),
+                nb_skill_01 = Slotted(o, o.nb_skill_slot_01), nb_skill_02 = Slotted(o, o.nb_skill_slot_02),
+                nf_skill_01 = Slotted(o, o.nf_skill_slot_01), nf_skill_02 = Slotted(o, o.nf_skill_slot_02),
+            });
         }
         return info;
+    }
+
+    /// <summary>The character's skill in a slot ("char_skill_ani"); a locked or empty slot holds none.</summary>
+    static Skill Slotted(CharacterInfo_Summary c, string slot)
+    {
+        string[] s = (slot ?? "").Split('_');
+        return (s.Length < 3 ? null : c.skill_list.Find(x => x.skill_id == s[1] && x.ani_num == int.Parse(s[2]))) ?? new Skill();
     }
 
     Account Find(string token)
@@ -559,7 +586,7 @@ public class GameServer
         p.account_id = accountid;
         p.uuid = deviceid;
         p.account_type = type;
-        p.country = country;
+        p.country = string.IsNullOrEmpty(country) ? DataManager.Instance.GetDataTable<Data_CountryInfo>()[0].counry_code : country;  // the client sends none
         p.nick = "#new#" + p.user_seq;
         p.change_nick = -1;  // the first naming is free
         p.level = 1;
