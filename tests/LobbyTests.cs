@@ -220,7 +220,7 @@ public class LobbyTests
     }
 
     [Fact]
-    public void B8_TheEnchantScreenLevelsUpACharacterAndACostume()
+    public void B8_TheEnchantScreenLevelsUpACharacterACostumeAndARacket()
     {
         Lobby("lobby1-levelup");
         UISectionCharacterManagement cm = CharacterScreen("yuna");
@@ -243,6 +243,16 @@ public class LobbyTests
         cm.currentProductionElement.costumeLiveInfo = head;
         cm.OnClickEnchanceBtn();
         Engine.Until(() => head.level == 2);
+
+        Racket racket = GameInstance.instance.myInfo.my_rackets[0];   // the starter racket: 1 card, as Racket_level needs
+        var row = DataManager.Instance.GetData<Data_RacketInfo>(racket.racket_id);
+        cm.itemType = ITEM_TYPE.RACKET;
+        cm.currentProductionElement = Element(ITEM_TYPE.RACKET);
+        cm.currentProductionElement.racketTableInfo = row;
+        cm.currentProductionElement.racketLiveInfo = racket;
+        cm.OnClickEnchanceBtn();
+        Engine.Until(() => racket.level == 2);
+        Assert.Equal(row.base_atk + row.atk_inc, racket.atk);       // level 2: the row's base atk and one increment
     }
 
     [Fact]

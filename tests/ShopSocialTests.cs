@@ -69,18 +69,26 @@ public class ShopSocialTests : IDisposable
         ((Action<bool>)popup.GetType().GetProperty("Callback").GetValue(popup))(true);
     }
 
-    // B11: Button_Shop opens the shop: OnInit -> ReceiveShopAllList -> Net:ShopAllList (shopInfo), then the today product's buy button -> Net:BuyTodayProd.
+    // B11: Button_Shop opens the shop: OnInit -> ReceiveShopAllList -> Net:ShopAllList (shopInfo), then the today product's
+    // buy button -> Net:BuyTodayProd, the limited one's -> Net:BuyLimitedProd, the refresh button -> Net:RefreshTodayShop;
+    // on the Gacha tab a random box -> Net:BuyRandomProd -> Show_RandomBox shows its reward card.
     [Fact]
-    public void B11_TheShopOpensOnTheServersListAndATodayProductIsBought()
+    public void B11_TheShopOpensOnTheServersListAndItsProductsAreBoughtRefreshedAndOpened()
     {
         Lobby("lobby2-shop");
         GameInstance.instance.shopInfo.today_product_list.Clear();
-        Root("Show");
+        var show = Root("Show");
         Make<PostProcessEffect>("PostProcessEffect");
-        Make<Char_Position>("Char_Position");
+        Make<Char_Position>("Char_Position").random_boxs = new List<GameObject> { Root("random_box") };
         var shop = Make<UISectionShopManagement>("UISectionShopManagement", false);
         shop.animLimitedFlip = new AnimationClip[2];
         shop.LimitedGroup.AddComponent<Animation>();
+        shop.scrollView_GachaGold = Scroll<UIShopJewelyElement>(shop);
+        var prefabs = Root("Prefabs");                           // the show_randombox prefab, out of the scene
+        prefabs.SetActive(false);
+        shop.show_randombox = Child(prefabs, "show_randombox");
+        shop.show_randombox.AddComponent<RectTransform>();
+        Wire(Wire(shop.show_randombox.AddComponent<Show_RandomBox>()).showElement).gameObject.AddComponent<Sfx>();
         UIManager.instance.ActiveUi(UiId.UISectionShopManagement);
         Engine.Until(() => shop.shop_enable.activeSelf);
         ShopDataInfo lists = GameInstance.instance.shopInfo;
@@ -94,6 +102,26 @@ public class ShopSocialTests : IDisposable
         PopupOk(() => shop.OnClickBuyTodayBtn(0));
         Engine.Until(() => GameInstance.instance.curUTC != 0); // the reward popup after it is a prefab (headless stop)
         Assert.True(Served("BuyTodayProd"));
+
+        GameInstance.instance.curUTC = 0;
+        PopupOk(() => shop.OnClickBuyLimitedBtn());             // the limited card, 1 on sale
+        Engine.Until(() => GameInstance.instance.curUTC != 0);
+        GameInstance.instance.curUTC = 0;
+        PopupOk(() => shop.OnClickRefreshTodayBtn());
+        Engine.Until(() => GameInstance.instance.curUTC != 0);
+        Tab(shop, 1);                                           // the Gacha tab, then the Special tab again
+        Tab(shop, 0);
+        Assert.True(shop.soldOut.gameObject.activeSelf);        // each bought once of once: the limited card
+        Assert.True(shop.todaySoldOut[0].gameObject.activeSelf); // and today's refreshed product
+
+        Tab(shop, 1);
+        PopupOk(() => shop.OnClickListEntry(shop.scrollView_GachaGold.GetComponentsInChildren<UIShopJewelyElement>(true)[0].gameObject, 0));
+        Engine.Until(() => !shop.shop_enable.activeSelf);       // the box opening takes over the screen
+        Engine.Frames(1);
+        var box = show.transform.GetComponentsInChildren<Show_RandomBox>(true)[0];
+        box.receive_randomBox_show.AnimEvent_Impact("1");       // the opening's animation events, then the first card
+        box.performance_gachya.AnimEvent_Impact("0");
+        Assert.NotNull(box.showElement.icon.sprite);            // the drawn item's icon on the card
     }
 
     // B11 cash: OnClickCashListEntry -> IAPManager.IAPReady -> Net:IapReady -> store. Nothing is sold (billing unpaid), so no IapDone.
@@ -152,18 +180,25 @@ public class ShopSocialTests : IDisposable
         // Its reward popup (RewardProduction) is a prefab: the chest's grey redraw after it is not reached headless.
     }
 
-    // B13: ShowLiveList -> Net:LiveEventList fills the list; a row's detail, then OnLiveToInGame -> Net:LiveEventEnter -> GoLiveEvent -> "03.InGame".
+    // B13: the live section opens (OnEnableUI -> ShowLiveList -> Net:LiveEventList fills the list); a tapped row
+    // (OnClickListEntry) opens its popup once the stage animator has played the row's pose; then OnLiveToInGame
+    // -> Net:LiveEventEnter -> GoLiveEvent -> "03.InGame".
     [Fact]
     public void B13_ALiveFromTheListIsEnteredAndPlayed()
     {
         Lobby("lobby2-live");
+        var stage = Make<Char_Position>("Char_Position");
+        Wire(stage.LiveWay).pathNode.Add(Make<CameraNode>("CameraNode"));   // the camera and its path: one node
         var live = Make<UISectionLiveManagement>("UISectionLiveManagement", false);
         live.scrollView = Scroll<UILiveElement>(live);
         GameInstance.instance.liveInfo.live_event_list = new List<LiveEvent>();
-        live.ShowLiveList();
+        UIManager.instance.ActiveUi(UiId.UISectionLiveManagement);
         Engine.Until(() => GameInstance.instance.liveInfo.live_event_list.Count > 0);
         var row = live.scrollView.GetComponentsInChildren<UILiveElement>(true)[0];
-        live.OnElementSelect(row);
+        Engine.Frames(2);                                          // the row's countdown runs
+        live.OnClickListEntry(row.gameObject, 0);
+        stage.global_animator.Play(row._LiveInfo.pos_anim);        // what the animator's pose bool plays
+        Engine.Until(() => live.livePopup.activeSelf);
         live.OnLiveToInGame();
         Engine.Until(() => SceneManager.GetActiveScene().name == "03.InGame");
         Assert.Equal(row._LiveInfo.live_id, GameManager.instance.live_id);
@@ -246,7 +281,7 @@ public class ShopSocialTests : IDisposable
         GuideManager.SetGuideMode(false, false);
     }
 
-    // B15: Button_Achivement -> OnInit -> Net:RankingList (my row sets my league rank); OnClickMyProfile -> Net:UserProfile -> the profile section.
+    // B15: Button_Achivement -> OnInit -> Net:RankingList (my row sets my league rank, endtime the league timer); OnClickMyProfile -> Net:UserProfile -> the profile section.
     [Fact]
     public void B15_TheRankingShowsMyRankAndMyProfileOpens()
     {
@@ -259,6 +294,8 @@ public class ShopSocialTests : IDisposable
         Engine.Until(() => season.active_group.activeSelf);
         Assert.Equal(1, GameInstance.instance.myInfo.league_rank);
         Assert.Equal(0, season.currIdx);                                  // the league tab
+        Engine.Frames(1);
+        Assert.Matches(@"^\d+d \d+h $", season.cur_league_time.text);      // the league timer: days and hours left
         season.OnClickMyProfile();
         Engine.Until(() => UIManager.instance.GetCurrUiId() == UiId.UISectionUserProfileManagement);
         Assert.NotNull(UI_top.instance.user_profile_info);

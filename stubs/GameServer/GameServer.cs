@@ -22,6 +22,8 @@ public class GameServer
         public MyPlayerInfo player = new MyPlayerInfo();
         /// <summary>Each racket as it was before its last tuning, for TuningRacketCancel.</summary>
         public readonly Dictionary<string, Racket> untuned = new Dictionary<string, Racket>();
+        /// <summary>How many times each shop product was bought, by shop_id.</summary>
+        public readonly Dictionary<string, int> bought = new Dictionary<string, int>();
     }
 
     readonly HttpListener listener = new HttpListener();
@@ -191,10 +193,13 @@ public class GameServer
             }
             case P_LevelUpCharacter.Req up:
             {
+                // The level goes up by one and the stats by the Character row's per-level increments.
                 CharacterInfo_Summary c = user.player.my_characters.Find(x => x.char_id == up.char_id);
-                if (c == null)
+                var row = DataManager.Instance.GetData<Data_CharacterInfo>(up.char_id);
+                if (c == null || row == null)
                     return ENET_ERRORCODE.EC_NOT_EXIST_CHARACTER;
                 c.level++;
+                c.atk += row.atk_inc; c.hp += row.hp_inc; c.chance += row.chance_inc; c.accuracy += row.accuracy_inc;
                 var r = (P_LevelUpCharacter.Res)res;
                 r.levelup_char = new CharacterInfo_Base { char_id = c.char_id, level = c.level, qty = c.qty, atk = c.atk, hp = c.hp, chance = c.chance, accuracy = c.accuracy };
                 r.change_monetary = Wallet(user, "gold");
@@ -202,11 +207,13 @@ public class GameServer
             }
             case P_LevelUpRacket.Req up:
             {
-                // As LevelUpCharacter: the account's item goes up one level and comes back.
+                // As LevelUpCharacter, with the Racket row's increments as TuningRacket counts them; the account's item comes back.
                 Racket racket = user.player.my_rackets.Find(x => x.racket_id == up.racket_id);
-                if (racket == null)
+                var row = DataManager.Instance.GetData<Data_RacketInfo>(up.racket_id);
+                if (racket == null || row == null)
                     return ENET_ERRORCODE.EC_NOT_EXIST_RACKET;
                 racket.level++;
+                racket.atk += row.atk_inc; racket.hp += row.hp_inc; racket.chance += row.chance_inc; racket.accuracy += row.accuracy_inc;
                 ((P_LevelUpRacket.Res)res).levelup_racket = racket;
                 ((P_LevelUpRacket.Res)res).change_monetary = Wallet(user, "gold");
                 break;
@@ -214,9 +221,11 @@ public class GameServer
             case P_LevelUpCostume.Req up:
             {
                 Costume costume = user.player.my_costumes.Find(x => x.costume_id == up.costume_id);
-                if (costume == null)
+                var row = DataManager.Instance.GetData<Data_CostumeInfo>(up.costume_id);
+                if (costume == null || row == null)
                     return ENET_ERRORCODE.EC_NOT_EXIST_COSTUME;
                 costume.level++;
+                costume.atk += row.atk_inc; costume.hp += row.hp_inc; costume.chance += row.chance_inc; costume.accuracy += row.accuracy_inc;
                 ((P_LevelUpCostume.Res)res).levelup_costume = costume;
                 ((P_LevelUpCostume.Res)res).change_monetary = Wallet(user, "gold");
                 break;
@@ -368,19 +377,43 @@ public class GameServer
             {
                 // One product per shop list, from the Shop table row of the list's category (else the table's first row).
                 var r = (P_ShopAllList.Res)res;
-                r.today_product_list.Add(Product<TodayProduct>("today"));
-                r.randombox_product_list.Add(Product<ProductBase>("randombox"));
-                r.gold_product_list.Add(Product<ProductBase>("gold"));
-                r.cash_product_list.Add(Product<ProductBase>("cash"));
-                r.package_list.Add(Product<PackageProduct>("package"));
-                r.limited_list.Add(Product<PackageProduct>("limited"));
+                r.today_product_list.Add(Product<TodayProduct>(user, "today"));
+                r.randombox_product_list.Add(Product<ProductBase>(user, "randombox"));
+                r.gold_product_list.Add(Product<ProductBase>(user, "gold"));
+                r.cash_product_list.Add(Product<ProductBase>(user, "cash"));
+                r.package_list.Add(Product<PackageProduct>(user, "package"));
+                r.limited_list.Add(Product<PackageProduct>(user, "limited"));
+                break;
+            }
+            case P_RefreshTodayShop.Req _:
+                // Today's rows, as ShopAllList answers them.
+                ((P_RefreshTodayShop.Res)res).product_list.Add(Product<TodayProduct>(user, "today"));
+                break;
+            case P_BuyTodayProd.Req _:
+            case P_BuyLimitedProd.Req _:
+            case P_BuyPackageProd.Req _:
+            {
+                // The account counts the product's purchases; the answer carries the count.
+                string shop_id = (string)req.GetType().GetField("shop_id").GetValue(req);
+                user.bought[shop_id] = user.bought.GetValueOrDefault(shop_id) + 1;
+                res.GetType().GetField("buy_count").SetValue(res, user.bought[shop_id]);
+                break;
+            }
+            case P_BuyRandomProd.Req _:
+            {
+                var r = (P_BuyRandomProd.Res)res;
+                r.reward_item.Add(Draw(user, r.reward_racket));
                 break;
             }
             case P_LiveEventList.Req _:
             {
-                // One entry per LiveEvent table row, with the row's daily free and cash ticket counts.
+                // One entry per LiveEvent table row open today (its target_week holds today's day of the week, 0 for
+                // Sunday), with the row's daily free and cash ticket counts and today's window from fr_time to to_time ("hhmm").
+                DateTime today = DateTime.UtcNow.Date;
+                Func<string, long> at = hhmm => new DateTimeOffset(today + TimeSpan.ParseExact(hhmm, "hhmm", null)).ToUnixTimeSeconds();
                 foreach (Data_LiveEventInfo row in DataManager.Instance.GetDataTable<Data_LiveEventInfo>())
-                    ((P_LiveEventList.Res)res).live_event_list.Add(new LiveEvent { live_id = row.live_id, max_free_ticket_count = row.free_play_count, max_cash_ticket_count = row.cash_play_count });
+                    if (row.target_week.Contains(((int)today.DayOfWeek).ToString()))
+                        ((P_LiveEventList.Res)res).live_event_list.Add(new LiveEvent { live_id = row.live_id, max_free_ticket_count = row.free_play_count, max_cash_ticket_count = row.cash_play_count, fr_dt = at(row.fr_time), to_dt = at(row.to_time) });
                 break;
             }
             case P_MissionReward.Req mission:
@@ -412,6 +445,8 @@ public class GameServer
                 r.my_total_rank = 1;
                 r.total_user = accounts.Count;
                 r.season_id = "s1_1_1";
+                r.endtime = new DateTimeOffset(DateTime.UtcNow.Date.AddDays(7)).ToUnixTimeSeconds();  // the season end SignIn answers
+                r.first_class_info = new FirstClassInfo { user_seq = row.user_seq, nick = row.nick, stat = row.stat };  // rank 1's
                 break;
             }
             case P_ClubProfile.Req club:
@@ -486,18 +521,68 @@ public class GameServer
         return new MonetaryBase { ctg = m.ctg, amount = m.amount, buy_amount = m.buy_amount };
     }
 
-    static T Product<T>(string ctg) where T : ProductBase, new()
+    static T Product<T>(Account user, string ctg) where T : ProductBase, new()
     {
         Data_ShopInfo row = DataManager.Instance.GetDataTableOnce<Data_ShopInfo>(x => x.shop_category == ctg)
             ?? DataManager.Instance.GetDataTable<Data_ShopInfo>()[0];
         var p = new T
         {
             shop_id = row.shop_id, ctg = ctg, currency = row.currency, price = row.price, sale_discount = row.sale_discount,
-            qty = row.config_qty, sell_count = (int)row.sell_count, iap_id = row.iap_id, app_market = row.app_market,
+            qty = row.config_qty, sell_count = (int)row.sell_count, buy_count = user.bought.GetValueOrDefault(row.shop_id),
+            iap_id = row.iap_id, app_market = row.app_market,
         };
         if (p is TodayProduct today)
+        {
+            // parts names the table of the product's prod_id (the client frames a character product by it).
             today.item_id = row.prod_id;
+            today.parts = DataManager.Instance.GetData<Data_CharacterInfo>(row.prod_id) != null ? "character"
+                : DataManager.Instance.GetData<Data_RacketInfo>(row.prod_id) != null ? "racket"
+                : DataManager.Instance.GetData<Data_CostumeInfo>(row.prod_id) != null ? "costume" : string.Empty;
+        }
         return p;
+    }
+
+    /// <summary>A random box's reward: one row drawn from the Costume, Racket and Accessary tables, which the account
+    /// holds one more of (a drawn racket also goes into rackets, as the client takes rackets from there).</summary>
+    ItemCategory Draw(Account user, List<Racket> rackets)
+    {
+        var costumes = DataManager.Instance.GetDataTable<Data_CostumeInfo>();
+        var racketRows = DataManager.Instance.GetDataTable<Data_RacketInfo>();
+        var accs = DataManager.Instance.GetDataTable<Data_AccessaryInfo>();
+        int n = random.Next(costumes.Length + racketRows.Length + accs.Length);
+        var item = new ItemCategory { ctg = "equip", reward_qty = 1 };
+        if (n < costumes.Length)
+        {
+            Data_CostumeInfo row = costumes[n];
+            Costume c = user.player.my_costumes.Find(x => x.costume_id == row.costume_id);
+            if (c == null)
+                user.player.my_costumes.Add(c = new Costume { costume_id = row.costume_id, char_id = row.char_id, name_code = row.costume_name, atk = row.atk_base, hp = row.hp_base, chance = row.chance_base, accuracy = row.accuracy_base, cmd = row.cmd });
+            item.parts = row.costume_parts;
+            item.item_id = row.costume_id;
+            item.result_qty = ++c.qty;
+        }
+        else if ((n -= costumes.Length) < racketRows.Length)
+        {
+            Data_RacketInfo row = racketRows[n];
+            Racket r = user.player.my_rackets.Find(x => x.racket_id == row.racket_id);
+            if (r == null)
+                user.player.my_rackets.Add(r = new Racket { racket_id = row.racket_id, qty = 0, atk = row.base_atk, hp = row.base_hp, chance = row.base_chance, accuracy = row.base_accuracy, cmd = row.cmd });
+            item.parts = "racket";
+            item.item_id = row.racket_id;
+            item.result_qty = ++r.qty;
+            rackets.Add(r);
+        }
+        else
+        {
+            Data_AccessaryInfo row = accs[n - racketRows.Length];
+            Accessary a = user.player.my_accessarys.Find(x => x.acc_id == row.accessary_id);
+            if (a == null)
+                user.player.my_accessarys.Add(a = new Accessary { acc_id = row.accessary_id, name_code = row.accessary_name, level = 1, slot = -1, atk = row.atk_base, hp = row.hp_base, chance = row.chance_base, accuracy = row.accuracy_base, cmd = row.cmd_id });
+            item.parts = "acc";
+            item.item_id = row.accessary_id;
+            item.result_qty = ++a.qty;
+        }
+        return item;
     }
 
     Account FindSeq(long seq)
