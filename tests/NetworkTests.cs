@@ -37,7 +37,7 @@ public class NetworkTests
 
         game.mySocialInfo.club_state = 99;
         Send<P_SocialInfo.ResCallback>(cb => NetInterfaceApi.instance.SocialInfo(new P_SocialInfo.Req(), cb));
-        Assert.Equal(-1, game.mySocialInfo.club_state);
+        Assert.Equal(0, game.mySocialInfo.club_state);   // no club
 
         game.curUTC = 0;
         Assert.Equal(ENET_ERRORCODE.EC_OK, Send<P_RankingList.ResCallback>(cb => NetInterfaceApi.instance.RankingList(new P_RankingList.Req(), cb)).result);

@@ -292,6 +292,9 @@ public class ShopSocialTests : IDisposable
         social.club_search_scroll_view = Scroll<UIClubSearchElement>(social);
         social.user_search_scroll_view = Scroll<UIUserSearchElement>(social);
         social.friends_scroll_view = Scroll<UIFriendsElement>(social);
+        social.club_member_scroll_view = Scroll<UIClubMemberElement>(social);
+        social.club_search_scroll_view.itemPrototype.GetComponent<UIClubSearchElement>().club_join_btn.gameObject.AddComponent<UICustomButton>();
+        social.club_chat_scroll_view.GetComponent<ScrollRect>().content = social.club_chat_grid.gameObject.AddComponent<RectTransform>(); // the chat's grid
         foreach (GameObject tab in new[] { social.user_search_tab, social.club_search_tab }) // the search's user/club sub-tabs
         {
             tab.AddComponent<Image>();
@@ -302,67 +305,129 @@ public class ShopSocialTests : IDisposable
         return social;
     }
 
-    // B17: the Search tab (user sub-tab: Net:RecommendFriendList), OnClickSearchbtn -> Net:SearchFriend; on the Friends tab
-    // a request row's accept button (OnClickFriendsListEntry) -> Net:FriendAccept makes a friend.
+    /// <summary>The row of a list view that shows item i.</summary>
+    static GameObject Row<T>(DynamicScrollView view, int i) where T : DynamicScrollViewItem
+    {
+        return Array.Find(view.GetComponentsInChildren<T>(true), e => e.index == i).gameObject;
+    }
+
+    /// <summary>Net:CreateClub as the Club create tab sends it (a free club with the first Club_Icon row's icon).</summary>
+    static ClubInfo NewClub(string name)
+    {
+        var req = new P_CreateClub.Req { club_nick = name, join_type = "free", club_icon_id = DataManager.Instance.GetDataTable<Data_Club_IconInfo>()[0].club_icon_id };
+        return Engine.Answer<P_CreateClub.ResCallback>(cb => NetInterfaceApi.instance.CreateClub(req, cb)).new_club;
+    }
+
+    // B17: A finds B on the Search tab (user sub-tab: Net:RecommendFriendList; OnClickSearchbtn -> Net:SearchFriend) and the
+    // row's add button (OnClickUserSearchListEntry) -> Net:FriendRequest; B's Net:SocialInfo lists the request, and on the
+    // Friends tab its accept button (OnClickFriendsListEntry) -> Net:FriendAccept makes A a friend. Accepting a request
+    // the server does not hold (one already settled) answers EC_NOT_FRIEND_REQ, and its row goes.
     [Fact]
-    public void B17_FriendsAreSearchedAndARequestIsAccepted()
+    public void B17_AFriendRequestSentFromTheSearchIsReceivedAndAccepted()
     {
         SignIn("lobby2-found");
+        long b = GameInstance.instance.myInfo.user_seq;
         string found = GameInstance.instance.myInfo.nick;
         Lobby("lobby2-friend");
+        long a = GameInstance.instance.myInfo.user_seq;
+        string nick = GameInstance.instance.myInfo.nick;
         var social = Social();
         Tab(social, 3);
-        Engine.Until(() => Served("RecommendFriendList"));
+        Engine.Until(() => ((List<SearchFriendInfo>)Get(social, "reccomand_friends_list")).Exists(f => f.user_seq == b));
         social.clubOruser_nick.text = social.frinedOrclub_search_inputfield.text = found;
         social.OnClickSearchbtn();
         Engine.Until(() => social.frinedOrclub_search_inputfield.text == string.Empty);
         var results = (List<SearchFriendInfo>)Get(social, "search_friend");
-        Assert.Contains(results, f => f.nickname == found);
-        Assert.DoesNotContain(results, f => f.user_seq == GameInstance.instance.myInfo.user_seq);
+        Assert.DoesNotContain(results, f => f.user_seq == a);
+        int i = results.FindIndex(f => f.user_seq == b);
+        UICustomButton.current = Make<UICustomButton>("user_add_friends_btn");
+        social.OnClickUserSearchListEntry(Row<UIUserSearchElement>(social.user_search_scroll_view, i), i);
+        Engine.Until(() => ((List<long>)Get(social, "apply_user_seq")).Contains(b));
 
+        Lobby("lobby2-found");
+        social = Social();
         var mine = GameInstance.instance.mySocialInfo;
-        mine.my_friends.Clear();
-        mine.res_friends.Clear();
-        mine.res_friends.Add(new FriendInfo { user_seq = 0 });
-        Tab(social, 2);
+        Assert.Equal(nick, Assert.Single(mine.res_friends, f => f.user_seq == a).nickname);
+        Tab(social, 2);                                      // row 0 is the requests' header
         UICustomButton.current = Make<UICustomButton>("user_add_member_btn");
-        social.OnClickFriendsListEntry(social.friends_scroll_view.GetComponentsInChildren<UIFriendsElement>(true)[1].gameObject, 1);
+        social.OnClickFriendsListEntry(Row<UIFriendsElement>(social.friends_scroll_view, 1), 1);
         Engine.Until(() => mine.my_friends.Count == 1);
+        Assert.Equal(nick, mine.my_friends[0].nickname);
+        Assert.Empty(mine.res_friends);
+
+        mine.res_friends.Add(mine.my_friends[0]);            // the settled request's row, as a screen not yet redrawn holds it
+        Engine.Frames(1);                                    // NetManager lets go of the FriendAccept just answered
+        var res = Engine.Answer<P_FriendAccept.ResCallback>(cb => NetInterfaceApi.instance.FriendAccept(new P_FriendAccept.Req { target_user_seq = a }, cb));
+        Assert.Equal(ENET_ERRORCODE.EC_NOT_FRIEND_REQ, res.result);
         Assert.Empty(mine.res_friends);
     }
 
-    // B18: the social section opens on Club join (Net:ClubList); on the Club create tab OnClickClubCreateBtn (confirmed)
-    // -> Net:CreateClub joins the new club; a join request's refuse button -> Net:ClubJoinReject.
+    // B18: on the Club create tab OnClickClubCreateBtn (confirmed) -> Net:CreateClub opens the new club with A as master.
+    // B finds it on the Search tab's club sub-tab (OnClickSearchbtn -> Net:SearchClub) and joins it (free) from the row's
+    // join button -> Net:JoinClub, Net:SocialInfo. On A's members tab B's grade-up, then kick button
+    // (OnClickClubMemberListEntry, confirmed) -> Net:ChangeClubMemberGrade, Net:KickClubMember.
     [Fact]
-    public void B18_AClubIsCreatedAndAJoinRequestRefused()
+    public void B18_AClubIsCreatedJoinedByAnotherPlayerWhoIsPromotedThenKicked()
     {
+        SignIn("lobby2-joiner");
+        long b = GameInstance.instance.myInfo.user_seq;
         Lobby("lobby2-club");
-        GameInstance.instance.mySocialInfo.club_state = 0;
         var social = Social();
         Engine.Until(() => Served("ClubList"));             // the Club join tab
         Tab(social, 1);
         social.club_create_name.text = "Lobby2";
         PopupOk(() => social.OnClickClubCreateBtn());
-        Engine.Until(() => GameInstance.instance.mySocialInfo.club_state == 2);
+        Engine.Until(() => social.club_my_group.activeSelf);    // the club's screen, drawn
+        var mine = GameInstance.instance.mySocialInfo;
+        Assert.Equal("Lobby2", social.club_profile_club_nick.text);
+        Assert.Equal("master", Assert.Single(mine.my_club_users).club_grade);
+        string tag = mine.my_club.club_tag;
 
-        Set(social, "club_user_base_info", new List<ClubUserBase> { new ClubUserBase(), new ClubUserBase { user_seq = 7 } });
-        UICustomButton.current = Make<UICustomButton>("user_refuse_member_btn");
-        social.OnClickClubMemberListEntry(Make<UIClubMemberElement>("member").gameObject, 1);
-        Engine.Until(() => Served("ClubJoinReject"));
+        Lobby("lobby2-joiner");
+        social = Social();
+        Tab(social, 3);
+        social.ClubTabOfClubSearch();                           // the club sub-tab
+        social.clubOruser_nick.text = social.frinedOrclub_search_inputfield.text = "Lobby2";
+        social.OnClickSearchbtn();
+        Engine.Until(() => social.frinedOrclub_search_inputfield.text == string.Empty);
+        int i = ((List<ClubInfo>)Get(social, "search_club")).FindIndex(c => c.club_tag == tag);
+        UICustomButton.current = Make<UICustomButton>("club_join_btn");
+        social.OnClickClubSearchListEntry(Row<UIClubSearchElement>(social.club_search_scroll_view, i), i);
+        Engine.Until(() => social.club_my_group.activeSelf);
+        Assert.Equal(2, GameInstance.instance.mySocialInfo.club_state);
+
+        Lobby("lobby2-club");
+        social = Social();
+        Tab(social, 5);
+        Func<ClubUserInfo> joiner = () => GameInstance.instance.mySocialInfo.my_club_users.Find(u => u.user_seq == b);
+        Assert.NotNull(joiner());
+        i = ((List<ClubUserBase>)Get(social, "club_user_base_info")).FindIndex(u => u.user_seq == b);
+        Action<string> press = button =>
+        {
+            UICustomButton.current = Make<UICustomButton>(button);
+            PopupOk(() => social.OnClickClubMemberListEntry(Row<UIClubMemberElement>(social.club_member_scroll_view, i), i));
+        };
+        press("upgrade_member_btn");
+        Engine.Until(() => joiner().club_grade == "submaster");
+        press("kick_member_btn");
+        Engine.Until(() => joiner() == null);
     }
 
-    // B19: the club profile's OnEnableUI -> Net:ClubProfile shows the club's icon, level and members.
+    // B19: a club made by Net:CreateClub; the club profile's OnEnableUI -> Net:ClubProfile shows its name, icon and level,
+    // and its member row with the member's tier.
     [Fact]
     public void B19_TheClubProfileShowsTheClub()
     {
         Lobby("lobby2-clubprofile");
-        UI_top.instance.click_club_tag = "#C1";
+        UI_top.instance.click_club_tag = NewClub("Profiled").club_tag;
         var profile = Make<UISectionClubProfileManagement>("UISectionClubProfileManagement", false);
         profile.club_user_ScrollView = Scroll<UIClubProfileElement>(profile);
         UIManager.instance.ActiveUi(UiId.UISectionClubProfileManagement);
         Engine.Until(() => profile.club_level.text != string.Empty);
+        Assert.Equal("Profiled", profile.club_nick.text);
         Assert.Equal("Lv " + DataManager.Instance.GetDataTable<Data_Club_LevelInfo>()[0].current_level, profile.club_level.text);
         Assert.NotNull(profile.club_icon.sprite);
+        Assert.Equal(GameInstance.instance.myInfo.nick, Row<UIClubProfileElement>(profile.club_user_ScrollView, 0).GetComponent<UIClubProfileElement>().user_nick.text);
     }
 
     // B20: Net:UserProfile for another player (what a profile button sends) opens the profile section as its answer is
@@ -393,6 +458,7 @@ public class ShopSocialTests : IDisposable
     public void ClubNoticeIsPostedAndRememberedAsSeen()
     {
         SignIn("lobby2-notice");
+        NewClub("Notice");
         GameInstance.instance.mySocialInfo.my_club.notify_dt = "old notice";
         PlayerPrefs.SetInt("folding", 1);
         PlayerPrefs.SetInt("never", 1);

@@ -14,7 +14,7 @@ using Network.Packet;
 using Network.Protocols;
 using UnityEngine;
 
-public class GameServer
+public partial class GameServer
 {
     public class Account
     {
@@ -414,16 +414,8 @@ public class GameServer
                 r.season_id = "s1_1_1";
                 break;
             }
-            case P_ClubProfile.Req club:
-            {
-                // The requested club at the first Club_Icon and Club_Level rows, with the player as its member.
-                var r = (P_ClubProfile.Res)res;
-                r.profile_club.club_tag = club.club_tag;
-                r.profile_club.club_icon_id = DataManager.Instance.GetDataTable<Data_Club_IconInfo>()[0].club_icon_id;
-                r.profile_club.level = DataManager.Instance.GetDataTable<Data_Club_LevelInfo>()[0].current_level;
-                r.profile_club_users.Add(new ClubUserInfo { user_seq = user.player.user_seq, nickname = user.player.nick });
-                break;
-            }
+            default:
+                return Social(req, res, user);   // friends and clubs (Social.cs)
             case P_LiveEventEnter.Req live:
             {
                 // A free entry with its own live token.
