@@ -131,7 +131,7 @@ public partial class GameServer
                 inRes.user_seq = account.player.user_seq;
                 inRes.player_info = account.player;
                 inRes.tomorrowUTC = new DateTimeOffset(DateTime.UtcNow.Date.AddDays(1)).ToUnixTimeSeconds();
-                inRes.season_end_time = new DateTimeOffset(DateTime.UtcNow.Date.AddDays(7)).ToUnixTimeSeconds();  // a season running
+                inRes.season_end_time = SeasonEnd();
                 return ENET_ERRORCODE.EC_OK;
             case "PlatformLink":
                 // The device's guest account takes the platform's account id.
@@ -459,12 +459,10 @@ public partial class GameServer
                 r.my_total_rank = 1;
                 r.total_user = accounts.Count;
                 r.season_id = "s1_1_1";
-                r.endtime = new DateTimeOffset(DateTime.UtcNow.Date.AddDays(7)).ToUnixTimeSeconds();  // the season end SignIn answers
+                r.endtime = SeasonEnd();
                 r.first_class_info = new FirstClassInfo { user_seq = row.user_seq, nick = row.nick, stat = row.stat };  // rank 1's
                 break;
             }
-            default:
-                return Social(req, res, user);   // friends and clubs (Social.cs)
             case P_LiveEventEnter.Req live:
             {
                 // A free entry with its own live token.
@@ -474,8 +472,16 @@ public partial class GameServer
                 r.live_event.live_id = live.live_id;
                 break;
             }
+            default:
+                return Social(req, res, user);   // friends and clubs (Social.cs)
         }
         return ENET_ERRORCODE.EC_OK;
+    }
+
+    /// <summary>The end of the running season: a week from today.</summary>
+    static long SeasonEnd()
+    {
+        return new DateTimeOffset(DateTime.UtcNow.Date.AddDays(7)).ToUnixTimeSeconds();
     }
 
     /// <summary>Keeps an equip or release on the account's character, as the client applies it; false for a character
@@ -611,8 +617,7 @@ public partial class GameServer
             {
                 char_id = o.char_id, name_code = o.name_code, level = o.level, qty = o.qty, slot = c.slot, atk = o.atk, hp = o.hp, chance = o.chance, accuracy = o.accuracy,
                 racket = p.my_rackets.Find(x => x.racket_id == o.racket_id),
-                head_costume = p.my_costumes.Find(x => x.costume_id == o.head_costume_id),
-                body_costume = p.my_costumes.Find(x => x.costume_id == o.body_costume_id),
+                head_costume = Worn(p, o.head_costume_id, null), body_costume = Worn(p, o.body_costume_id, o.char_id),
                 acc_01 = p.my_accessarys.Find(x => x.acc_id == o.acc_id_01) ?? new Accessary(),
                 acc_02 = p.my_accessarys.Find(x => x.acc_id == o.acc_id_02) ?? new Accessary(),
                 sb_skill = Slotted(o, o.sb_skill_slot), sf_skill = Slotted(o, o.sf_skill_slot),
@@ -621,6 +626,23 @@ public partial class GameServer
             });
         }
         return info;
+    }
+
+    /// <summary>A worn costume as the client counts it for itself (CharacterInfo_Detail.copy): the body one carries the
+    /// stats of all the character's costumes, the head one none.</summary>
+    static Costume Worn(MyPlayerInfo p, string costume_id, string char_id)
+    {
+        var worn = new Costume();
+        worn.copy(p.my_costumes.Find(x => x.costume_id == costume_id));
+        worn.InitStat();
+        foreach (Costume c in p.my_costumes.FindAll(x => x.char_id == char_id))
+        {
+            worn.atk += c.atk;
+            worn.hp += c.hp;
+            worn.chance += c.chance;
+            worn.accuracy += c.accuracy;
+        }
+        return worn;
     }
 
     /// <summary>The character's skill in a slot ("char_skill_ani"); a locked or empty slot holds none.</summary>

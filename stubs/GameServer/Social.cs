@@ -24,6 +24,8 @@ public partial class GameServer
     readonly HashSet<(long, long)> friends = new HashSet<(long, long)>();
     readonly HashSet<(long, long)> friendRequests = new HashSet<(long, long)>();
     long lastClub;
+    /// <summary>How many members a club takes: the Club_Level rows carry no cap, so the stand-in holds one.</summary>
+    const int MaxMember = 30;
 
     const string Master = nameof(EClubGrade.master), Submaster = nameof(EClubGrade.submaster), Normal = nameof(EClubGrade.normal);
 
@@ -98,7 +100,7 @@ public partial class GameServer
                 club = new Club { info = new ClubInfo
                 {
                     club_tag = "#C" + ++lastClub, club_nick = create.club_nick, join_type = create.join_type, club_icon_id = create.club_icon_id,
-                    memo = create.club_memo, level = DataManager.Instance.GetDataTable<Data_Club_LevelInfo>()[0].current_level,
+                    memo = create.club_memo, level = DataManager.Instance.GetDataTable<Data_Club_LevelInfo>()[0].current_level, max_member = MaxMember,
                 } };
                 clubs.Add(club);
                 Join(club, me, Master);
