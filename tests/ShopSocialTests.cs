@@ -339,6 +339,9 @@ public class ShopSocialTests : IDisposable
         social.club_member_scroll_view = Scroll<UIClubMemberElement>(social);
         social.club_search_scroll_view.itemPrototype.GetComponent<UIClubSearchElement>().club_join_btn.gameObject.AddComponent<UICustomButton>();
         social.club_chat_scroll_view.GetComponent<ScrollRect>().content = social.club_chat_grid.gameObject.AddComponent<RectTransform>(); // the chat's grid
+        var line = Make<UIClubChatElement>("UIClubChatElement", false);                                         // and its row
+        line.chat_bg.gameObject.AddComponent<RectTransform>().gameObject.AddComponent<Image>();
+        social.club_chat_scroll_view.itme_element = line.gameObject;
         foreach (GameObject tab in new[] { social.user_search_tab, social.club_search_tab }) // the search's user/club sub-tabs
         {
             tab.AddComponent<Image>();
@@ -455,6 +458,45 @@ public class ShopSocialTests : IDisposable
         Engine.Until(() => joiner().club_grade == "submaster");
         press("kick_member_btn");
         Engine.Until(() => joiner() == null);
+    }
+
+    // B18, club chat: on the My Club tab OnClickChatBtn opens the phone keyboard; once its user finishes it, OnUpdate
+    // -> Net:ClubChat (once: the keyboard is dropped), and a cancelled one sends nothing. The other member's tab
+    // (SettingChat -> Net:ChatList) reads the line; a release at the grid's top asks for older lines (UpdateClubChat).
+    [Fact]
+    public void B18_AClubChatLineTypedOnTheKeyboardIsSentOnceAndReadByTheOtherMember()
+    {
+        SignIn("lobby2-chatter");
+        string tag = NewClub("Chat").club_tag;
+        Lobby("lobby2-listener");
+        Engine.Answer<P_JoinClub.ResCallback>(cb => NetInterfaceApi.instance.JoinClub(new P_JoinClub.Req { club_tag = tag }, cb));
+
+        Lobby("lobby2-chatter");
+        var social = Social();
+        Tab(social, 4);
+        social.OnClickChatBtn();
+        TouchScreenKeyboard.shown.text = "hello";
+        TouchScreenKeyboard.shown.Finish(true);
+        Engine.Until(() => Served("ClubChat"));
+        Engine.Frames(2);
+        Assert.Equal(1, rec.Count("ClubChat"));
+        Func<ChatData, string> said = line => JsonUtility.FromJson<NormalChat>(line.content).content;
+        Engine.Until(() => GameInstance.instance.mySocialInfo.chat_data.Exists(l => said(l) == "hello"));
+        social.OnClickChatBtn();
+        TouchScreenKeyboard.shown.text = "unsent";
+        TouchScreenKeyboard.shown.Finish(false);
+        Engine.Frames(3);
+        Assert.Equal(1, rec.Count("ClubChat"));
+
+        Lobby("lobby2-listener");
+        social = Social();
+        Tab(social, 4);
+        Engine.Until(() => social.club_chat_grid.GetComponentInChildren<UIClubChatElement>() != null);
+        Assert.Equal("hello", said(Assert.Single(GameInstance.instance.mySocialInfo.chat_data)));
+        Assert.Equal("hello", social.club_chat_grid.GetComponentInChildren<UIClubChatElement>().chat_content.text);
+        Engine.Frames(1);                                    // NetManager lets go of the ChatList just answered
+        Input.ReleaseMouseButton(0);
+        Engine.Until(() => Served("ChatList") && rec.Body("ChatList").Contains("\"start_idx\":1"));
     }
 
     // B19: a club made by Net:CreateClub; the club profile's OnEnableUI -> Net:ClubProfile shows its name, icon and level,
