@@ -143,7 +143,8 @@ class NeuronPool
     {
         // Only neurons currently handed out are queued again, so freeing the same neuron twice
         // does not enqueue it twice.
-        if(m_NeuronList.ContainsKey(neuron.idx))
+        Neuron current;
+        if(m_NeuronList.TryGetValue(neuron.idx, out current) && ReferenceEquals(current, neuron))
         {
             m_NeuronList.Remove(neuron.idx);
             m_neuronQueue.Enqueue(neuron);
