@@ -568,7 +568,7 @@ public class AISimulator {
 				defenseGroup.Add (pool.CreateNeuron(JUDGEMENT.BAD.ToString (), defenseInfo.ns_bad_per, defenseInfo.ns_bad_stroke_rev));
 				defenseGroup.Add (pool.CreateNeuron(JUDGEMENT.GOOD.ToString (), defenseInfo.ns_good_per, defenseInfo.ns_good_stroke_rev));
 				defenseGroup.Add (pool.CreateNeuron(JUDGEMENT.GREAT.ToString (), defenseInfo.ns_great_per, defenseInfo.ns_great_stroke_rev));
-				defenseGroup.Add (pool.CreateNeuron(JUDGEMENT.PERFECT.ToString (),defenseInfo.ns_great_per, defenseInfo.ns_perfect_stroke_rev));
+				defenseGroup.Add (pool.CreateNeuron(JUDGEMENT.PERFECT.ToString (),defenseInfo.ns_perfect_per, defenseInfo.ns_perfect_stroke_rev));
 				break;
 			case State.PowerRally:
 			case State.Cornor_PowerRally:
