@@ -145,7 +145,7 @@ public class BallManager : MonoBehaviour
     /// </summary>
     public void SetPerfectMake()
     {
-        if (activedBallAnim)
+        if (activedBallAnim && null != activedBallAnim[_activedAnimationName])
         {
             string target = null;
             _ballSpeed = 0f;
@@ -264,13 +264,15 @@ public class BallManager : MonoBehaviour
     }
     public void ResetSkillBall()
     {
-        foreach (var item in ballAnims.Keys)
+        foreach (var item in ballAnims.Keys.ToList())
         {
-            // Destroys skill ball objects but leaves their entries in both dictionaries, so later
-            // lookups return destroyed components.
+            // Destroys skill ball objects and removes their entries from both dictionaries, so
+            // later calls create them again.
             if (!item.Equals("normal"))
             {
                 DestroyImmediate(ballAnims[item].gameObject);
+                ballAnims.Remove(item);
+                _ballJudgeAnims.Remove(item);
             }
         }
     }
@@ -539,6 +541,7 @@ public class BallManager : MonoBehaviour
         Vector3 result = Vector3.zero;
         normalizedPerfect = GetPerfectTime(out target);
         if (activedBallAnim == null) return result;
+        if (null == activedBallAnim[_activedAnimationName]) return result;
 
         // Saves the current normalized time, samples the pose at the perfect moment to read the
         // position, then restores the time; the restored time is not sampled again here.
