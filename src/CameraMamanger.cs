@@ -446,7 +446,7 @@ public class CameraMamanger : MonoBehaviour
 	public bool IsCutSceneEnable()
 	{
 		bool isAlive = false;
-		if( cutSceneCamera[0] && cutSceneCamera[0].GetComponent<Camera>())
+		if( this.cutSceneCamera.Length > 0 && cutSceneCamera[0] && cutSceneCamera[0].GetComponent<Camera>())
 			isAlive = cutSceneCamera[0].GetComponent<Camera>().enabled;
 
 		return isAlive;
