@@ -24,6 +24,7 @@ public class CameraMove : MonoBehaviour
 
     float _time2Next;
     int _idx;
+    bool _moving;
 
     void Start()
     {
@@ -66,13 +67,16 @@ public class CameraMove : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // A zero _toPos marks "no target", so a node placed exactly at the origin also stops the
-        // stepping.
-        if (!_toPos.Equals(Vector3.zero) && mainCam != null)
+        // _moving marks that a target node is set.
+        if (_moving && mainCam != null)
         {
-            // SetNextNode places the camera right at _toPos, so this holds on the next frame and
-            // the camera advances one node per frame.
-            if (_toPos.Equals(mainCam.transform.position))
+            // The camera blends from the start pose to the target node over the node's duration,
+            // then advances to the next node.
+            _elapsedTime += Time.deltaTime;
+            float t = _time2Next > 0.0f ? Mathf.Clamp01(_elapsedTime / _time2Next) : 1.0f;
+            mainCam.transform.position = Vector3.Lerp(_fromPos, _toPos, t);
+            mainCam.transform.rotation = Quaternion.Slerp(_fromRotate, _toRotate, t);
+            if (t >= 1.0f)
             {
                 SetNextNode();
             }
@@ -112,9 +116,7 @@ public class CameraMove : MonoBehaviour
                 _toRotate = pathNode[_idx].transform.rotation;
                 _time2Next = pathNode[_idx].dulation;
                 _idx++;
-
-                mainCam.transform.position = _toPos;
-                mainCam.transform.rotation = _toRotate;
+                _moving = true;
             }
             else
             {
@@ -131,9 +133,7 @@ public class CameraMove : MonoBehaviour
                 // target node.
                 _time2Next = pathNode[_idx].dulation;
                 _idx--;
-
-                mainCam.transform.position = _toPos;
-                mainCam.transform.rotation = _toRotate;
+                _moving = true;
             }
             else
             {
@@ -148,6 +148,7 @@ public class CameraMove : MonoBehaviour
         mainCam.transform.rotation = _toRotate;
         
         _toPos = Vector3.zero;
+        _moving = false;
         if (OnCameraMoveFinished != null)
             OnCameraMoveFinished.Invoke();
         // Deactivation stops Update. Play restarts the move.

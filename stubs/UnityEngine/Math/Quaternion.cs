@@ -125,6 +125,21 @@ namespace UnityEngine
             return q;
         }
 
+        // Spherical interpolation along the shorter way at a steady angular speed, t clamped to [0, 1].
+        public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
+        {
+            t = Mathf.Clamp01(t);
+            float cos = Dot(a, b);
+            float sign = cos < 0f ? -1f : 1f;
+            cos *= sign;
+            if (cos > 0.9995f) return Lerp(a, b, t);
+            float angle = (float)Math.Acos(cos);
+            float sin = (float)Math.Sin(angle);
+            float wa = (float)Math.Sin((1f - t) * angle) / sin;
+            float wb = sign * (float)Math.Sin(t * angle) / sin;
+            return new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb);
+        }
+
         public void Normalize()
         {
             float m = (float)Math.Sqrt(x * x + y * y + z * z + w * w);
