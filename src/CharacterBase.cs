@@ -140,6 +140,9 @@ public class CharacterBase : FSMBase<CharacterBase.STATE>
 		{
 			int nCount = transform.childCount;
 			char_Id = pCharacterID;
+			costume_head_Id = null;
+			costume_body_Id = null;
+			racket_id = null;
 			// remove child objs
 			for (int i = transform.childCount; i>0; i--)
 			{
@@ -316,7 +319,9 @@ public class CharacterBase : FSMBase<CharacterBase.STATE>
 
 	public void SetRacket()
 	{
-		SetRacket(racket_id);
+		string id = racket_id;
+		racket_id = null;
+		SetRacket(id);
 	}
 
 	public void SetRacket(string pRacketID)
