@@ -60,6 +60,7 @@ public class ClientPlayer : PlayerBase
 	{
 		// 캐릭터가 보유하고 있는 슬롯 기준으로 정렬함.
 		playerInfo.equip_characters.Sort(delegate(CharacterInfo_Detail x, CharacterInfo_Detail y) {
+			if( x == null ) return y == null ? 0 : -1; if( y == null ) return 1;
 			return x.slot.CompareTo( y.slot );
 		});
 		
@@ -118,6 +119,7 @@ public class ClientPlayer : PlayerBase
         // The second sort only runs with three or more equipped characters.
         if (3 <= enemys_chars.Count)
             ArrayUtil.Sort(charsInstances, delegate(Character a, Character b) {
+                if( a == null ) return b == null ? 0 : -1; if( b == null ) return 1;
                 return a.slot.CompareTo( b.slot );
             });
 
@@ -152,8 +154,8 @@ public class ClientPlayer : PlayerBase
 
 	public void SwitchIngameCharacter(string charId, TableTemplate _tableTemp)
 	{
-		// Returns a slot number, used directly as an array index.
-		int pickupIndex = FindCharacterIndex(charId);
+		// Position of the matching character in charsInstances, or -1 when none matches.
+		int pickupIndex = Array.FindIndex(charsInstances, c => null != c && charId.Equals(c.char_Id));
 		if (pickupIndex >= 0 && pickupIndex != activeCharIdx)
 		{
 			// The outgoing character is unparented from the table anchor before being hidden.
