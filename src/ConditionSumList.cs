@@ -79,14 +79,14 @@ public class ConditionSumList
                 }
             );
 
-            // A team with no conditions gives 0 <= 0 and counts as met. Because A is tested first,
-            // A is reported whenever it owns none.
-            if (max_countA <= countA)
+            // A team with no conditions is never counted as met. Because A is tested first,
+            // A is reported when both teams have met theirs.
+            if (max_countA > 0 && max_countA <= countA)
             {
                 isResult = true;
                 newVitoryType = TEAM.A;
             }
-            else if (max_countB <= countB)
+            else if (max_countB > 0 && max_countB <= countB)
             {
                 isResult = true;
                 newVitoryType = TEAM.B;
