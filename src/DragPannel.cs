@@ -52,6 +52,11 @@ public class DragPannel : Selectable, IDragHandler, IEventSystemHandler
 			this._selected = raycastHit.collider.transform.parent.GetComponent<LobbyCharacter>();
 			this._selectedID = raycastHit.collider.transform.parent.name;
 		}
+		else
+		{
+			this._selected = null;
+			this._selectedID = null;
+		}
 	}
 
 	// Token: 0x060000AE RID: 174 RVA: 0x00004E5C File Offset: 0x0000305C
