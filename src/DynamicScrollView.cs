@@ -127,21 +127,21 @@ public abstract class DynamicScrollView : UIBehaviour, IPointerDownHandler, IPoi
 
     private void CreateHItem(int itemCountW, int itemCountH)
     {
-        for (int i = 0; i < itemCountH; i++)
+        // Three spare columns cover the partly visible column and the one entering while
+        // dragging.
+        for (int j = 0; j < itemCountW + 3; j++)
         {
-            // Three spare columns cover the partly visible column and the one entering while
-            // dragging.
-            for (int j = 0; j < itemCountW + 3; j++)
+            for (int i = 0; i < itemCountH; i++)
             {
                 RectTransform newRt = UnityEngine.Object.Instantiate<RectTransform>(this.itemPrototype);
                 newRt.SetParent(this._contentRect, false);
                 // The name is used by OnClickEntry to find the cell, so it must stay unique among
                 // the cells.
-                newRt.name = (i * itemCountH + j).ToString();
+                newRt.name = (j * itemCountH + i).ToString();
                 newRt.anchoredPosition = new Vector2(this._itemSizeW * j + this._itemPaddingL, -this._itemSizeH * i - this._itemPaddingT);
                 this._containers.AddLast(newRt);
                 newRt.gameObject.SetActive(true);
-                updateItem(i * itemCountH + j, newRt.gameObject);
+                updateItem(j * itemCountH + i, newRt.gameObject);
             }
         }
     }
@@ -373,7 +373,7 @@ public abstract class DynamicScrollView : UIBehaviour, IPointerDownHandler, IPoi
         {
             if (_direction == Direction.Horizontal)
             {
-                index = (int)(-contentAnchoredPosition / _itemSizeH) * itemCountH;
+                index = (int)(-contentAnchoredPosition / _itemSizeW) * itemCountH;
             }
             else
             {
@@ -387,8 +387,8 @@ public abstract class DynamicScrollView : UIBehaviour, IPointerDownHandler, IPoi
             float posY = 0.0f;
             if (_direction == Direction.Horizontal)
             {
-                posX = _itemSizeW * (index / itemCountW);
-                posY = _itemSizeH * (index % itemCountW);
+                posX = _itemSizeW * (index / itemCountH);
+                posY = _itemSizeH * (index % itemCountH);
             }
             else
             {
