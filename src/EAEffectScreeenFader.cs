@@ -160,6 +160,7 @@ public class EAEffectScreeenFader : MonoBehaviour
         // Callbacks pile up and all run together when the current fade ends.
         if (cb != null)
             m_callbacks.Add(cb);
+        _state = State.Init;
         UpdateMesh();
     }
 
@@ -216,6 +217,8 @@ public class EAEffectScreeenFader : MonoBehaviour
             {
                 comp = parentRoot.GetComponent<EAEffectScreeenFader>();
             }
+            comp._guiLayer = layer;
+            comp._UpdateMaterialRenderQueueNo();
 
             // register instance
             if (s_instances.IndexOf(comp) == -1)
@@ -338,6 +341,8 @@ public class EAEffectScreeenFader : MonoBehaviour
 			case State.Init:
 				if (m_currAlpha != m_wantAlpha) {
 					_state = State.Run;
+				} else {
+					_state = State.End;
 				}
 				break;
 				
