@@ -106,9 +106,9 @@ public class EffectScreenController : MonoBehaviour {
     }
 	public void StartFadeIn(float timeout, System.Action cb = null) {
 
-		// Checked at call time, so a fade-out still waiting in the queue has not yet enabled the
-		// camera. When skipped, cb runs at once without queueing.
-		if (!effectCamera.gameObject.activeSelf) {
+		// Checked at call time. A fade-out still waiting in the queue has not yet enabled the
+		// camera, so the fade-in is skipped only when the queue is empty. When skipped, cb runs at once without queueing.
+		if (!effectCamera.gameObject.activeSelf && _ScreenEventQueue.Count == 0) {
 			if(cb!=null) cb();
 			return;
 		}
@@ -116,6 +116,13 @@ public class EffectScreenController : MonoBehaviour {
         ScreenEvent evt = new ScreenEvent();
         evt.action = (screenEvent) =>
         {
+            // A fade-in queued behind another fade-in finds the overlay already off.
+            if (!effectCamera.gameObject.activeSelf)
+            {
+                if (cb != null) cb();
+                screenEvent.SetState(2); // 작업 종료
+                return;
+            }
             EAEffectScreeenFader ps = EAEffectScreeenFader.GetInstance(0);
             ps.StartFadeIn(timeout, delegate ()
             {
