@@ -148,7 +148,7 @@ public class ConditionSkillCount: ConditionValue {
         // With type "all", any reported skill type is counted.
         if (type.Equals(skillTypeAll)) {
             skillType = skillTypeAll;
-        } else if (type.Equals(skillTypeLeader)) {
+        } else if (type.Equals(skillTypeLeader) && skillTypeLeader.Equals(skillType)) {
             skillType = skillTypeLeader;
         }
 
