@@ -21,7 +21,8 @@ public class FBManager : MonoBehaviour
 
 	private void OnDestroy()
 	{
-		instance = null;
+		if ( instance == this )
+			instance = null;
 	}
 
 	public void SingleTonInit( System.Action action )
