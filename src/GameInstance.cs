@@ -440,9 +440,9 @@ public class GameInstance : Singleton<GameInstance>
                     Consumable temp = new Consumable();
                     temp.consumable_id = item.item_id;
                     temp.parts = item.parts;
-                    temp.name_code = consumable.name_code;
+                    temp.name_code = string.Empty;
                     temp.qty = item.result_qty;
-                    temp.cmd = consumable.cmd;
+                    temp.cmd = string.Empty;
                     GameInstance.instance.myInfo.my_consumables.Add(temp);
                 }
                 else
