@@ -59,13 +59,12 @@ public class GetReward_popup : MonoBehaviour
 
         int reward_amount = 0;
 
-        // Count depends on item ids only, so a reward without an item id also hides every later
-        // reward.
-        if (!string.IsNullOrEmpty(element.reward_1_item_id))
+        // Count depends on reward quantities, so a reward without an item id still counts.
+        if (element.reward_1_qty > 0)
             reward_amount += 1;
-        if (!string.IsNullOrEmpty(element.reward_2_item_id))
+        if (element.reward_2_qty > 0)
             reward_amount += 1;
-        if (!string.IsNullOrEmpty(element.reward_3_item_id))
+        if (element.reward_3_qty > 0)
             reward_amount += 1;
 
         // Slots past the third are always hidden, since mission data holds at most three rewards.
@@ -132,11 +131,11 @@ public class GetReward_popup : MonoBehaviour
 
         int reward_amount = 0;
 
-        if (!string.IsNullOrEmpty(element._missionInfo.reward_1_item_id))
+        if (element._missionInfo.reward_1_qty > 0)
             reward_amount += 1;
-        if (!string.IsNullOrEmpty(element._missionInfo.reward_2_item_id))
+        if (element._missionInfo.reward_2_qty > 0)
             reward_amount += 1;
-        if (!string.IsNullOrEmpty(element._missionInfo.reward_3_item_id))
+        if (element._missionInfo.reward_3_qty > 0)
             reward_amount += 1;
 
         for (int i = 0; i < reward_element.Length; i++)
