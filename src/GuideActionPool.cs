@@ -81,7 +81,8 @@ internal class GuideActionPool
     public void FreeGuideAction(GuideAction guideAction)
     {
         // 리스트에서 제거.
-        if (m_GuideList.ContainsKey(guideAction.idx))
+        GuideAction registered;
+        if (m_GuideList.TryGetValue(guideAction.idx, out registered) && ReferenceEquals(registered, guideAction))
         {
             // Only registered actions are requeued, so freeing the same action twice, or one the
             // pool did not issue, is ignored instead of placing a duplicate in the queue.
