@@ -267,7 +267,7 @@ public class LobbyManager : MonoBehaviour
         {
             foreach (var tempLobbyChar in lobbyCharsInstances)
             {
-                if (tempLobbyChar.char_Id.Equals(charID))
+                if (tempLobbyChar != null && tempLobbyChar.char_Id.Equals(charID))
                 {
                     lobbyChar = tempLobbyChar;
                     break;
