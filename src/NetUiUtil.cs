@@ -15,8 +15,6 @@ public static class NetUiUtil
     {
         // networkIndex must be 0 or 1; any other value throws on the two-entry arrays.
         _isWaiting[networkIndex] = show;
-        // 2 つのネットワーク制御のいずれかが動作していたら待ち受けオブジェクトは動作中とする.
-        bool isActiveWaitingObject = (_isWaiting[0] || _isWaiting[1]);
 
         // 表示対象のオブジェクト取得.
         if (_waitinUiGo[networkIndex] == null)
@@ -32,9 +30,8 @@ public static class NetUiUtil
             // 状態に変化がなければ処理を行わない.
             if (_waitinUiGo[networkIndex].activeSelf != show)
             {
-                // The state comes from both flags together, so hiding one line while the other
-                // still waits keeps the indicator shown.
-                _waitinUiGo[networkIndex].SetActive(isActiveWaitingObject);
+                // Each line owns its own object, so only this line's flag decides its state.
+                _waitinUiGo[networkIndex].SetActive(show);
             }
 
             // ２回線目の通信の待ち受け表示を消した場合は, 保持しているゲームオブジェクトの参照を破棄する.
