@@ -10,14 +10,14 @@ namespace Network
         static OutgameInterface instance = null;
 
         /// <summary>
-        /// Before Awake has run this builds a component with new instead of AddComponent, so it is
-        /// not attached to any GameObject.
+        /// Before Awake has run this creates a GameObject and attaches the component with
+        /// AddComponent.
         /// </summary>
         public static OutgameInterface GetInstance()
         {
             if (instance == null)
             {
-                instance = new OutgameInterface();
+                instance = new GameObject("OutgameInterface").AddComponent<OutgameInterface>();
             }
 
             return instance;
