@@ -212,7 +212,7 @@ public class OutGameGuideManager : MonoBehaviour {
         for (int i = 0; i < guide_list.Count; i++)
         {
             // activeInHierarchy is false under an inactive parent, so such a page is passed over.
-            if(guide_list[i].activeInHierarchy)
+            if(guide_list[i] != null && guide_list[i].activeInHierarchy)
             {
                 closeHelp = true;
                 guide_list[i].SetActive(false);
