@@ -36,7 +36,7 @@ public class Popup_NickName : PopupController
 
 	/// <summary>
 	/// Runs on every edit; writing text back raises onValueChanged again, which stops once nothing
-	/// in the character class is left.
+	/// in the character class but Z is left.
 	/// </summary>
 	void TextChanged()
 	{
@@ -44,7 +44,7 @@ public class Popup_NickName : PopupController
 		{
 			if (Regex.IsMatch(nick_inputField.text, @"[Z]"))
 			{
-				nick_inputField.text = Regex.Replace(nick_inputField.text, @"[Z]", "Z");
+				nick_inputField.text = Regex.Replace(nick_inputField.text, @"[~!@\#$%^&*\()\=+|\\/:;?""<>',-./_`{}Z-^]", m => m.Value == "Z" ? m.Value : string.Empty);
 			}
 			else
 			{
