@@ -74,9 +74,9 @@ public class ResourceManager : MonoBehaviour
 
     public GameObject FindObjFromPool(string name)
     {
-        // Matches by prefix, so "Hit" also matches a pooled "HitBig". The first match in list
+        // Matches the exact name. The first match in list
         // order wins.
-        return _objPool.Find(t => t.name.StartsWith(name));
+        return _objPool.Find(t => t.name == name);
     }
 
     public void PushObjToPool(GameObject obj)
