@@ -826,15 +826,16 @@ public class Show_Enchance : MonoBehaviour {
 
                     // The displayed hp counts from the old value to the new one and is truncated
                     // on every update.
+                    bool atk_check = true;
                     EANumberTween tween = EANumberTween.Start(pre_hp, after_hp, speed, speed);
                     tween.onUpdate = delegate (EANumberTween.Event e)
                     {
                         element_hp.text = ((int)e.number).ToString();
                         // Once the count is within goal_count of the target, the next stage
-                        // starts. The check is repeated on every later update, so AtkSetting can
-                        // be entered again while this tween continues.
-                        if (e.number >= (after_hp - goal_count))
+                        // starts. AtkSetting is entered only once while this tween continues.
+                        if (e.number >= (after_hp - goal_count) && atk_check)
                         {
+                            atk_check = false;
                             AtkSetting();
                         }
                     };
@@ -871,14 +872,16 @@ public class Show_Enchance : MonoBehaviour {
                         }
                     };
 
+                    bool accuracy_check = true;
                     EANumberTween tween = EANumberTween.Start(pre_atk, after_atk, speed, speed);
                     tween.onUpdate = delegate (EANumberTween.Event e)
                     {
                         element_atk.text = ((int)e.number).ToString();
-                        // Hands over to the accuracy stage within goal_count of the target and
-                        // repeats on later updates.
-                        if (e.number >= (after_atk - goal_count))
+                        // Hands over to the accuracy stage within goal_count of the target, only
+                        // once.
+                        if (e.number >= (after_atk - goal_count) && accuracy_check)
                         {
+                            accuracy_check = false;
                             AccuracySetting();
                         }
                     };
@@ -913,14 +916,16 @@ public class Show_Enchance : MonoBehaviour {
                         }
                     };
 
+                    bool chance_check = true;
                     EANumberTween tween = EANumberTween.Start(pre_accuracy, after_accuracy, speed, speed);
                     tween.onUpdate = delegate (EANumberTween.Event e)
                     {
                         element_accuracy.text = ((int)e.number).ToString();
-                        // Hands over to the chance stage within goal_count of the target and
-                        // repeats on later updates.
-                        if (e.number >= (after_accuracy - goal_count))
+                        // Hands over to the chance stage within goal_count of the target, only
+                        // once.
+                        if (e.number >= (after_accuracy - goal_count) && chance_check)
                         {
+                            chance_check = false;
                             ChanceSetting();
                         }
                     };
