@@ -23,7 +23,8 @@ public class SoundManager : MonoBehaviour
 
     void OnDestroy()
     {
-        instance = null;
+        if (instance == this)
+            instance = null;
     }
 
     public void SingltonToInit()
