@@ -72,7 +72,8 @@ public class TableTemplate : MonoBehaviour
 
     void OnDestroy()
     {
-        instance = null;
+        if (instance == this)
+            instance = null;
     }
 
     void Start()
