@@ -35,7 +35,7 @@ public class UIClubChangeMasterElement : DynamicScrollViewItem {
 		} else if(my_club_user.club_grade == "normal") {
 			club_user_master.SetActive(false);
 			club_user_submaster.SetActive(false);
-			club_user_normal.SetActive(false);
+			club_user_normal.SetActive(true);
 		}
 
 		// Looks up the icon by treating tier as a player level. The result is dereferenced without
