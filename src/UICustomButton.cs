@@ -142,6 +142,13 @@ public class UICustomButton : Button, IGuideEventHandler
         this.DoSpriteSwap(true);
     }
 
+    protected override void OnDisable()
+    {
+        base.OnDisable();
+        this.pressed = false;
+        _pressState = PressState.None;
+    }
+
     public override void OnPointerDown(PointerEventData ped)
     {
         base.OnPointerDown(ped);
