@@ -114,7 +114,7 @@ public class UIFloatButton : MonoBehaviour
                     EANumberTween tween = EANumberTween.Start(startValue, gotoValue, 1f, 0.25f);
                     tween.onUpdate = (e) =>
                     {
-                        _target.scrollView.SetAnchoredPosition(e.number);
+                        target.scrollView.SetAnchoredPosition(e.number);
                     };
                 }
                 else if (!bBottom)
@@ -128,7 +128,7 @@ public class UIFloatButton : MonoBehaviour
                     EANumberTween tween = EANumberTween.Start(startValue, gotoValue, 1f, 0.25f);
                     tween.onUpdate = (e) =>
                     {
-                        _target.scrollView.SetAnchoredPosition(e.number);
+                        target.scrollView.SetAnchoredPosition(e.number);
                     };
                 }
             }
@@ -158,6 +158,7 @@ public class UIFloatButton : MonoBehaviour
                     ShowButton(btnEquip, false);
                     ShowButton(btnEnchant, false);
                     ShowButton(btnInfoItemEnchant, false);
+                    ShowButton(btnRelease, false);
                     break;
                 case ITEM_TYPE.DISPOSSIBLE:
                     btnInfoSelectedShort.SetActive(false);
@@ -167,6 +168,7 @@ public class UIFloatButton : MonoBehaviour
                     ShowButton(btnInfoItem, true);
                     ShowButton(btnInfoItemEnchant, false);
                     ShowButton(btnUse, true);
+                    ShowButton(btnRelease, false);
                     ShowButton(btnEquip, false);
                     ShowButton(btnEnchant, false);
                     break;
