@@ -40,10 +40,10 @@ public class UIMainDailyMissionElement : DynamicScrollViewItem
 		}
 
 		// The row is grayed out and its buttons disabled only when the reward limit is reached and
-		// no chain mission follows. If a chain follows, everything is re-enabled.
-		if (_dailyMissionElement.cur_reward_count >= _missionInfo.max_completeTimes)
+		// no chain mission follows. Otherwise, everything is re-enabled.
+		bool _rewardCapReached = _dailyMissionElement.cur_reward_count >= _missionInfo.max_completeTimes;
 		{
-			if (string.IsNullOrEmpty(_missionInfo.chain))
+			if (_rewardCapReached && string.IsNullOrEmpty(_missionInfo.chain))
 			{
 				// GetComponentsInChildren also returns this object's own Transform, so the root
 				// Image and buttons are included.
