@@ -76,17 +76,17 @@ public class UIMissionElement : DynamicScrollViewItem
         else
         {
             mission_dailyCompleteTimes.gameObject.SetActive(false);
-            // Only filled item id columns are counted, so a reward with a category and quantity
-            // but an empty item id still hides its slot, and the count assumes the filled ones
-            // come first: a gap in reward_1 shifts nothing, it just drops the last shown slot.
-            int rewardCount = 0;
-            if (!string.IsNullOrEmpty(_missionInfo.reward_1_item_id)) rewardCount++;
-            if (!string.IsNullOrEmpty(_missionInfo.reward_2_item_id)) rewardCount++;
-            if (!string.IsNullOrEmpty(_missionInfo.reward_3_item_id)) rewardCount++;
+            // A slot is shown when its own reward column has a category; the item id is optional.
+            bool[] hasReward =
+            {
+                !string.IsNullOrEmpty(_missionInfo.reward_1_ctg),
+                !string.IsNullOrEmpty(_missionInfo.reward_2_ctg),
+                !string.IsNullOrEmpty(_missionInfo.reward_3_ctg)
+            };
 
             for (int i = 0; i < mission_rewardIcon.Length; i++)
             {
-                if (i < rewardCount)
+                if (i < hasReward.Length && hasReward[i])
                 {
                     mission_rewardIcon[i].gameObject.SetActive(true);
 
@@ -178,7 +178,11 @@ public class UIMissionElement : DynamicScrollViewItem
             else
             {
                 // With a chain set, a mission at its completion limit still looks fully active,
-                // and the button objects are left as the previous binding had them.
+                // but shows the finish stamp instead of the claim or shortcut buttons.
+                mission_getReward.gameObject.SetActive(false);
+                mission_shortcut.gameObject.SetActive(false);
+                mission_finish.gameObject.SetActive(_missionInfo.shortcut != "none");
+                mission_fill_bg.gameObject.SetActive(false);
                 Transform[] objs = GetComponentsInChildren<Transform>();
                 for (int i = 0; i < objs.Length; i++)
                 {
