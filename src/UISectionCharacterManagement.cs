@@ -1150,7 +1150,7 @@ public class UISectionCharacterManagement : UISectionBaseT<UISectionCharUiParam>
     public void PopupUpgradClick()
     {
         upgrade_group.SetActive(true);
-        Data_RacketInfo datatable = DataManager.Instance.GetDataTableOnce<Data_RacketInfo>(e => e.racket_id.Equals(_selectedElement.racketLiveInfo.racket_id));
+        Data_RacketInfo datatable = DataManager.Instance.GetDataTableOnce<Data_RacketInfo>(e => e.racket_id.Equals(currentProductionElement.racketLiveInfo.racket_id));
         Image[] child_imgs = racket_special_tunning_btn.GetComponentsInChildren<Image>();
         // Special tuning is offered only for grade 3 and above.
         if (datatable.grade < 3)
@@ -1684,7 +1684,7 @@ public class UISectionCharacterManagement : UISectionBaseT<UISectionCharUiParam>
                             {
                                 for (var i = 0; i < LobbyManager.instance.lobbyCharsInstances.Length; i++)
                                 {
-                                    if (LobbyManager.instance.lobbyCharsInstances[i].char_Id.Equals(element.owner))
+                                    if (LobbyManager.instance.lobbyCharsInstances[i] != null && LobbyManager.instance.lobbyCharsInstances[i].char_Id.Equals(element.owner))
                                     {
                                         LobbyManager.instance.lobbyCharsInstances[i].UnsetRacket();
                                         LobbyManager.instance.lobbyCharsInstances[i].SetRacket(tmpRacketData[0].racket_id);
@@ -1824,7 +1824,7 @@ public class UISectionCharacterManagement : UISectionBaseT<UISectionCharUiParam>
                         {
                             Network.Packet.CharacterInfo_Detail _tempChar = GameUtil.SetMyCharacterDetail(element.owner);
                             element.SetBlock(false, BLOCK_REASON.OCCUPIED);
-                            if (acc_slot == 0)
+                            if (element.owner == _myChar.char_id && acc_slot == 0)
                             {
                                 wearAcc1.sprite = null;
                                 wearAcc1BG.sprite = null;
@@ -1833,7 +1833,7 @@ public class UISectionCharacterManagement : UISectionBaseT<UISectionCharUiParam>
                                 wearAcc1Frame.sprite = SettingResources.equip_non_frame;
                                 _selectedAcc_01 = _myChar.acc_01.acc_id;
                             }
-                            else if (acc_slot == 1)
+                            else if (element.owner == _myChar.char_id && acc_slot == 1)
                             {
                                 wearAcc2.sprite = null;
                                 wearAcc2BG.sprite = null;
@@ -2038,9 +2038,8 @@ public class UISectionCharacterManagement : UISectionBaseT<UISectionCharUiParam>
                 }
                 return yy_level.CompareTo(xx_level);
             }
-            // Different grades always return -1, which gives no consistent order between grades;
-            // the first sort does not carry over because the sort is unstable.
-            return -1;
+            // Different grades are ordered by grade descending.
+            return y.grade.CompareTo(x.grade);
         }
     );
         InitRacket();
@@ -2152,7 +2151,7 @@ public class UISectionCharacterManagement : UISectionBaseT<UISectionCharUiParam>
                 yy_level = Singleton<GameInstance>.instance.myInfo.my_costumes.Find(r => r.costume_id.Equals(y.costume_id)).level;
                 return yy_level.CompareTo(xx_level);
             }
-            return -1;
+            return y.grade.CompareTo(x.grade);
         }
     );
 
@@ -2261,7 +2260,7 @@ public class UISectionCharacterManagement : UISectionBaseT<UISectionCharUiParam>
                  yy_level = Singleton<GameInstance>.instance.myInfo.my_accessarys.Find(r => r.acc_id.Equals(y.accessary_id)).level;
                  return yy_level.CompareTo(xx_level);
              }
-             return -1;
+             return y.accessary_grade.CompareTo(x.accessary_grade);
          }
      );
 
@@ -2362,7 +2361,7 @@ public class UISectionCharacterManagement : UISectionBaseT<UISectionCharUiParam>
                 yy_level = Singleton<GameInstance>.instance.myInfo.my_costumes.Find(r => r.costume_id.Equals(y.costume_id)).level;
                 return yy_level.CompareTo(xx_level);
             }
-            return -1;
+            return y.grade.CompareTo(x.grade);
         }
     );
 
