@@ -470,6 +470,7 @@ public class UISectionLiveManagement : UISectionBaseT<UISectionLiveUiParam>
 
                     live_popup_yellow_label.color = Color.red;
                     circle_img.color = Color.red;
+                    break;
                 }
                 else
                 {
@@ -480,7 +481,6 @@ public class UISectionLiveManagement : UISectionBaseT<UISectionLiveUiParam>
 
                     live_popup_yellow_label.color = Color.green;
                     circle_img.color = Color.green;
-                    break;
                 }
             }
         }
