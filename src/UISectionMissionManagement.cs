@@ -532,8 +532,10 @@ public class UISectionMissionManagement : UISectionBase
 
                 if (a1 > b1)
                     return -1;
-                else
+                else if (a1 < b1)
                     return 1;
+                else
+                    return 0;
             }
         );
     }
@@ -855,8 +857,8 @@ public class UISectionMissionManagement : UISectionBase
 
     /// <summary>
     /// Fills the large reward panel for one milestone. The number of visible reward slots equals
-    /// the count of non-empty reward item ids, and slot i is filled from reward_(i+1), so the
-    /// filled ids are expected to come first.
+    /// the count of rewards with a quantity, so a reward without an item id still counts, and slot
+    /// i is filled from reward_(i+1).
     /// </summary>
     private void SettingBigPTReward(Data_Mission_achievementsInfo cur_achievements_info)
     {
@@ -865,15 +867,15 @@ public class UISectionMissionManagement : UISectionBase
 
         Reward temp_reward = null;
         int element_num = 0;
-        if (!string.IsNullOrEmpty(cur_achievements_info.reward_1_item_id))
+        if (cur_achievements_info.reward_1_qty > 0)
         {
             element_num++;
         }
-        if (!string.IsNullOrEmpty(cur_achievements_info.reward_2_item_id))
+        if (cur_achievements_info.reward_2_qty > 0)
         {
             element_num++;
         }
-        if (!string.IsNullOrEmpty(cur_achievements_info.reward_3_item_id))
+        if (cur_achievements_info.reward_3_qty > 0)
         {
             element_num++;
         }
