@@ -473,6 +473,13 @@ public class UISectionSMatchingManagement : UISectionBaseT<UISectioSMatchingUiPa
                             {
                                 Error_code = pRes.result
                             };
+                            PopupManager.Instance.Push(popup);
+                            NetUiUtil.ShowWaitingUI(1, false);
+                            if (GuideManager.Instance == null || GuideManager.Instance.isGuideComplete())
+                            {
+                                home_btn.enabled = true;
+                                menu_btn.enabled = true;
+                            }
                         }
                     }
                     else
