@@ -345,11 +345,15 @@ public class UISectionSeasonManagement : UISectionBase
                 {
                     return y.last_play_time.CompareTo(x.last_play_time);
                 }
-                else if (x.rank == 0)
+                else if (x.rank == y.rank)
                 {
                     return 0;
                 }
-                return -1;
+                else if (x.rank == 0 || y.rank == 0)
+                {
+                    return x.rank == 0 ? 1 : -1;
+                }
+                return x.rank.CompareTo(y.rank);
             }
         );
 
@@ -396,7 +400,7 @@ public class UISectionSeasonManagement : UISectionBase
                     }
                     return y.last_play_time.CompareTo(x.last_play_time);
                 }
-                return -1;
+                return x.rank.CompareTo(y.rank);
             }
         );
 
