@@ -350,7 +350,7 @@ public class UISectionSocialManagement : UISectionBase
 
 	/// <summary>
 	/// Run on every edit of a club name or memo field. It removes the characters listed in the
-	/// pattern from the text, except in the branch that fires when the text contains Z.
+	/// pattern from the text, except Z.
 	/// </summary>
 	void TextChanged(InputField input_field)
 	{
@@ -358,7 +358,7 @@ public class UISectionSocialManagement : UISectionBase
 		{
 			if (Regex.IsMatch(input_field.text, @"[Z]"))
 			{
-				input_field.text = Regex.Replace(input_field.text, @"[Z]", "Z");
+				input_field.text = Regex.Replace(input_field.text, @"[~!@\#$%^&*\()\=+|\\/:;?""<>',-./_`{}Z-^]", m => m.Value == "Z" ? m.Value : string.Empty);
 			}
 			else
 			{
@@ -963,6 +963,7 @@ public class UISectionSocialManagement : UISectionBase
 	public void OnClickClubEditBtn()
 	{
 		club_edit_click_icon_num = -1;
+		change_join_type = "default";
 
 		// The shared icon popup checks this flag to decide whether the confirmed icon goes to the
 		// new club or to the edited one.
@@ -3231,6 +3232,8 @@ public class UISectionSocialManagement : UISectionBase
 					{
 						save_remove_friends.Clear();
 						myFriends.Clear();
+						OnClickFriends();
+						grid.localPosition = save_grid_position;
 					}
 				});
 
