@@ -587,6 +587,7 @@ public class UISectionUpgradeManagement : UISectionBase
             {
                 // 자동으로 들어오는곳
                 regist_racket_num[index] += regist_count[index];
+                regist_count[index] = 0;
             }
             else
             {
@@ -602,12 +603,14 @@ public class UISectionUpgradeManagement : UISectionBase
 				if(auto_regist)
 				{
 					regist_racket_num[index] += regist_count[index];
+					regist_count[index] = 0;
 				}
 				else
 				{
 					if(index == regist_overlap_num)
 					{
-						regist_racket_num[regist_overlap_num]++;
+						regist_racket_num[regist_overlap_num] += regist_count[regist_overlap_num];
+						regist_count[regist_overlap_num] = 0;
 					}
 				}
 			}
@@ -1076,8 +1079,10 @@ public class UISectionUpgradeManagement : UISectionBase
 
 		this.regist_racket.ForEach(x => {
 
-			// Each registered copy carries its registered count in qty, so the material entry
-			// sends that count.
+			// Each registered copy gets its registered count in qty, taken from the material
+			// list, so the material entry sends that count.
+			int cur_index = cur_racket.FindIndex(c => c.racket_id.Equals(x.racket_id));
+			x.qty = cur_racket[cur_index].qty - regist_count_list[cur_index];
 			Req.tuning_materials.Add(x.castRacketMaterial());
 		});
 
@@ -1118,9 +1123,9 @@ public class UISectionUpgradeManagement : UISectionBase
 			}
 			else
 			{
-				// Initionlization runs first so the screen reloads the racket from the updated
-				// player data. CalStat then reads the new value.
-				Initionlization();
+				// SettingScrollRacket runs first so the screen reloads the racket and the material
+				// list from the updated player data. CalStat then reads the new value.
+				SettingScrollRacket();
 
 				int applied_stat = CalStat();
 
@@ -1491,8 +1496,8 @@ public class UISectionUpgradeManagement : UISectionBase
 			auto_regist = true;
 		}
 
-		// Collects the grade 2 candidates. The sort puts them first in cur_racket, so entry i of
-		// this list is also cur_racket[i].
+		// Collects the grade 2 candidates in data-table order, which can differ from their order in
+		// cur_racket; the fill below looks each one up in cur_racket.
 		for(int i = 0; i < normal_racket_list.Count; i++)
 		{
             for(int j = 0; j < cur_racket.Count; j++)
@@ -1534,9 +1539,8 @@ public class UISectionUpgradeManagement : UISectionBase
                 {
                     if((real_regist_racket_qty / regist_racket_slider.maxValue * 100 < 100))
                     {
-                        // Passes i as a cur_racket index, which holds only because of the
-                        // grade-ascending sort.
-                        SettingClickRacket(i);
+                        // Passes the candidate's own index in cur_racket.
+                        SettingClickRacket(cur_racket.IndexOf(normal_reaket_list[i]));
                     }
                     else
                     {
@@ -1573,6 +1577,7 @@ public class UISectionUpgradeManagement : UISectionBase
                     {
                         if(cur_racket[j].racket_id.Equals(find_racket.racket_id))
                         {
+                            find_racket.qty = cur_racket[j].qty - this.regist_count_list[j];
                             this.regist_count_list[j] += find_racket.qty;
                         }
                     }
@@ -1645,7 +1650,7 @@ public class UISectionUpgradeManagement : UISectionBase
     }
 	/// <summary>
 	/// Grade 3 toggle. It works like OnClickNormalAuto. Grade 2 candidates are collected first only
-	/// so the grade 3 block starts at index normal_qty, matching cur_racket.
+	/// so the grade 3 block starts at index normal_qty; the fill looks each one up in cur_racket.
 	/// </summary>
 	public void OnClickRareAuto()
     {
@@ -1735,7 +1740,7 @@ public class UISectionUpgradeManagement : UISectionBase
                 {
                     if((real_regist_racket_qty / regist_racket_slider.maxValue * 100 < 100))
                     {
-                        SettingClickRacket(i);
+                        SettingClickRacket(cur_racket.IndexOf(rare_and_normal_racket_list[i]));
                     }
                     else
                     {
@@ -1770,6 +1775,7 @@ public class UISectionUpgradeManagement : UISectionBase
                     {
                         if(cur_racket[j].racket_id.Equals(find_racket.racket_id))
                         {
+                            find_racket.qty = cur_racket[j].qty - this.regist_count_list[j];
                             this.regist_count_list[j] += find_racket.qty;
                         }
                     }
@@ -1838,8 +1844,8 @@ public class UISectionUpgradeManagement : UISectionBase
         
     }
 	/// <summary>
-	/// Grade 4 toggle. It works like OnClickNormalAuto. Grades 2 and 3 are collected so the grade 4
-	/// block lines up with cur_racket.
+	/// Grade 4 toggle. It works like OnClickNormalAuto. Grades 2 and 3 are collected first; the fill
+	/// looks each grade 4 candidate up in cur_racket.
 	/// </summary>
 	public void OnClickEpicAuto()
     {
@@ -1953,7 +1959,7 @@ public class UISectionUpgradeManagement : UISectionBase
                 {
                     if((real_regist_racket_qty / regist_racket_slider.maxValue * 100 < 100))
                     {
-                        SettingClickRacket(i);
+                        SettingClickRacket(cur_racket.IndexOf(rare_and_normal_and_epic_racket_list[i]));
                     }
                     else
                     {
@@ -1988,6 +1994,7 @@ public class UISectionUpgradeManagement : UISectionBase
                     {
                         if(cur_racket[j].racket_id.Equals(find_racket.racket_id))
                         {
+                            find_racket.qty = cur_racket[j].qty - this.regist_count_list[j];
                             this.regist_count_list[j] += find_racket.qty;
                         }
                     }
@@ -2056,8 +2063,8 @@ public class UISectionUpgradeManagement : UISectionBase
         
     }
 	/// <summary>
-	/// Grade 5 toggle. It works like OnClickNormalAuto. All lower grades are collected so the grade
-	/// 5 block lines up with cur_racket.
+	/// Grade 5 toggle. It works like OnClickNormalAuto. All lower grades are collected first; the
+	/// fill looks each grade 5 candidate up in cur_racket.
 	/// </summary>
 	public void OnClickLegendAuto()
     {
@@ -2195,7 +2202,7 @@ public class UISectionUpgradeManagement : UISectionBase
                 {
                     if((real_regist_racket_qty / regist_racket_slider.maxValue * 100 < 100))
                     {
-                        SettingClickRacket(i);
+                        SettingClickRacket(cur_racket.IndexOf(rare_and_normal_and_epic_and_legend_racket_list[i]));
                     }
                     else
                     {
@@ -2230,6 +2237,7 @@ public class UISectionUpgradeManagement : UISectionBase
                     {
                         if(cur_racket[j].racket_id.Equals(find_racket.racket_id))
                         {
+                            find_racket.qty = cur_racket[j].qty - this.regist_count_list[j];
                             this.regist_count_list[j] += find_racket.qty;
                         }
                     }
