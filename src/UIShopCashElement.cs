@@ -81,11 +81,11 @@ public class UIShopCashElement : DynamicScrollViewItem
         //할인적용됐는지
         if (cashProduct.sale_discount <= 0)
         {
-            sale_Img.gameObject.SetActive(false);
+            if (sale_Img != null) { sale_Img.gameObject.SetActive(false); }
         }
         else
         {
-            sale_Img.gameObject.SetActive(true);
+            if (sale_Img != null) { sale_Img.gameObject.SetActive(true); }
             if (sale_discount != null)
             {
                 sale_discount.text = cashProduct.sale_discount.ToString("N0") + " %";
