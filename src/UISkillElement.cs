@@ -73,11 +73,12 @@ public class UISkillElement : DynamicScrollViewItem
                 break;
         }
 
+        element_equip_img.SetActive(false);
         if (cur_skill != null)
         {                                                                                                                                          //끼고있는 스킬의 유닛 아이디와 매칭
             // The equipped id is char_id_skill_id_ani, with ani padded to two digits (for example,
             // ani 3 gives "_03"). Slots 1 to 6 are checked, so the array needs at least 7 entries.
-            // Nothing here turns the equipped marker off.
+            // The equipped marker is turned off above and turned on here only on a match.
             if (p_equip_skill_icon[2].equipSkill_id == p_char.char_id + "_" + cur_skill.skill_id + "_" + string.Format("{0:D2}", cur_skill.ani_num) ||     //키고있는 스킬의 id값(이펙트 제외)
                 p_equip_skill_icon[1].equipSkill_id == p_char.char_id + "_" + cur_skill.skill_id + "_" + string.Format("{0:D2}", cur_skill.ani_num) ||
                 p_equip_skill_icon[3].equipSkill_id == p_char.char_id + "_" + cur_skill.skill_id + "_" + string.Format("{0:D2}", cur_skill.ani_num) ||
@@ -100,8 +101,8 @@ public class UISkillElement : DynamicScrollViewItem
             element_level.text = "Lv " + cur_skill.level;
         }
         
-        // Nothing here restores the material or buttons of an owned skill; a recycled entry keeps
-        // them as they were.
+        // An owned skill gets the default material and enabled buttons back, so a recycled entry
+        // does not stay locked.
         if(cur_skill == null)   
         {
             //gray scale image
@@ -115,6 +116,21 @@ public class UISkillElement : DynamicScrollViewItem
                 if (allElement[i].GetComponent<Button>() != null)
                 {
                     allElement[i].GetComponent<Button>().enabled = false;
+                }
+            }
+        }
+        else
+        {
+            Transform[] allElement = GetComponentsInChildren<Transform>();
+            for (int i = 0; i < allElement.Length; ++i)
+            {
+                if (allElement[i].GetComponent<Image>() != null)
+                {
+                    allElement[i].GetComponent<Image>().material = null;
+                }
+                if (allElement[i].GetComponent<Button>() != null)
+                {
+                    allElement[i].GetComponent<Button>().enabled = true;
                 }
             }
         }
