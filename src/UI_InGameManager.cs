@@ -891,9 +891,9 @@ public class UI_InGameManager : MonoBehaviour
             // Arguments are swapped so the result is always seen from the local team's side.
             int win = GameUtil.WinSynastry(leaderB_Synastry, leaderA_Synastry);
             
-            // The A/B synastries are passed in team order while the results go to the my/enemy
-            // images, and win is from the local side here.
-            SetElementNotice(win, leaderA_Synastry, leaderB_Synastry, mySynastry_ico, mySynastry_BG, enemySynastry_ico, enemySynastry_BG);
+            // The synastries are passed in my/enemy order to match the images, and win is from
+            // the local side here.
+            SetElementNotice(win, leaderB_Synastry, leaderA_Synastry, mySynastry_ico, mySynastry_BG, enemySynastry_ico, enemySynastry_BG);
             
             return win;
         }
