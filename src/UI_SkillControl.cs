@@ -440,17 +440,17 @@ public class UI_SkillControl : MonoBehaviour
 
                     skill_data = DataManager.Instance.GetDataTable<Data_SkillInfo>(x => x.char_id.Equals(curChar.char_Id) && x.skill_ctg.Equals(equipSkillIcon[slotNum].equipSkill_slot_ctg));
 
-                    // Level data is looked up by skill id and the owned level only, not by
-                    // animation. The first owned entry with that skill id sets the level shown.
+                    // Level data is looked up by the owned level of this slot's skill id and
+                    // animation.
                     skill_level_data = DataManager.Instance.GetDataTable<Data_Skill_LevelInfo>(x => x.char_id.Equals(curChar.char_Id)
-                        && x.skill_id.Equals(sb_skill_id.skill_id) && x.current_level.Equals(curMyChar.skill_list.Find(y => y.skill_id.Equals(sb_skill_id.skill_id)).level)).First();
+                        && x.skill_id.Equals(sb_skill_id.skill_id) && x.current_level.Equals(curMyChar.skill_list.Find(y => y.skill_id.Equals(sb_skill_id.skill_id) && y.ani_num.Equals(sb_skill_id.skill_anim)).level)).First();
                     save_pre_slot_num = 1;
 
                     equipSkill_out_bg.sprite = equipSkillIcon[1].equipSkill_bg.sprite;
                     equipSkill_icon.sprite = equipSkillIcon[1].equipSkill_icon.sprite;
                     equipSkill_title.SetText(sb_skill_id.skill_name);
                     equipSkill_ctg.SetText("UI_Skill_Serve");
-                    equipSkill_level.text = "Lv " + curMyChar.skill_list.Find(x => x.skill_id.Equals(sb_skill_id.skill_id)).level;
+                    equipSkill_level.text = "Lv " + curMyChar.skill_list.Find(x => x.skill_id.Equals(sb_skill_id.skill_id) && x.ani_num.Equals(sb_skill_id.skill_anim)).level;
                     // Attack is the character's atk scaled by atk_rev and truncated to an integer.
                     // For example, 101 × 1.5 = 151.5 is shown as 151.
                     equipSkill_atk.text = ((int)(curMyChar.atk * skill_level_data.atk_rev)).ToString();
@@ -474,14 +474,14 @@ public class UI_SkillControl : MonoBehaviour
 
                     skill_data = DataManager.Instance.GetDataTable<Data_SkillInfo>(x => x.char_id.Equals(curChar.char_Id) && x.skill_ctg.Equals(equipSkillIcon[slotNum].equipSkill_slot_ctg));
                     skill_level_data = DataManager.Instance.GetDataTable<Data_Skill_LevelInfo>(x => x.char_id.Equals(curChar.char_Id)
-                        && x.skill_id.Equals(sf_skill_id.skill_id) && x.current_level.Equals(curMyChar.skill_list.Find(y => y.skill_id.Equals(sf_skill_id.skill_id)).level)).First();
+                        && x.skill_id.Equals(sf_skill_id.skill_id) && x.current_level.Equals(curMyChar.skill_list.Find(y => y.skill_id.Equals(sf_skill_id.skill_id) && y.ani_num.Equals(sf_skill_id.skill_anim)).level)).First();
                     save_pre_slot_num = 2;
 
                     equipSkill_out_bg.sprite = equipSkillIcon[2].equipSkill_bg.sprite;
                     equipSkill_icon.sprite = equipSkillIcon[2].equipSkill_icon.sprite;
                     equipSkill_title.SetText(sf_skill_id.skill_name);
                     equipSkill_ctg.SetText("UI_Skill_Serve");
-                    equipSkill_level.text = "Lv " + curMyChar.skill_list.Find(x => x.skill_id.Equals(sf_skill_id.skill_id)).level;
+                    equipSkill_level.text = "Lv " + curMyChar.skill_list.Find(x => x.skill_id.Equals(sf_skill_id.skill_id) && x.ani_num.Equals(sf_skill_id.skill_anim)).level;
                     equipSkill_atk.text = ((int)(curMyChar.atk * skill_level_data.atk_rev)).ToString();
                     equipSkill_chanceCunsume.text = skill_level_data.chance_point_rate.ToString();
                     equipSkill_levelup_price.text = skill_level_data.need_gold.ToString();
@@ -503,7 +503,7 @@ public class UI_SkillControl : MonoBehaviour
 
                     skill_data = DataManager.Instance.GetDataTable<Data_SkillInfo>(x => x.char_id.Equals(curChar.char_Id) && x.skill_ctg.Equals(equipSkillIcon[slotNum].equipSkill_slot_ctg));
                     skill_level_data = DataManager.Instance.GetDataTable<Data_Skill_LevelInfo>(x => x.char_id.Equals(curChar.char_Id)
-                        && x.skill_id.Equals(nb_skill_id_01.skill_id) && x.current_level.Equals(curMyChar.skill_list.Find(y => y.skill_id.Equals(nb_skill_id_01.skill_id)).level)).First();
+                        && x.skill_id.Equals(nb_skill_id_01.skill_id) && x.current_level.Equals(curMyChar.skill_list.Find(y => y.skill_id.Equals(nb_skill_id_01.skill_id) && y.ani_num.Equals(nb_skill_id_01.skill_anim)).level)).First();
 
                     save_pre_slot_num = 3;
 
@@ -511,7 +511,7 @@ public class UI_SkillControl : MonoBehaviour
                     equipSkill_icon.sprite = equipSkillIcon[3].equipSkill_icon.sprite;
                     equipSkill_title.SetText(nb_skill_id_01.skill_name);
                     equipSkill_ctg.SetText("UI_Skill_Stroke");
-                    equipSkill_level.text = "Lv " + curMyChar.skill_list.Find(x => x.skill_id.Equals(nb_skill_id_01.skill_id)).level;
+                    equipSkill_level.text = "Lv " + curMyChar.skill_list.Find(x => x.skill_id.Equals(nb_skill_id_01.skill_id) && x.ani_num.Equals(nb_skill_id_01.skill_anim)).level;
                     equipSkill_atk.text = ((int)(curMyChar.atk * skill_level_data.atk_rev)).ToString();
                     equipSkill_chanceCunsume.text = skill_level_data.chance_point_rate.ToString();
                     equipSkill_levelup_price.text = skill_level_data.need_gold.ToString();
@@ -544,13 +544,13 @@ public class UI_SkillControl : MonoBehaviour
                     if (!String.IsNullOrEmpty(curMyChar.nb_skill_slot_02))
                     {
                         skill_level_data = DataManager.Instance.GetDataTable<Data_Skill_LevelInfo>(x => x.char_id.Equals(curChar.char_Id)
-                            && x.skill_id.Equals(nb_skill_id_02.skill_id) && x.current_level.Equals(curMyChar.skill_list.Find(y => y.skill_id.Equals(nb_skill_id_02.skill_id)).level)).First();
+                            && x.skill_id.Equals(nb_skill_id_02.skill_id) && x.current_level.Equals(curMyChar.skill_list.Find(y => y.skill_id.Equals(nb_skill_id_02.skill_id) && y.ani_num.Equals(nb_skill_id_02.skill_anim)).level)).First();
 
                         equipSkill_out_bg.sprite = equipSkillIcon[4].equipSkill_bg.sprite;
                         equipSkill_icon.sprite = equipSkillIcon[4].equipSkill_icon.sprite;
                         equipSkill_title.SetText(nb_skill_id_02.skill_name);
                         equipSkill_ctg.SetText("UI_Skill_Stroke");
-                        equipSkill_level.text = "Lv " + curMyChar.skill_list.Find(x => x.skill_id.Equals(nb_skill_id_02.skill_id)).level;
+                        equipSkill_level.text = "Lv " + curMyChar.skill_list.Find(x => x.skill_id.Equals(nb_skill_id_02.skill_id) && x.ani_num.Equals(nb_skill_id_02.skill_anim)).level;
                         equipSkill_atk.text = ((int)(curMyChar.atk * skill_level_data.atk_rev)).ToString();
                         equipSkill_chanceCunsume.text = skill_level_data.chance_point_rate.ToString();
                         equipSkill_levelup_price.text = skill_level_data.need_gold.ToString();
@@ -577,7 +577,7 @@ public class UI_SkillControl : MonoBehaviour
 
                     skill_data = DataManager.Instance.GetDataTable<Data_SkillInfo>(x => x.char_id.Equals(curChar.char_Id) && x.skill_ctg.Equals(equipSkillIcon[slotNum].equipSkill_slot_ctg));
                     skill_level_data = DataManager.Instance.GetDataTable<Data_Skill_LevelInfo>(x => x.char_id.Equals(curChar.char_Id)
-                        && x.skill_id.Equals(nf_skill_id_01.skill_id) && x.current_level.Equals(curMyChar.skill_list.Find(y => y.skill_id.Equals(nf_skill_id_01.skill_id)).level)).First();
+                        && x.skill_id.Equals(nf_skill_id_01.skill_id) && x.current_level.Equals(curMyChar.skill_list.Find(y => y.skill_id.Equals(nf_skill_id_01.skill_id) && y.ani_num.Equals(nf_skill_id_01.skill_anim)).level)).First();
 
                     save_pre_slot_num = 5;
 
@@ -585,7 +585,7 @@ public class UI_SkillControl : MonoBehaviour
                     equipSkill_icon.sprite = equipSkillIcon[5].equipSkill_icon.sprite;
                     equipSkill_title.SetText(nf_skill_id_01.skill_name);
                     equipSkill_ctg.SetText("UI_Skill_Stroke");
-                    equipSkill_level.text = "Lv " + curMyChar.skill_list.Find(x => x.skill_id.Equals(nf_skill_id_01.skill_id)).level;
+                    equipSkill_level.text = "Lv " + curMyChar.skill_list.Find(x => x.skill_id.Equals(nf_skill_id_01.skill_id) && x.ani_num.Equals(nf_skill_id_01.skill_anim)).level;
                     equipSkill_atk.text = ((int)(curMyChar.atk * skill_level_data.atk_rev)).ToString();
                     equipSkill_chanceCunsume.text = skill_level_data.chance_point_rate.ToString();
                     equipSkill_levelup_price.text = skill_level_data.need_gold.ToString();
@@ -613,13 +613,13 @@ public class UI_SkillControl : MonoBehaviour
                     if(!String.IsNullOrEmpty(curMyChar.nf_skill_slot_02))
                     {
                         skill_level_data = DataManager.Instance.GetDataTable<Data_Skill_LevelInfo>(x => x.char_id.Equals(curChar.char_Id)
-                            && x.skill_id.Equals(nf_skill_id_02.skill_id) && x.current_level.Equals(curMyChar.skill_list.Find(y => y.skill_id.Equals(nf_skill_id_02.skill_id)).level)).First();
+                            && x.skill_id.Equals(nf_skill_id_02.skill_id) && x.current_level.Equals(curMyChar.skill_list.Find(y => y.skill_id.Equals(nf_skill_id_02.skill_id) && y.ani_num.Equals(nf_skill_id_02.skill_anim)).level)).First();
 
                         equipSkill_out_bg.sprite = equipSkillIcon[6].equipSkill_bg.sprite;
                         equipSkill_icon.sprite = equipSkillIcon[6].equipSkill_icon.sprite;
                         equipSkill_title.SetText(nf_skill_id_02.skill_name);
                         equipSkill_ctg.SetText("UI_Skill_Stroke");
-                        equipSkill_level.text = "Lv " + curMyChar.skill_list.Find(x => x.skill_id.Equals(nf_skill_id_02.skill_id)).level;
+                        equipSkill_level.text = "Lv " + curMyChar.skill_list.Find(x => x.skill_id.Equals(nf_skill_id_02.skill_id) && x.ani_num.Equals(nf_skill_id_02.skill_anim)).level;
                         equipSkill_atk.text = ((int)(curMyChar.atk * skill_level_data.atk_rev)).ToString();
                         equipSkill_chanceCunsume.text = skill_level_data.chance_point_rate.ToString();
                         equipSkill_levelup_price.text = skill_level_data.need_gold.ToString();
@@ -841,9 +841,7 @@ public class UI_SkillControl : MonoBehaviour
             List<Data_SkillInfo> skillList = p_skillList.FindAll(x => x.skill_anim == i);
             skillList.Sort((A, B) =>
             {
-                if (A.ctg_sort < B.ctg_sort)  return -1;
-
-                return 1;
+                return A.ctg_sort.CompareTo(B.ctg_sort);
             });
 
             result.AddRange(skillList);
@@ -1108,7 +1106,7 @@ public class UI_SkillControl : MonoBehaviour
         float cur_grid_pos_y = grid.transform.localPosition.y;
 
         skill_level_data = DataManager.Instance.GetDataTable<Data_Skill_LevelInfo>(x => x.char_id.Equals(curChar.char_Id)
-            && x.skill_id.Equals(skill_data[pre_index].skill_id) && x.current_level.Equals(curMyChar.skill_list.Find(y => y.skill_id.Equals(skill_data[pre_index].skill_id)).level)).First();
+            && x.skill_id.Equals(skill_data[pre_index].skill_id) && x.current_level.Equals(curMyChar.skill_list.Find(y => y.skill_id.Equals(skill_data[pre_index].skill_id) && y.ani_num.Equals(skill_data[pre_index].skill_anim)).level)).First();
 
         // Gold and cash are stored before the request, so that SettingMonetary can update the top
         // bar from these values once the response arrives.
@@ -1148,8 +1146,8 @@ public class UI_SkillControl : MonoBehaviour
         P_LevelUpSkill.Req req = new P_LevelUpSkill.Req();
         req.user_seq = Singleton<GameInstance>.instance.myInfo.user_seq;
         req.char_id = curChar.char_Id;
-        req.skill_id = pre_skillElement.skill_info.skill_id;
-        req.ani_num = pre_skillElement.skill_info.skill_anim;
+        req.skill_id = skill_data[pre_index].skill_id;
+        req.ani_num = skill_data[pre_index].skill_anim;
 
         NetInterfaceApi.instance.LevelUpSkill(req, (P_LevelUpSkill.ResCallback res) =>
         {
@@ -1201,7 +1199,7 @@ public class UI_SkillControl : MonoBehaviour
             {
                 // Reads the owned entry again after success. The level shown below assumes that
                 // curMyChar.skill_list has already been updated by the network layer.
-                Network.Packet.Skill cur_skill = curMyChar.skill_list.Find(x => x.skill_id.Equals(pre_skillElement.skill_info.skill_id) && x.ani_num == pre_skillElement.skill_info.skill_anim);
+                Network.Packet.Skill cur_skill = curMyChar.skill_list.Find(x => x.skill_id.Equals(skill_data[pre_index].skill_id) && x.ani_num == skill_data[pre_index].skill_anim);
 
                 OnClickScrollElementChangeInfo(pre_skillElement, pre_index);
                 levelup_info.StartSfx();
@@ -1222,9 +1220,9 @@ public class UI_SkillControl : MonoBehaviour
 
                 unlock_skill = null;
 
-                if (pre_skillElement.skill_info.skill_anim + 1 < 7)
+                if (skill_data[pre_index].skill_anim + 1 < 7)
                 {
-                    unlock_skill_data = skill_data.Find(x => x.skill_id.Equals(pre_skillElement.skill_info.skill_id) && x.skill_anim.Equals(pre_skillElement.skill_info.skill_anim + 1));
+                    unlock_skill_data = skill_data.Find(x => x.skill_id.Equals(skill_data[pre_index].skill_id) && x.skill_anim.Equals(skill_data[pre_index].skill_anim + 1));
                     skillElement_List.ForEach(x =>
                     {
                         if (x.skill_info != null && x.skill_info.skill_anim.Equals(unlock_skill_data.skill_anim) && x.skill_info.skill_id.Equals(unlock_skill_data.skill_id))
@@ -1275,7 +1273,7 @@ public class UI_SkillControl : MonoBehaviour
                         // An unlock_level of 0 means nothing unlocks. Otherwise, reaching exactly
                         // unlock_level plays the next step's effect and removes its grey material
                         // and disabled buttons.
-                        if (skill_data[pre_index].unlock_level == cur_skill.level && skill_data[pre_index].unlock_level != 0)
+                        if (skill_data[pre_index].unlock_level == cur_skill.level && skill_data[pre_index].unlock_level != 0 && unlock_skill != null)
                         {
                             unlock_skill.unlock_sfx.StartSfx();
                             unlock_skill.unlock_sfx.eventCallback = (Sfx unlock_sfx, SfxEventType unlock_eventType, string unlock_slotName) => {
