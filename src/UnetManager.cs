@@ -195,7 +195,22 @@ public class UnetManager : NetworkLobbyManager {
         //여러명인 경우 처리 못함
         //Find out the slot number of the new player
         slot = instance.lobbyslotcheck;
-        instance.lobbyslotcheck++;
+        if (slot < lobbySlots.Length)
+        {
+            instance.lobbyslotcheck++;
+        }
+        else
+        {
+            slot = 255;
+            for (int i = 0; i < lobbySlots.Length; i++)
+            {
+                if (lobbySlots[i] == null)
+                {
+                    slot = (byte)i;
+                    break;
+                }
+            }
+        }
 
         if (slot == 255)
         {
@@ -244,6 +259,11 @@ public class UnetManager : NetworkLobbyManager {
 
                     //타입이 양쪽다 int니깐 걍 캐스팅
                     ServerGameManager.instance.team[(TEAM)newLobbyPlayer.teamNo].AddPlayer(serverPlayer);
+                }
+                else
+                {
+                    Destroy(newLobbyGameObject);
+                    conn_var.Send(MsgType.LobbyAddPlayerFailed, new EmptyMessage());
                 }
             });
         }

@@ -85,12 +85,17 @@ public class PvpTests
     /// <summary>A client's AddPlayer with its GLPlayerInfo reaching the server; returns the lobby player made for it.</summary>
     static LobbyPlayer Join(ClientConnection conn, long userSeq, string session)
     {
-        var writer = new NetworkWriter();
-        new GLPlayerInfo { nick = "n" + userSeq, playerSessionId = session, user_seq = userSeq }.Serialize(writer);
-        UnetManager.instance.OnServerAddPlayer(conn, 0, new NetworkReader(writer));
+        AddPlayer(conn, userSeq, session);
         LobbyPlayer made = null;
         Engine.Until(() => (made = UnityEngine.Object.FindObjectsOfType(typeof(LobbyPlayer)).Cast<LobbyPlayer>().FirstOrDefault(x => x.userseq == userSeq)) != null);
         return made;
+    }
+
+    static void AddPlayer(ClientConnection conn, long userSeq, string session)
+    {
+        var writer = new NetworkWriter();
+        new GLPlayerInfo { nick = "n" + userSeq, playerSessionId = session, user_seq = userSeq }.Serialize(writer);
+        UnetManager.instance.OnServerAddPlayer(conn, 0, new NetworkReader(writer));
     }
 
     /// <summary>Two signed-up accounts joined to a fresh match server: A's connection, then B's.</summary>
@@ -154,9 +159,13 @@ public class PvpTests
     public void APlayerTheApiServerDoesNotKnowGetsNoSlot()
     {
         UnetManager unet = StartMatchServer();
-        LobbyPlayer stranger = Join(new ClientConnection(), 987654321L, "psess-x");
+        var conn = new ClientConnection();
+        AddPlayer(conn, 987654321L, "psess-x");
+        Engine.Until(() => conn.Received<UnityEngine.Networking.NetworkSystem.EmptyMessage>(MsgType.LobbyAddPlayerFailed).Count == 1);
+        Engine.Frames(1);
 
-        Assert.DoesNotContain(stranger, unet.lobbySlots);
+        Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType(typeof(LobbyPlayer)).Cast<LobbyPlayer>(), x => x.userseq == 987654321L);
+        Assert.All(unet.lobbySlots, Assert.Null);
         Assert.Equal(0, unet.numPlayers);
         Assert.Empty(ServerGameManager.instance.team[TEAM.A].members);
     }
