@@ -329,8 +329,7 @@ public class UISectionLiveManagement : UISectionBaseT<UISectionLiveUiParam>
             // Sorts by the third '_' segment of live_id parsed as a number, so "island_003_01"
             // sorts by 3. A live_id with fewer than three segments throws
             // IndexOutOfRangeException, and a non-numeric segment throws FormatException.
-            if( System.Single.Parse( A.live_id.Split( new char[1] { '_' } )[ 2 ] ) < System.Single.Parse( B.live_id.Split( new char[ 1 ] { '_' } )[ 2 ] ) ) { return -1; }
-            return 1;
+            return System.Single.Parse( A.live_id.Split( new char[1] { '_' } )[ 2 ] ).CompareTo( System.Single.Parse( B.live_id.Split( new char[ 1 ] { '_' } )[ 2 ] ) );
         });
     }
 
