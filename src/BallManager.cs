@@ -124,7 +124,8 @@ public class BallManager : MonoBehaviour
 
     void OnDestroy()
     {
-        instance = null;
+        if (instance == this)
+            instance = null;
     }
 
     // Use this for initialization

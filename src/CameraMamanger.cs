@@ -50,7 +50,8 @@ public class CameraMamanger : MonoBehaviour
 
 	void OnDestroy()
 	{
-		instance = null;
+		if (instance == this)
+			instance = null;
 	}
 
 	void Start()

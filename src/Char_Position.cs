@@ -23,8 +23,8 @@ public class Char_Position : MonoBehaviour
 	// Token: 0x06000090 RID: 144 RVA: 0x000046EC File Offset: 0x000028EC
 	private void OnDestroy()
 	{
-		// Destroying any copy clears the shared reference, not only the copy stored in it.
-		instance = null;
+		if (instance == this)
+			instance = null;
 	}
 
 	public Transform CameraPos_Team;

@@ -68,7 +68,8 @@ public class EffectScreenController : MonoBehaviour {
 
     void OnDestroy()
     {
-        instance = null;
+        if (instance == this)
+            instance = null;
     }
 
     public void SingleTonInit()

@@ -18,7 +18,8 @@ public class GuideSystem : MonoBehaviour
 
 	void OnDestroy()
 	{
-		instance = null;
+		if (instance == this)
+			instance = null;
 	}
 
 	public void SingleTonInit() // 초기화

@@ -86,7 +86,8 @@ public class InGameManager : MonoBehaviour
 
     void OnDestroy()
     {
-        instance = null;
+        if (instance == this)
+            instance = null;
     }
 
     // Use this for initialization

@@ -41,8 +41,7 @@ public class InGameScheduler : MonoBehaviour
     void Awake()
     {
         // Only the first instance becomes the singleton, but every instance still fills its own
-        // dispatch tables. OnDestroy clears the static field no matter which instance is
-        // destroyed.
+        // dispatch tables.
         if (instance == null)
         {
             instance = this;
@@ -428,7 +427,8 @@ public class InGameScheduler : MonoBehaviour
 
     void OnDestroy()
     {
-        instance = null;
+        if (instance == this)
+            instance = null;
     }
 
     /// <summary>

@@ -161,10 +161,11 @@ public class InGame_HitController : MonoBehaviour {
         }
     }
     /// <summary>
-    /// Clears the static instance even when another object had registered it.
+    /// Clears the static instance if this object registered it.
     /// </summary>
     void OnDestroy(){
-        instance = null;
+        if (instance == this)
+            instance = null;
     }
     void InitController()
     {

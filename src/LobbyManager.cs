@@ -118,7 +118,8 @@ public class LobbyManager : MonoBehaviour
 
     void OnDestroy()
     {
-        instance = null;
+        if (instance == this)
+            instance = null;
     }
 
     void Start()

@@ -66,8 +66,7 @@ public class PostProcessEffect : MonoBehaviour
 
     void Awake()
     {
-        // Only the first instance is kept, but OnDestroy clears the field no matter which instance
-        // is destroyed.
+        // Only the first instance is kept.
         if (instance == null)
             instance = this;
         layer = GetComponent<FxPro>();
@@ -79,7 +78,8 @@ public class PostProcessEffect : MonoBehaviour
 
     private void OnDestroy()
     {
-        instance = null;
+        if (instance == this)
+            instance = null;
     }
 
     // 옵션에 따라 포스트 프로세스 효과를 On/Off한다.

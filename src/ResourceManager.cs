@@ -22,7 +22,8 @@ public class ResourceManager : MonoBehaviour
 
     void OnDestroy()
     {
-        instance = null;
+        if (instance == this)
+            instance = null;
     }
 
     private Transform GetGenericPoolPos()

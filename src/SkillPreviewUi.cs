@@ -34,7 +34,8 @@ public class SkillPreviewUi : MonoBehaviour
     private void OnDestroy()
     {
         InitChar();
-        instance = null;
+        if (instance == this)
+            instance = null;
     }
 
     private void DoAction()

@@ -27,7 +27,8 @@ public class TimeManager : MonoBehaviour
 
     void OnDestroy()
     {
-        instance = null;
+        if (instance == this)
+            instance = null;
     }
 
     public float timeScale

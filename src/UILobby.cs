@@ -37,7 +37,7 @@ public class UILobby : MonoBehaviour
 
     void Awake()
     {
-        // Only the first lobby becomes the instance, and OnDestroy clears it again.
+        // Only the first lobby becomes the instance, and only that lobby clears it on destroy.
         if (instance == null)
         {
             instance = this;
@@ -45,7 +45,8 @@ public class UILobby : MonoBehaviour
     }
     void OnDestroy()
     {
-        instance = null;
+        if (instance == this)
+            instance = null;
     }
 
     void Start()

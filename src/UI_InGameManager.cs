@@ -23,9 +23,8 @@ public class UI_InGameManager : MonoBehaviour
 
     void OnDestroy()
     {
-        // Cleared by whichever copy is destroyed, so destroying a duplicate also leaves the field
-        // null while the first copy still lives.
-        instance = null;
+        if (instance == this)
+            instance = null;
     }
 
     public Text UI_A_Score;

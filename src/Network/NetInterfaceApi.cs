@@ -26,7 +26,8 @@ namespace Network
         
         void OnDestroy()
         {
-            instance = null;
+            if (instance == this)
+                instance = null;
         }
         
         public void init(GameObject pNetManager)

@@ -43,7 +43,8 @@ namespace Network
 
         private void OnDestroy()
         {
-            instance = null;
+            if (instance == this)
+                instance = null;
         }
 
         private void Update()

@@ -32,7 +32,8 @@ namespace Network
         void OnDestroy()
         {
             // Clears the static reference so a destroyed component is not handed out.
-            instance = null;
+            if (instance == this)
+                instance = null;
         }
 
         void Start()
