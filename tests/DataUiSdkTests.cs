@@ -257,6 +257,30 @@ public class DataUiSdkTests
         Assert.Equal(10f, button.transform.localPosition.y, 3);
     }
 
+    [Fact]
+    public void AButtonThatHidesItsOwnPanelDoesNotClickAgainWhenThePanelIsShownAgain()
+    {
+        Engine.Boot();
+        var panel = new GameObject("Panel");
+        var button = Layout.Child(panel, "Close").AddComponent<UICustomButton>();
+        int clicks = 0;
+        button.onCustomClick.AddListener(() => { clicks++; panel.SetActive(false); });
+
+        button.OnPointerDown(new PointerEventData(null));
+        Engine.Frames(1);
+        Input.ReleaseMouseButton(0);                                  // the click hides the panel before the release is seen
+        button.OnPointerClick(new PointerEventData(null));
+        Engine.Frames(1);
+        Assert.Equal(1, clicks);
+
+        panel.SetActive(true);
+        Engine.Frames(5);
+        Input.ReleaseMouseButton(0);                                  // the next tap
+        Engine.Frames(2);
+        Assert.Equal(1, clicks);
+        UnityEngine.Object.Destroy(panel);
+    }
+
     // ---- helpers: what a scene would hold ----
 
     /// <summary>

@@ -86,6 +86,18 @@ public class DevSceneTests
         EffectScreenController.instance.StartFadeIn(1f, () => fadedIn = true);
         EffectScreenController.instance.StartFadeOut(2f, () => fadedOut = true);
         Engine.Until(() => fadedIn && fadedOut);
+
+        // Fade-out then fade-in (and a second fade-in) pressed in one frame: the fade-ins wait, and the screen ends uncovered.
+        EffectScreenController.instance.StartFadeIn(0.1f);
+        Engine.Until(() => EffectScreenController._ScreenEventQueue.Count == 0);
+        bool uncovered = false;
+        EffectScreenController.instance.StartFadeOut(0.1f);
+        EffectScreenController.instance.StartFadeIn(0.1f, () => uncovered = true);
+        EffectScreenController.instance.StartFadeIn(0.1f);
+        Assert.False(uncovered);
+        Engine.Until(() => EffectScreenController._ScreenEventQueue.Count == 0);
+        Assert.True(uncovered);
+        Assert.False(EffectScreenController.instance.effectCamera.gameObject.activeSelf);
     }
 
     [Fact]

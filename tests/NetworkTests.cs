@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using Network;
+using Network.Packet;
 using Network.Protocols;
 using UnityEngine;
 using Xunit;
@@ -42,6 +44,31 @@ public class NetworkTests
         game.curUTC = 0;
         Assert.Equal(ENET_ERRORCODE.EC_OK, Send<P_RankingList.ResCallback>(cb => NetInterfaceApi.instance.RankingList(new P_RankingList.Req(), cb)).result);
         Assert.NotEqual(0, game.curUTC);
+
+        // An answer's reward of a consumable the player has none of yet is added to the player's items.
+        game.RewardItem(new List<ItemCategory> { new ItemCategory { ctg = "consumable", parts = "ticket", item_id = "cons_new", reward_qty = 2, result_qty = 2 } });
+        Assert.Equal(2, game.myInfo.my_consumables.Find(c => c.consumable_id == "cons_new").qty);
+    }
+
+    [Fact]
+    public void TheWaitingIndicatorGoesWhenItsLineIsAnsweredWhileTheOtherLineStillWaits()
+    {
+        Engine.Settle();
+        UnityEngine.SceneManagement.SceneManager.LoadScene("Lobby");   // a scene of its own: no canvas an earlier test left
+        Engine.Frames(1);
+        var canvas = new GameObject("MainCanvas") { tag = "MainCanvas" };
+        canvas.AddComponent<Canvas>();
+        var connect = new GameObject("Network_Connect");
+        connect.transform.SetParent(canvas.transform);
+        connect.SetActive(false);
+
+        NetUiUtil.ShowWaitingUI(0);
+        Assert.True(connect.activeSelf);
+        NetUiUtil.ShowWaitingUI(1);
+        NetUiUtil.ShowWaitingUI(0, false);
+        Assert.False(connect.activeSelf);
+        NetUiUtil.ShowWaitingUI(1, false);
+        UnityEngine.Object.Destroy(canvas);
     }
 
     [Fact] // A7
