@@ -251,6 +251,21 @@ public class ShopSocialTests : IDisposable
         Assert.Equal(DataManager.Instance.GetData<Data_RacketInfo>(racket.racket_id).base_atk, racket.atk);   // the opponent's own racket, with its stats
     }
 
+    // B14, refused: the account signed in on another device, so Net:StartLeague answers EC_NOT_EXIST_USER -> its error popup.
+    [Fact]
+    public void B14_ALeagueStartTheServerRefusesShowsItsError()
+    {
+        Lobby("lobby2-league-refused");
+        GameInstance.instance.season_end_time = DateTimeOffset.UtcNow.AddDays(1).ToUnixTimeSeconds();
+        var matching = Make<UISectionSMatchingManagement>("UISectionSMatchingManagement");
+        rec.server.Handle("SignIn", JsonUtility.ToJson(new P_SignIn.Req { accountid = "lobby2-league-refused" })); // the other device's sign-in
+        var queue = (List<PopupData>)Get(PopupManager.Instance, "_dialogQueue");
+        int before = queue.Count;
+        matching.MatchingProcess(enemy => GameManager.instance.GoLeague(enemy));
+        Engine.Until(() => queue.FindLastIndex(p => p is Popup.ErrorCode) >= before); // its Push throws headless, after queueing it
+        Assert.Equal(ENET_ERRORCODE.EC_NOT_EXIST_USER, ((Popup.ErrorCode)queue.FindLast(p => p is Popup.ErrorCode)).Error_code);
+    }
+
     // C4 lobby phases: a guide step's TutorialComplete action sends the phases done; its Custom "league" action
     // -> MatchingProcess(isTutorial) -> Net:StartLeague -> reveal -> GoTutorial(enemy) -> scenario "tutorial_2".
     [Fact]
@@ -288,7 +303,8 @@ public class ShopSocialTests : IDisposable
         Assert.Contains("tutorial_02", GameInstance.instance.myInfo.tutorial);
     }
 
-    // B15: Button_Achivement -> OnInit -> Net:RankingList (my row sets my league rank, endtime the league timer); OnClickMyProfile -> Net:UserProfile -> the profile section.
+    // B15: Button_Achivement -> OnInit -> Net:RankingList (my row sets my league rank, endtime the league timer); each tab lists
+    // its rows by rank, the league's unranked (0) last; OnClickMyProfile -> Net:UserProfile -> the profile section.
     [Fact]
     public void B15_TheRankingShowsMyRankAndMyProfileOpens()
     {
@@ -303,6 +319,19 @@ public class ShopSocialTests : IDisposable
         Assert.Equal(0, season.currIdx);                                  // the league tab
         Engine.Frames(1);
         Assert.Matches(@"^\d+d \d+h $", season.cur_league_time.text);      // the league timer: days and hours left
+        var league = (List<UserRankInfo>)Get(season, "league_ranking");   // other players' rows, as the server lists them
+        var total = (List<UserRankInfo>)Get(season, "total_ranking");
+        foreach (int r in new[] { 3, 0, 2 })
+        {
+            league.Add(new UserRankInfo { rank = r, user_seq = 900 + r, nick = "rank" + r, tier = 1 });
+            if (r != 0) total.Add(new UserRankInfo { rank = r, user_seq = 900 + r, nick = "rank" + r, tier = 1 });
+        }
+        Func<int, string> shown = i => Row<UISeasonRankElement>(season.season_scroll_view, i).GetComponent<UISeasonRankElement>().user_nick.text;
+        string me = GameInstance.instance.myInfo.nick;
+        Tab(season, 1);                                                   // all-time: ranks ascending
+        Assert.Equal(new[] { me, "rank2", "rank3" }, new[] { shown(0), shown(1), shown(2) });
+        Tab(season, 0);                                                   // league: ranks ascending, the unranked last
+        Assert.Equal(new[] { me, "rank2", "rank3", "rank0" }, new[] { shown(0), shown(1), shown(2), shown(3) });
         season.OnClickMyProfile();
         Engine.Until(() => UIManager.instance.GetCurrUiId() == UiId.UISectionUserProfileManagement);
         Assert.NotNull(UI_top.instance.user_profile_info);
@@ -337,6 +366,9 @@ public class ShopSocialTests : IDisposable
         social.user_search_scroll_view = Scroll<UIUserSearchElement>(social);
         social.friends_scroll_view = Scroll<UIFriendsElement>(social);
         social.club_member_scroll_view = Scroll<UIClubMemberElement>(social);
+        social.club_change_master_scroll_view = Scroll<UIClubChangeMasterElement>(social);
+        social.menu_anims = new AnimationClip[2];                                                                // the menu's open/close clips
+        social.friends_scroll_view.itemPrototype.GetComponent<UIFriendsElement>().edit_check_btn.AddComponent<Image>().material = UILobby.instance.grayScale; // the row's removal check, unmarked
         social.club_search_scroll_view.itemPrototype.GetComponent<UIClubSearchElement>().club_join_btn.gameObject.AddComponent<UICustomButton>();
         social.club_chat_scroll_view.GetComponent<ScrollRect>().content = social.club_chat_grid.gameObject.AddComponent<RectTransform>(); // the chat's grid
         var line = Make<UIClubChatElement>("UIClubChatElement", false);                                         // and its row
@@ -368,7 +400,8 @@ public class ShopSocialTests : IDisposable
     // B17: A finds B on the Search tab (user sub-tab: Net:RecommendFriendList; OnClickSearchbtn -> Net:SearchFriend) and the
     // row's add button (OnClickUserSearchListEntry) -> Net:FriendRequest; B's Net:SocialInfo lists the request, and on the
     // Friends tab its accept button (OnClickFriendsListEntry) -> Net:FriendAccept makes A a friend. Accepting a request
-    // the server does not hold (one already settled) answers EC_NOT_FRIEND_REQ, and its row goes.
+    // the server does not hold (one already settled) answers EC_NOT_FRIEND_REQ, and its row goes. A removal marked in edit
+    // mode and cancelled in the delete popup leaves the friend's row working.
     [Fact]
     public void B17_AFriendRequestSentFromTheSearchIsReceivedAndAccepted()
     {
@@ -407,12 +440,23 @@ public class ShopSocialTests : IDisposable
         var res = Engine.Answer<P_FriendAccept.ResCallback>(cb => NetInterfaceApi.instance.FriendAccept(new P_FriendAccept.Req { target_user_seq = a }, cb));
         Assert.Equal(ENET_ERRORCODE.EC_NOT_FRIEND_REQ, res.result);
         Assert.Empty(mine.res_friends);
+
+        social.OnClickEditBtn();                             // edit mode: A's row marked, then Edit again and Cancel in the delete popup
+        UICustomButton.current = Make<UICustomButton>("edit_check_btn");
+        social.OnClickFriendsListEntry(Row<UIFriendsElement>(social.friends_scroll_view, 1), 1);
+        Assert.Throws<ArgumentException>(() => social.OnClickEditBtn());
+        Queued<Popup.TwoButton>().Callback(false);           // its Cancel
+        var profile = Make<UISectionUserProfileManagement>("UISectionUserProfileManagement", false);
+        profile.user_add_friends_btn.AddComponent<UICustomButton>();
+        UICustomButton.current = Make<UICustomButton>("user_profile_btn"); // A's row is still there and opens A's profile
+        social.OnClickFriendsListEntry(Row<UIFriendsElement>(social.friends_scroll_view, 1), 1);
+        Engine.Until(() => profile.user_nick.text == nick);
     }
 
     // B18: on the Club create tab OnClickClubCreateBtn (confirmed) -> Net:CreateClub opens the new club with A as master.
     // B finds it on the Search tab's club sub-tab (OnClickSearchbtn -> Net:SearchClub) and joins it (free) from the row's
     // join button -> Net:JoinClub, Net:SocialInfo. On A's members tab B's grade-up, then kick button
-    // (OnClickClubMemberListEntry, confirmed) -> Net:ChangeClubMemberGrade, Net:KickClubMember.
+    // (OnClickClubMemberListEntry, confirmed) -> Net:ChangeClubMemberGrade, Net:KickClubMember. The change-master list shows B's grade.
     [Fact]
     public void B18_AClubIsCreatedJoinedByAnotherPlayerWhoIsPromotedThenKicked()
     {
@@ -448,6 +492,8 @@ public class ShopSocialTests : IDisposable
         Tab(social, 5);
         Func<ClubUserInfo> joiner = () => GameInstance.instance.mySocialInfo.my_club_users.Find(u => u.user_seq == b);
         Assert.NotNull(joiner());
+        social.OnClickChangeClubMaster();                       // the change-master list: B, a normal member, with the normal badge
+        Assert.True(Row<UIClubChangeMasterElement>(social.club_change_master_scroll_view, 0).GetComponent<UIClubChangeMasterElement>().club_user_normal.activeSelf);
         i = ((List<ClubUserBase>)Get(social, "club_user_base_info")).FindIndex(u => u.user_seq == b);
         Action<string> press = button =>
         {
