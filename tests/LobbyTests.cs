@@ -53,13 +53,16 @@ public class LobbyTests
         Layout.LobbyManager();
         Engine.Frames(1);
         var lobby = Make<UILobby>("UILobby");
-        Make<Popup_NickName>("Popup_NickName").changNickName.text = "Racketeer";
+        var popup = Make<Popup_NickName>("Popup_NickName");
+        popup.nick_inputField.text = "Zed!#";                   // typed: the symbols go, the Z stays
+        Assert.Equal("Zed", popup.nick_inputField.text);
+        popup.changNickName.text = popup.nick_inputField.text;  // the field's text component
 
         Call(lobby, "SettingNickName"); // what the popup's OK calls
-        Engine.Until(() => GameInstance.instance.myInfo.nick == "Racketeer");
-        Assert.Equal("Racketeer", UI_top.instance.nickName.text);
+        Engine.Until(() => GameInstance.instance.myInfo.nick == "Zed");
+        Assert.Equal("Zed", UI_top.instance.nickName.text);
         Engine.SignIn("lobby1-nick");   // the next start: the server kept the name
-        Assert.Equal("Racketeer", GameInstance.instance.myInfo.nick);
+        Assert.Equal("Zed", GameInstance.instance.myInfo.nick);
     }
 
     [Fact]
@@ -304,6 +307,14 @@ public class LobbyTests
         Assert.Equal(string.Empty, skills.equipSkillIcon[4].equipSkill_id);
         Assert.True(skills.block_slot_info_group.activeSelf);   // the open slot's "no skill" panel, with the stroke skills listed
 
+        RectTransform content = skills.scrollView.GetComponent<ScrollRect>().content;
+        Assert.True(Row(skills, 0).element_equip_img.activeSelf); // nb animation 1: in nb_1
+        content.anchoredPosition = new Vector2(0, 300);         // scrolled a row down: that row now shows index 6
+        Engine.Frames(1);
+        Assert.False(Row(skills, 6).element_equip_img.activeSelf); // nb animation 4, not equipped
+        content.anchoredPosition = Vector2.zero;                // and back
+        Engine.Frames(1);
+
         Row(skills, 0).OnClickBt();                             // a tap on yuna's nb (animation 1), equipped in nb_1
         Assert.False(skills.equipSkill_equip_btn.GetComponent<Button>().enabled); // "in use"
         skills.OnClickLevelUpBtn();                             // LevelUpSkill: at level 2 nb unlocks its animation 2
@@ -314,6 +325,10 @@ public class LobbyTests
         Assert.True(skills.equipSkill_equip_btn.GetComponent<Button>().enabled);
         skills.OnClickEquipBtn();
         Assert.Equal("yuna_nb_02", skills.equipSkillIcon[4].equipSkill_id);
+        GameInstance.instance.myInfo.my_monetarys.Find(m => m.ctg == "gold").amount = 150; // animation 2 at Lv 1 costs 100 (animation 1, Lv 2: 200)
+        Engine.Answered();                                      // the first LevelUpSkill let go
+        skills.OnClickLevelUpBtn();                             // LevelUpSkill for animation 2, not a shortage popup
+        Engine.Until(() => Char("yuna").skill_list.Find(x => x.skill_id == "nb" && x.ani_num == 2).level == 2);
         skills.gameObject.SetActive(false);                     // OnDisable: EquipSkill with the changed slot
         Engine.Until(() => Char("yuna").nb_skill_slot_02 == "yuna_nb_02");
         Engine.SignIn("lobby1-skill");
