@@ -183,6 +183,20 @@ public class MatchTests : System.IDisposable
     }
 
     [Fact]
+    public void C1_OnSideBTheHudShowsTheLocalLeadersSynastryAndLossOnTheLocalSide()
+    {
+        Engine.Boot();
+        var ui = Hud(OpenMatch(false));
+        ui.synastryElements = Enumerable.Range(0, 9).Select(i => Resources.Load<Sprite>("synastry" + i)).ToArray();
+        var rival = new Team { teamSide = TEAM.A };
+        var mine = new Team { teamSide = TEAM.B, isMyTeam = true };    // a PvP match joined second
+
+        Assert.Equal(-1, ui._SetTeamInfo("stephanie", "yuna", out _, out _, rival, mine));   // paper beats my rock
+        Assert.Same(ui.synastryElements[(int)SYNASTRY.ROCK * 3 + 2], ui.mySynastry_ico.sprite);
+        Assert.Same(ui.synastryElements[(int)SYNASTRY.PAPER * 3 + 1], ui.enemySynastry_ico.sprite);
+    }
+
+    [Fact]
     public void C2_ArrowKeyJudgesTheStrokeAgainstTheRequiredDirection()
     {
         Engine.SignIn("match-input");

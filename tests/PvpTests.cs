@@ -258,6 +258,21 @@ public class PvpTests
     }
 
     [Fact]
+    public void APlayerWhoLeftAndJoinsAgainGetsTheFreedSlot()
+    {
+        ClientConnection[] conns = TwoPlayers("pvp-rejoin");
+        long seqB = ((LobbyPlayer)UnetManager.instance.lobbySlots[1]).userseq;
+        conns[1].Disconnect();
+        Engine.Frames(1);                                               // the left lobby player is destroyed
+
+        LobbyPlayer back = Join(new ClientConnection(), seqB, "pvp-rejoin-sb2");
+
+        Assert.Same(back, UnetManager.instance.lobbySlots[1]);
+        Assert.Equal(1, back.teamNo);
+        Assert.Equal(2, UnetManager.instance.numPlayers);
+    }
+
+    [Fact]
     public void MatchButtonStartsMatchmakingAndCancelStopsIt()
     {
         Account("pvp-match");
