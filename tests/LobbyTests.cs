@@ -157,7 +157,12 @@ public class LobbyTests
         Engine.Frames(1);
         var team = Make<UISectionTeamManagement>("UISectionTeamManagement", false);
         team.menu_anims = new[] { new AnimationClip(), new AnimationClip() };
-        Wire(team.way).pathNode.Add(Make<CameraNode>("CameraNode"));   // the camera and its path: one node
+        CameraMove way = Wire(team.way);
+        way.transform.SetParent(null);                         // the camera path is scene content, beside the screen
+        way.pathNode.Add(Make<CameraNode>("CameraNode"));      // the camera and its path: a node at the origin
+        way.pathNode.Add(Make<CameraNode>("CameraNode"));      // and one a second away from it
+        way.pathNode[1].transform.position = new Vector3(0f, 0f, 10f);
+        way.pathNode[1].dulation = 1f;
         team.charToggleName.gameObject.AddComponent<CustomOutline>();
         team.itemToggleName.gameObject.AddComponent<CustomOutline>();
         Tab((UISectionMainManagement)UIManager.instance.GetCurrUi(), 0);   // the Team tab
@@ -168,6 +173,8 @@ public class LobbyTests
         team.ChangeTeamDeck(2);                                 // deck button 2
         team.OnClickLobbyBtn();                                 // leaving sends TeamChange
         Engine.Until(() => UIManager.instance.GetCurrUiId() == UiId.UISectionMainManagement);
+        Engine.Until(() => way.mainCam.transform.position.z > 1f && way.mainCam.transform.position.z < 9f);   // the camera glides back
+        Engine.Until(() => !way.gameObject.activeSelf);         // to the node at the origin, where the path ends
         Engine.Answered();
         Engine.SignIn("lobby1-decks");                          // the next start: the server kept the deck
         Assert.Equal(2, GameInstance.instance.myInfo.deck_num);
