@@ -1,6 +1,5 @@
 using UnityEngine;
 public class EALogUtil{
-	static System.Action<bool> fwf;
 	public static void HandleLog(string msg, string stackTrace, LogType type){
 
 		string newMsg = msg;

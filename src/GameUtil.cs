@@ -297,12 +297,12 @@ public class GameUtil
         return (v1 - v2).magnitude < seed ? true : false;
 	}
 
-    private static Comparison<CharacterInfo_Detail> fxl = ( CharacterInfo_Detail x, CharacterInfo_Detail y ) => { if( x == null ) return y == null ? 0 : -1; if( y == null ) return 1; return x.slot.CompareTo( y.slot ); };
+    private static Comparison<CharacterInfo_Detail> compareBySlot = ( CharacterInfo_Detail x, CharacterInfo_Detail y ) => { if( x == null ) return y == null ? 0 : -1; if( y == null ) return 1; return x.slot.CompareTo( y.slot ); };
 	public static float CaculatePower( CommonPlayerInfo playerInfo )
 	{
 		// Sorts the caller's list in place by slot, so playerInfo.equip_characters keeps the new
 		// order after the call.
-		playerInfo.equip_characters.Sort( fxl );
+		playerInfo.equip_characters.Sort( compareBySlot );
 		// 장착 된 선수 리스트
 		var characters = playerInfo.equip_characters;
 		float power = 0f;

@@ -35,7 +35,6 @@ public class ShieldTab : LeaderSkillShield
 	private List<Transform> arrayObjs = new List<Transform>();
 	private List<Transform> draw_transforms = new List<Transform>();
 	private List<Image>		imgList = new List<Image>();
-	private static Action<Transform> fir;
 
     // >> Functions ///////////////////////////////////////////
 

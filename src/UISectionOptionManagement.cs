@@ -196,6 +196,4 @@ public class UISectionOptionManagement : UISectionBase
                 UIManager.instance.ActiveUi(UiId.UISectionMainManagement);
             });
     }
-
-    static UiCallbackType<UISectionTeamUiResult> efh = null;
 }

@@ -8,16 +8,14 @@ public class UI_AutoPlay : MonoBehaviour
 
 	public Text autoTxt;
 
-	/// <summary>
-	/// Toggle state maps straight onto InGameManager's simulate flag in both directions: read at
-	/// Start, written on every change.
-	/// </summary>
-	static UnityAction<bool> fmc;
-
     void Awake()
 	{
 	}
 
+	/// <summary>
+	/// Toggle state maps straight onto InGameManager's simulate flag in both directions: read at
+	/// Start, written on every change.
+	/// </summary>
 	void Start()
 	{
 		toggleAutoPlay = GetComponent<Toggle>();
