@@ -249,8 +249,8 @@ public class ClientPlayer : PlayerBase
         Transform parent = null;
         if (!isLobby)
         {
-            var Gotemp = teamSide == TEAM.A ? GameObject.Find("A_Pet") : GameObject.Find("B_Pet");
-            parent = Gotemp.transform;
+            var petAnchor = teamSide == TEAM.A ? GameObject.Find("A_Pet") : GameObject.Find("B_Pet");
+            parent = petAnchor.transform;
         }
 
         // An existing pet with the same id is kept and the rebuild is skipped; a different one is

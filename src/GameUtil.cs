@@ -287,14 +287,14 @@ public class GameUtil
 
 	public static bool Equal( Quaternion q1, Quaternion q2 )
 	{
-		float seed = 0.001f;
-		return Mathf.Abs( q1.x - q2.x ) < seed && Mathf.Abs( q1.y - q2.y ) < seed && Mathf.Abs( q1.z - q2.z ) < seed && Mathf.Abs( q1.w - q2.w ) < seed; 
+		float tolerance = 0.001f;
+		return Mathf.Abs( q1.x - q2.x ) < tolerance && Mathf.Abs( q1.y - q2.y ) < tolerance && Mathf.Abs( q1.z - q2.z ) < tolerance && Mathf.Abs( q1.w - q2.w ) < tolerance; 
 	}
 
 	public static bool Equal( Vector3 v1, Vector3 v2 )
 	{
-        float seed = 0.01f;
-        return (v1 - v2).magnitude < seed ? true : false;
+        float tolerance = 0.01f;
+        return (v1 - v2).magnitude < tolerance;
 	}
 
     private static Comparison<CharacterInfo_Detail> compareBySlot = ( CharacterInfo_Detail x, CharacterInfo_Detail y ) => { if( x == null ) return y == null ? 0 : -1; if( y == null ) return 1; return x.slot.CompareTo( y.slot ); };

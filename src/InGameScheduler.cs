@@ -828,8 +828,8 @@ public class InGameScheduler : MonoBehaviour
             initialHp = Mathf.Max(initialHp, 1);
             // Max health is clamped to at least 1 so the ratio never divides by zero. The trigger
             // effect turns on at 40% or less, so 40 of 100 hp is on and 41 is off.
-            bool istHeard = (hp / initialHp) <= 0.4f ? true : false;
-            player.charsInstances[character_slot].SetTriggerEffect(istHeard);
+            bool isLowHealth = (hp / initialHp) <= 0.4f;
+            player.charsInstances[character_slot].SetTriggerEffect(isLowHealth);
         }
     }
 

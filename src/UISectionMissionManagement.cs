@@ -499,7 +499,7 @@ public class UISectionMissionManagement : UISectionBase
                 a = DataManager.Instance.GetData<Data_MissionInfo>(A.mission_id);
                 b = DataManager.Instance.GetData<Data_MissionInfo>(B.mission_id);
 
-                float a1 = 0, b1 = 0;
+                float scoreA = 0, scoreB = 0;
 
                 // The third '_'-separated part of mission_id must parse as a number. It is divided
                 // by 100 and used as a small tie-breaker, so a lower number ranks higher; for
@@ -510,29 +510,29 @@ public class UISectionMissionManagement : UISectionBase
                 // Progress toward the next completion adds a fraction of at most 1. For example, 3
                 // of cond_count 10 adds 0.3.
                 if (A.cur_cond_count > 0)
-                    a1 += ((float)A.cur_cond_count / (float)a.cond_count);
+                    scoreA += ((float)A.cur_cond_count / (float)a.cond_count);
                 if (B.cur_cond_count > 0)
-                    b1 += ((float)B.cur_cond_count / (float)b.cond_count);
+                    scoreB += ((float)B.cur_cond_count / (float)b.cond_count);
 
                 // Each completion that has not been rewarded yet adds a whole point, which
                 // outweighs any progress fraction. For example, progress 0.3, complete 1, reward 0
                 // and id part 5 give 0.3 + 1 - 0.05 = 1.25, which becomes 125 after scaling.
-                a1 += A.cur_complete_count - A.cur_reward_count - aID;
-                b1 += B.cur_complete_count - B.cur_reward_count - bID;
+                scoreA += A.cur_complete_count - A.cur_reward_count - aID;
+                scoreB += B.cur_complete_count - B.cur_reward_count - bID;
 
-                a1 *= 100;
-                b1 *= 100;
+                scoreA *= 100;
+                scoreB *= 100;
 
                 // A mission whose rewards have all been collected is forced to -10000, below any
                 // score an active mission can reach.
                 if (A.cur_reward_count == a.max_completeTimes)
-                    a1 = -10000;
+                    scoreA = -10000;
                 if (B.cur_reward_count == b.max_completeTimes)
-                    b1 = -10000;
+                    scoreB = -10000;
 
-                if (a1 > b1)
+                if (scoreA > scoreB)
                     return -1;
-                else if (a1 < b1)
+                else if (scoreA < scoreB)
                     return 1;
                 else
                     return 0;
