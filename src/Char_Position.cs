@@ -1,15 +1,12 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// Token: 0x0200001E RID: 30
 public class Char_Position : MonoBehaviour
 {
-	// Token: 0x0600008E RID: 142 RVA: 0x000046D2 File Offset: 0x000028D2
 	public Char_Position()
 	{
 	}
 
-	// Token: 0x0600008F RID: 143 RVA: 0x000046DA File Offset: 0x000028DA
 	private void Awake()
 	{
 		// The first instance to wake wins; later copies in the scene do not replace the static
@@ -20,7 +17,6 @@ public class Char_Position : MonoBehaviour
 		}
 	}
 
-	// Token: 0x06000090 RID: 144 RVA: 0x000046EC File Offset: 0x000028EC
 	private void OnDestroy()
 	{
 		if (instance == this)
@@ -63,6 +59,5 @@ public class Char_Position : MonoBehaviour
 
 	public GameObject skip_btn;
 
-	// Token: 0x04000054 RID: 84
 	public static Char_Position instance = null;
 }

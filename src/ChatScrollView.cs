@@ -5,16 +5,13 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
-// Token: 0x0200003F RID: 63
 [RequireComponent(typeof(ScrollRect))]
 public class ChatScrollView : UIBehaviour
 {
-	// Token: 0x060001DA RID: 474 RVA: 0x0000E2CC File Offset: 0x0000C4CC
 	public ChatScrollView()
 	{
 	}
 
-	// Token: 0x060001DB RID: 475 RVA: 0x0000E366 File Offset: 0x0000C566
 	protected override void Awake()
 	{
 		// Without a prototype, base Awake is skipped.
@@ -25,7 +22,6 @@ public class ChatScrollView : UIBehaviour
 		base.Awake();
 	}
 
-	// Token: 0x060001DC RID: 476 RVA: 0x0000E380 File Offset: 0x0000C580
 	public void Init(float pre_content_y, bool upCheck = false)
 	{
 		this.ResetScrollView();
@@ -78,7 +74,6 @@ public class ChatScrollView : UIBehaviour
 		}
 	}
 
-	// Token: 0x060001DD RID: 477 RVA: 0x0000E52C File Offset: 0x0000C72C
 	private void ResetScrollView()
 	{
 		// Items from the previous Init are destroyed first, so a rebuild never duplicates
@@ -90,7 +85,6 @@ public class ChatScrollView : UIBehaviour
 		this.remove_list.Clear();
 	}
 
-	// Token: 0x060001DE RID: 478 RVA: 0x0000E590 File Offset: 0x0000C790
 	private void Settingitem(float scrollRect_y_spacing, int idx)
 	{
 		ScrollRect component = base.GetComponent<ScrollRect>();
@@ -107,21 +101,15 @@ public class ChatScrollView : UIBehaviour
 		component2.SettingChat(Singleton<GameInstance>.instance.mySocialInfo.chat_data[idx]);
 	}
 
-	// Token: 0x04000108 RID: 264
 	public RectTransform itemPrototype;
 
-	// Token: 0x04000109 RID: 265
 	public GameObject itme_element;
 
-	// Token: 0x0400010A RID: 266
 	private float contentAnchoredPosition;
 
-	// Token: 0x0400010B RID: 267
 	private List<GameObject> remove_list = new List<GameObject>();
 
-	// Token: 0x0400010C RID: 268
 	private float chat_spacing = 110f;
 
-	// Token: 0x0400010D RID: 269
 	private float not_chat_spacing = 60f;
 }

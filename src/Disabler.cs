@@ -1,14 +1,11 @@
 using UnityEngine;
 
-// Token: 0x0200001F RID: 31
 public class Disabler : MonoBehaviour
 {
-	// Token: 0x06000093 RID: 147 RVA: 0x00004704 File Offset: 0x00002904
 	public Disabler()
 	{
 	}
 
-	// Token: 0x06000094 RID: 148 RVA: 0x0000470C File Offset: 0x0000290C
 	private void OnEnable()
 	{
 		// Runs every time this object is enabled, switching off each listed object.
@@ -26,16 +23,13 @@ public class Disabler : MonoBehaviour
 		}
 	}
 
-	// Token: 0x06000095 RID: 149 RVA: 0x0000475A File Offset: 0x0000295A
 	private void Start()
 	{
 	}
 
-	// Token: 0x06000096 RID: 150 RVA: 0x0000475A File Offset: 0x0000295A
 	private void Update()
 	{
 	}
 
-	// Token: 0x04000056 RID: 86
 	public GameObject[] disableObjects;
 }

@@ -3,15 +3,12 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
-// Token: 0x02000023 RID: 35
 public class DragPannel : Selectable, IDragHandler, IEventSystemHandler
 {
-	// Token: 0x060000AA RID: 170 RVA: 0x00004CC2 File Offset: 0x00002EC2
 	public DragPannel()
 	{
 	}
 
-	// Token: 0x060000AB RID: 171 RVA: 0x00004D4E File Offset: 0x00002F4E
 	protected override void Start()
 	{
 		this._sectionTeam = base.GetComponentInParent<UISectionTeamManagement>();
@@ -19,7 +16,6 @@ public class DragPannel : Selectable, IDragHandler, IEventSystemHandler
 		this._lobbymgr = LobbyManager.instance;
 	}
 
-	// Token: 0x060000AC RID: 172 RVA: 0x00004D74 File Offset: 0x00002F74
 	private void Update()
 	{
 		// A press becomes a long press after being held longer than longPressThreshold seconds
@@ -35,7 +31,6 @@ public class DragPannel : Selectable, IDragHandler, IEventSystemHandler
 		}
 	}
 
-	// Token: 0x060000AD RID: 173 RVA: 0x00004DD4 File Offset: 0x00002FD4
 	public override void OnPointerDown(PointerEventData eventData)
 	{
 		base.OnPointerDown(eventData);
@@ -59,7 +54,6 @@ public class DragPannel : Selectable, IDragHandler, IEventSystemHandler
 		}
 	}
 
-	// Token: 0x060000AE RID: 174 RVA: 0x00004E5C File Offset: 0x0000305C
 	public override void OnPointerUp(PointerEventData eventData)
 	{
 		// Long press: dropping onto a character swaps the two in the current deck. Releasing over
@@ -99,7 +93,6 @@ public class DragPannel : Selectable, IDragHandler, IEventSystemHandler
 		this._sectionTeam.ArrowDisabled();
 	}
 
-	// Token: 0x060000AF RID: 175 RVA: 0x00004F94 File Offset: 0x00003194
 	public void OnDrag(PointerEventData eventData)
 	{
 		if (this._startLongPress)
@@ -114,7 +107,6 @@ public class DragPannel : Selectable, IDragHandler, IEventSystemHandler
 		}
 	}
 
-	// Token: 0x060000B0 RID: 176 RVA: 0x00005054 File Offset: 0x00003254
 	private void StartDrag()
 	{
 		if (null != this._selected)
@@ -133,36 +125,25 @@ public class DragPannel : Selectable, IDragHandler, IEventSystemHandler
 		}
 	}
 
-	// Token: 0x04000060 RID: 96
 	public Image floatingIcon;
 
-	// Token: 0x04000061 RID: 97
 	public float longPressThreshold = 0.5f;
 
-	// Token: 0x04000062 RID: 98
 	private LobbyCharacter _selected;
 
-	// Token: 0x04000063 RID: 99
 	private bool _startPress;
 
-	// Token: 0x04000064 RID: 100
 	private bool _startLongPress;
 
-	// Token: 0x04000065 RID: 101
 	private float _elapsedTime;
 
-	// Token: 0x04000066 RID: 102
 	private Canvas _canvas;
 
-	// Token: 0x04000067 RID: 103
 	private UISectionTeamManagement _sectionTeam;
 
-	// Token: 0x04000068 RID: 104
 	private LobbyManager _lobbymgr;
 
-	// Token: 0x04000069 RID: 105
 	private string _selectedID;
 
-	// Token: 0x0400006A RID: 106
 	public Camera uiCamera;
 }

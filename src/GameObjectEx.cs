@@ -1,9 +1,7 @@
 using UnityEngine;
 
-// Token: 0x0200002F RID: 47
 public static class GameObjectEx
 {
-	// Token: 0x060000F1 RID: 241 RVA: 0x00006148 File Offset: 0x00004348
 	public static void setLayer(this GameObject self, int layer, bool includeChildren = true)
 	{
 		self.layer = layer;
