@@ -25,12 +25,12 @@ public class ChatScrollView : UIBehaviour
 	public void Init(float pre_content_y, bool upCheck = false)
 	{
 		this.ResetScrollView();
-		ScrollRect component = base.GetComponent<ScrollRect>();
-		float num = 0f;
-		if (component.GetComponent<ContentSizeFitter>() != null)
+		ScrollRect scrollRect = base.GetComponent<ScrollRect>();
+		float offset = 0f;
+		if (scrollRect.GetComponent<ContentSizeFitter>() != null)
 		{
 			// The fitter is turned off so it does not override the content size set by hand below.
-			component.GetComponent<ContentSizeFitter>().enabled = false;
+			scrollRect.GetComponent<ContentSizeFitter>().enabled = false;
 		}
 		List<ChatData> chat_data = Singleton<GameInstance>.instance.mySocialInfo.chat_data;
 		for (int i = 0; i < chat_data.Count; i++)
@@ -39,38 +39,38 @@ public class ChatScrollView : UIBehaviour
 			// otherwise. For example, chat, other, chat gives 0, 60, 170.
 			if (i == 0)
 			{
-				this.Settingitem(num, i);
+				this.Settingitem(offset, i);
 			}
 			else
 			{
 				if (chat_data[i].ctg.Equals("chat"))
 				{
-					num += this.chat_spacing;
+					offset += this.chat_spacing;
 				}
 				else
 				{
-					num += this.not_chat_spacing;
+					offset += this.not_chat_spacing;
 				}
-				this.Settingitem(num, i);
+				this.Settingitem(offset, i);
 			}
 			// Content height is the last offset plus 200 of padding. An empty list leaves the size
 			// unchanged.
-			component.content.sizeDelta = new Vector2(0f, num + 200f);
+			scrollRect.content.sizeDelta = new Vector2(0f, offset + 200f);
 		}
 		if (upCheck)
 		{
-			// Slides the content over 0.5 s from (num - pre_content_y + 330) to (num -
+			// Slides the content over 0.5 s from (offset - pre_content_y + 330) to (offset -
 			// pre_content_y + 110), a travel of two chat gaps.
-			EANumberTween eanumberTween = EANumberTween.Start(num - pre_content_y + this.chat_spacing * 3f, num - pre_content_y + this.chat_spacing, 0.5f, 0.75f, new object[0]);
+			EANumberTween eanumberTween = EANumberTween.Start(offset - pre_content_y + this.chat_spacing * 3f, offset - pre_content_y + this.chat_spacing, 0.5f, 0.75f, new object[0]);
 			eanumberTween.onUpdate = delegate(EANumberTween.Event e)
 			{
-				component.content.localPosition = new Vector2(component.content.localPosition.x, e.number);
+				scrollRect.content.localPosition = new Vector2(scrollRect.content.localPosition.x, e.number);
 			};
 		}
 		else
 		{
 			// Without upCheck the content jumps straight to its height minus 250.
-			component.content.localPosition = new Vector2(component.content.localPosition.x, component.content.getSize().y - 250f);
+			scrollRect.content.localPosition = new Vector2(scrollRect.content.localPosition.x, scrollRect.content.getSize().y - 250f);
 		}
 	}
 
@@ -87,18 +87,18 @@ public class ChatScrollView : UIBehaviour
 
 	private void Settingitem(float scrollRect_y_spacing, int idx)
 	{
-		ScrollRect component = base.GetComponent<ScrollRect>();
+		ScrollRect scrollRect = base.GetComponent<ScrollRect>();
 		GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.itme_element);
 		this.remove_list.Add(gameObject);
-		UIClubChatElement component2 = gameObject.GetComponent<UIClubChatElement>();
-		component2.transform.SetParent(component.content);
+		UIClubChatElement chatElement = gameObject.GetComponent<UIClubChatElement>();
+		chatElement.transform.SetParent(scrollRect.content);
 		// Items sit 100 to the right and 91 below their offset, with y negated so later messages
 		// go lower.
-		component2.transform.localPosition = new Vector3(100f, -scrollRect_y_spacing - 91f, 0f);
-		component2.transform.localRotation = Quaternion.Euler(0f, 0f, 0f);
-		component2.transform.localScale = Vector3.one;
-		component2.gameObject.SetActive(true);
-		component2.SettingChat(Singleton<GameInstance>.instance.mySocialInfo.chat_data[idx]);
+		chatElement.transform.localPosition = new Vector3(100f, -scrollRect_y_spacing - 91f, 0f);
+		chatElement.transform.localRotation = Quaternion.Euler(0f, 0f, 0f);
+		chatElement.transform.localScale = Vector3.one;
+		chatElement.gameObject.SetActive(true);
+		chatElement.SettingChat(Singleton<GameInstance>.instance.mySocialInfo.chat_data[idx]);
 	}
 
 	public RectTransform itemPrototype;

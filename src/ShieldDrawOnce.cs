@@ -54,8 +54,8 @@ public class ShieldDrawOnce : LeaderSkillShield
 		}
 		// pointsList entries are ':'-separated cell indexes, and one is picked at random each run.
 		// An empty pointsList makes the index below throw.
-		int num = UnityEngine.Random.Range(0, pointsList.Length);
-		points = pointsList[num].Split(new char[]
+		int pathIndex = UnityEngine.Random.Range(0, pointsList.Length);
+		points = pointsList[pathIndex].Split(new char[]
 		{
 			':'
 		});
@@ -73,8 +73,8 @@ public class ShieldDrawOnce : LeaderSkillShield
 		// Points required = targetGoalCount + targetGoalAddCount × (successes − 1), clamped at 0.
 		// For example, with a goal of 4, an add of 2 and 3 successes, that is 4 + 2×2 = 8.
 		int maxCount = Mathf.Max(leaderSkillDefenceSuccessCount - 1, 0);
-		int num2 = maxCount * targetGoalAddCount + targetGoalCount;
-		RectTransform component = base.gameObject.GetComponent<RectTransform>();
+		int requiredCount = maxCount * targetGoalAddCount + targetGoalCount;
+		RectTransform rectTransform = base.gameObject.GetComponent<RectTransform>();
 		for (int i = 0; i < fHeightCount; i++)
 		{
 			for (int j = 0; j < fWidthCount; j++)
@@ -83,24 +83,24 @@ public class ShieldDrawOnce : LeaderSkillShield
 				rt.SetParent(base.gameObject.transform, false);
 				// Cells are centred on the parent using integer division, so with fWidthCount 4,
 				// column offsets run −2 to 1 intervals. Y is negated so row 0 sits at the top.
-				rt.anchoredPosition = new Vector2(_XInterval * (j - fWidthCount / 2), -_YInterval * (i - fHeightCount / 2)) + new Vector2(component.sizeDelta.x * 0.5f, component.sizeDelta.y * 0.5f) + new Vector2(_XOffset, _YOffset);
+				rt.anchoredPosition = new Vector2(_XInterval * (j - fWidthCount / 2), -_YInterval * (i - fHeightCount / 2)) + new Vector2(rectTransform.sizeDelta.x * 0.5f, rectTransform.sizeDelta.y * 0.5f) + new Vector2(_XOffset, _YOffset);
 				// Each cell's name is its row-major index, and GoalCheck matches pointer names
 				// against these names.
 				string index = (i * fWidthCount + j).ToString();
 				rt.name = index;
-				int num3 = ArrayUtil.FindIndex(points, (string x) => x == index);
+				int pathOrder = ArrayUtil.FindIndex(points, (string x) => x == index);
 				// Path points past the required count are drawn as plain cells and cannot be hit.
-				if (num3 > -1 && num3 < num2)
+				if (pathOrder > -1 && pathOrder < requiredCount)
 				{
 					// Child layout assumed: 1 is pending, 2 is done, 3 is start marker, 4 is end
 					// marker and timer fill.
 					rt.GetChild(1).gameObject.SetActive(true);
 					rt.GetChild(2).gameObject.SetActive(false);
-					if (num3 == 0)
+					if (pathOrder == 0)
 					{
 						rt.GetChild(3).gameObject.SetActive(true);
 					}
-					else if (num3 == points.Length - 1 || num3 == num2 - 1)
+					else if (pathOrder == points.Length - 1 || pathOrder == requiredCount - 1)
 					{
 						rt.GetChild(3).gameObject.SetActive(false);
 						rt.GetChild(4).gameObject.SetActive(true);
@@ -177,10 +177,10 @@ public class ShieldDrawOnce : LeaderSkillShield
 
 	private void UpdateShieldTime()
 	{
-		float num = Time.time - leaderSkilltouchTime;
+		float elapsed = Time.time - leaderSkilltouchTime;
 		if (_lastButtonImg != null && leaderSkillLimitTime > 0f)
 		{
-			_lastButtonImg.fillAmount = 1f - Mathf.Clamp(num / leaderSkillLimitTime, 0f, 1f);
+			_lastButtonImg.fillAmount = 1f - Mathf.Clamp(elapsed / leaderSkillLimitTime, 0f, 1f);
 		}
 	}
 
@@ -205,12 +205,12 @@ public class ShieldDrawOnce : LeaderSkillShield
 		Transform transform = draw_transforms.Find((Transform x) => x.name == pointerName);
 		if (transform != null)
 		{
-			int num = ArrayUtil.FindIndex(points, (string x) => x == pointerName);
+			int touchedOrder = ArrayUtil.FindIndex(points, (string x) => x == pointerName);
 			// Re-touching the last accepted point is ignored, so dragging over it is harmless. Any
 			// other path point out of order fails the run.
-			if (num != leaderSkillApplyCount - 1)
+			if (touchedOrder != leaderSkillApplyCount - 1)
 			{
-				if (num == leaderSkillApplyCount)
+				if (touchedOrder == leaderSkillApplyCount)
 				{
 					leaderSkillApplyCount++;
 					transform.GetChild(1).gameObject.SetActive(false);
@@ -219,8 +219,8 @@ public class ShieldDrawOnce : LeaderSkillShield
 					transform.GetChild(4).gameObject.SetActive(false);
 					LineColorNotice();
 					int maxCount = Mathf.Max(leaderSkillDefenceSuccessCount - 1, 0);
-					int num2 = maxCount * targetGoalAddCount + targetGoalCount;
-					if (leaderSkillApplyCount >= num2)
+					int requiredCount = maxCount * targetGoalAddCount + targetGoalCount;
+					if (leaderSkillApplyCount >= requiredCount)
 					{
 						// The short delay lets the final cell's done state show before the result.
 						CoroutineUtil.WaitForSeconds(this, 0.1f, delegate

@@ -172,12 +172,12 @@ public class ShieldTab : LeaderSkillShield
 
 	void UpdateShieldTime()
 	{
-		float num = Time.time - leaderSkilltouchTime;
+		float elapsed = Time.time - leaderSkilltouchTime;
         imgList.ForEach(delegate(Image x)
 		{
 			// All gauges empty together from full at the touch time to empty after
 			// leaderSkillLimitTime.
-			x.fillAmount = 1-(Mathf.Clamp(num / leaderSkillLimitTime, 0f, 1f));
+			x.fillAmount = 1-(Mathf.Clamp(elapsed / leaderSkillLimitTime, 0f, 1f));
 		});
 	}
 

@@ -68,12 +68,12 @@ public class ShieldTouch : LeaderSkillShield
 		// GoalCheck And Count Set
 		//
 
-		float num = Time.time - leaderSkilltouchTime;
+		float elapsed = Time.time - leaderSkilltouchTime;
 		bool flag = false;
 		// A limit of zero or less means taps always count.
 		if (leaderSkillLimitTime <= 0f) {
 			flag = true;
-		} else if (num <= leaderSkillLimitTime) {
+		} else if (elapsed <= leaderSkillLimitTime) {
 			flag = true;
 		}
 
@@ -132,9 +132,9 @@ public class ShieldTouch : LeaderSkillShield
 
 	void UpdateShieldGauge ()
 	{
-		float num = Time.time - leaderSkilltouchTime;
+		float elapsed = Time.time - leaderSkilltouchTime;
 		if (textShieldTime != null) {
-			var time = leaderSkillLimitTime - num;
+			var time = leaderSkillLimitTime - elapsed;
 			time = Mathf.Max( time, 0.0f );
 			// Remaining time, clamped at zero, shown with two decimals.
 			textShieldTime.text = time.ToString("N2");
