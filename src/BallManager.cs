@@ -255,7 +255,7 @@ public class BallManager : MonoBehaviour
         {
             // Each character's ball is created once under skill_ball and cached by ID; later calls
             // reuse it.
-            GameObject _newBall = GameObject.Instantiate(ResHelper.GetBall(pCharID), transform.Find("skill_ball")) as GameObject;
+            GameObject _newBall = GameObject.Instantiate(ResHelper.GetBall(pCharID), transform.Find("skill_ball"));
             _newBall.name = string.Format(pCharID + "_ball");
             _newBall.transform.localPosition = Vector3.zero;
             _newBall.transform.localRotation = Quaternion.identity;

@@ -149,7 +149,7 @@ public class CharacterBase : FSMBase<CharacterBase.STATE>
 				DestroyImmediate(transform.GetChild(i-1).gameObject);
 			}
 
-			GameObject character = Object.Instantiate(ResHelper.GetCharacterRoot(char_Id, isLobby), transform) as GameObject;
+			GameObject character = Object.Instantiate(ResHelper.GetCharacterRoot(char_Id, isLobby), transform);
 			character.name = "character";
 			
 			//remove some object which have old character data
@@ -347,7 +347,7 @@ public class CharacterBase : FSMBase<CharacterBase.STATE>
 				}
 			}
 
-			GameObject weapon = Instantiate(ResHelper.GetCharacterRacket(racket_id), t) as GameObject;
+			GameObject weapon = Instantiate(ResHelper.GetCharacterRacket(racket_id), t);
 			weapon.name = string.Format("Racket ({0})", racket_id);
 			weapon.transform.parent = t;
 			weapon.transform.localPosition = Vector3.zero;

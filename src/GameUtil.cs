@@ -144,7 +144,7 @@ public class GameUtil
 			if( !string.IsNullOrEmpty( live_desc_event[i] ) )
 			{
 				if( parms.Length >= ( i + 1 ) * 2 )
-					result += DataManager.Instance.TranslateKeyArgs( Singleton<GameManager>.instance.language, UI_TEXT_TYPE.SYSTEM, live_desc_event[i], parms[i*2], (string)parms[i*2+1] );
+					result += DataManager.Instance.TranslateKeyArgs( Singleton<GameManager>.instance.language, UI_TEXT_TYPE.SYSTEM, live_desc_event[i], parms[i*2], parms[i*2+1] );
 				if( i < live_desc_event.Length - 1 )
 					result += "\n";
 			}
@@ -193,7 +193,7 @@ public class GameUtil
 	/// </summary>
 	static public GameObject AddChild(GameObject parent, GameObject prefab)
 	{
-		GameObject go = GameObject.Instantiate(prefab) as GameObject;
+		GameObject go = GameObject.Instantiate(prefab);
 		if (go != null && parent != null)
 		{
 			Transform t = go.transform;

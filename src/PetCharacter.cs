@@ -107,10 +107,10 @@ public class PetCharacter : FSMBase<PetCharacter.STATE> {
         }
 
         // 새로운 소스 로드
-        GameObject character = Instantiate(ResHelper.GetPetRoot(char_Id), transform) as GameObject;
+        GameObject character = Instantiate(ResHelper.GetPetRoot(char_Id), transform);
         character.name = "character";
 
-        GameObject costume = Instantiate(ResHelper.GetPetCostume(char_Id), transform.GetChild(0)) as GameObject;
+        GameObject costume = Instantiate(ResHelper.GetPetCostume(char_Id), transform.GetChild(0));
         costume.name = "mesh";
 
         SKinInfo skinInfo = costume.GetComponent<SKinInfo>();
@@ -175,7 +175,7 @@ public class PetCharacter : FSMBase<PetCharacter.STATE> {
 
     public override IEnumerator STATE_DEFAULT()
 	{
-        while ((int)state == (int)STATE.DEFAULT)
+        while (state == STATE.DEFAULT)
         {
             yield return new WaitForEndOfFrame();
             

@@ -28,7 +28,7 @@ public class PostProcessEffect : MonoBehaviour
     /// <summary>
     /// Indexed by the PPEffectSettings constants; max is the array length.
     /// </summary>
-    private PostProcessCommand[] settings = new PostProcessCommand[(int)PPEffectSettings.max];
+    private PostProcessCommand[] settings = new PostProcessCommand[PPEffectSettings.max];
 
     public static class PPEffectSettings
     {

@@ -42,7 +42,7 @@ public class ServerCharacter {
 
     public int CalculatedAttack( JUDGEMENT judge )
     {
-        return (int)controller.calculateStat.GetAttack();
+        return controller.calculateStat.GetAttack();
     }
 
     public void CheckBuffCondition( int toatalstroke, bool scoreOut, int myScore, int otherScore, int skillIndex, float myChancePoint )

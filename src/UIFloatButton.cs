@@ -109,7 +109,7 @@ public class UIFloatButton : MonoBehaviour
                     // The list has three entries per row, so index / 3 is the row. Example: index
                     // 7 gives row 2, and -(2 - 1) * 220 = -220, which scrolls so the row above it
                     // is at the top.
-                    float gotoValue = -((int)(_target.index / 3) - 1) * 220;
+                    float gotoValue = -((_target.index / 3) - 1) * 220;
 
                     EANumberTween tween = EANumberTween.Start(startValue, gotoValue, 1f, 0.25f);
                     tween.onUpdate = (e) =>
@@ -123,7 +123,7 @@ public class UIFloatButton : MonoBehaviour
                     float itemSize = _target.scrollView.GetItemSize();
                     // Example: index 7 gives row 2, so the target is -2 * 200 = -400 and the
                     // entry's own row goes to the top.
-                    float gotoValue = -((int)(_target.index / 3)) * 200;
+                    float gotoValue = -((_target.index / 3)) * 200;
 
                     EANumberTween tween = EANumberTween.Start(startValue, gotoValue, 1f, 0.25f);
                     tween.onUpdate = (e) =>

@@ -53,7 +53,7 @@ public class UIMissionRewardElement : DynamicScrollViewItem
 		//슬라이더 설정=======
 		missionReward_slider.maxValue = (achievementsInfo.cond_count + after_condCount) / 2;
 		missionReward_slider.minValue = (achievementsInfo.cond_count + pre_condCount) / 2;
-		missionReward_slider.value = (float)curGetPt;
+		missionReward_slider.value = curGetPt;
 
         // Reached once the points are at or above the milestone, equality included.
         if (achievementsInfo.cond_count <= curGetPt)

@@ -1441,8 +1441,8 @@ public class UISectionCharacterManagement : UISectionBaseT<UISectionCharUiParam>
                 acc_select_element = element;
                 if (_myChar != null)
                 {
-                    ((UnityEngine.Component)acc_btn_01).gameObject.SetActive(true);
-                    ((UnityEngine.Component)acc_btn_02).gameObject.SetActive(true);
+                    acc_btn_01.gameObject.SetActive(true);
+                    acc_btn_02.gameObject.SetActive(true);
                     acc_arrow_01.SetActive(true);
                     acc_arrow_02.SetActive(true);
                 }
@@ -1452,8 +1452,8 @@ public class UISectionCharacterManagement : UISectionBaseT<UISectionCharUiParam>
 
     public void OnClickAccButton(int acc_slot)
     {
-        ((UnityEngine.Component)acc_btn_01).gameObject.SetActive(false);
-        ((UnityEngine.Component)acc_btn_02).gameObject.SetActive(false);
+        acc_btn_01.gameObject.SetActive(false);
+        acc_btn_02.gameObject.SetActive(false);
         acc_arrow_01.SetActive(false);
         acc_arrow_02.SetActive(false);
         // Slot 0 and slot 1 each send their own request and refresh only their own wear icon.
@@ -2574,8 +2574,8 @@ public class UISectionCharacterManagement : UISectionBaseT<UISectionCharUiParam>
         acc_arrow_01.SetActive(false);
         acc_arrow_02.SetActive(false);
 
-        ((UnityEngine.Component)acc_btn_01).gameObject.SetActive(false);
-        ((UnityEngine.Component)acc_btn_02).gameObject.SetActive(false);
+        acc_btn_01.gameObject.SetActive(false);
+        acc_btn_02.gameObject.SetActive(false);
         if (costumeTabSelect)
         {
             show_state.SetActive(true);
@@ -2606,8 +2606,8 @@ public class UISectionCharacterManagement : UISectionBaseT<UISectionCharUiParam>
         btnFloat.gameObject.SetActive(false);
         acc_arrow_01.SetActive(false);
         acc_arrow_02.SetActive(false);
-        ((UnityEngine.Component)acc_btn_01).gameObject.SetActive(false);
-        ((UnityEngine.Component)acc_btn_02).gameObject.SetActive(false);
+        acc_btn_01.gameObject.SetActive(false);
+        acc_btn_02.gameObject.SetActive(false);
         treatChar.UnsetRacket();
         treatChar.SetRacket(_selectedRacket);
         treatChar.SetCostume(treatChar.char_Id, _selectedCostume_head, _selectedCostume, true);

@@ -123,8 +123,8 @@ public class UISectionClubProfileManagement : UISectionBase
 
 			club_icon.sprite = Resources.Load<Sprite> (club_Icon_info.icon_res);
 			club_level.text = "Lv " + profile_club.level;
-			club_exp_gauge.maxValue = (float)club_Level_info.need_club_level_exp;
-			club_exp_gauge.value = (float)profile_club.exp;
+			club_exp_gauge.maxValue = club_Level_info.need_club_level_exp;
+			club_exp_gauge.value = profile_club.exp;
 			club_exp.text = profile_club.exp + " / " + club_Level_info.need_club_level_exp;
 			club_nick.text = profile_club.club_nick;
 			club_master_nick.text = profile_club.master_nick;

@@ -969,7 +969,7 @@ public class UI_InGameManager : MonoBehaviour
         {
             // Power is cut to int before it is widened to long, so values beyond int range do not
             // pass through unchanged.
-            var heldA = GameUtil.Number((long)(int)GameUtil.CaculatePower(myTeam.GetActiveCPlayer().playerInfo));
+            var heldA = GameUtil.Number((int)GameUtil.CaculatePower(myTeam.GetActiveCPlayer().playerInfo));
             myPlayerLevel.text = DataManager.Instance.TranslateKeyArgs
                                     (Singleton<GameManager>.instance.language
                                     , UI_TEXT_TYPE.UI
@@ -984,7 +984,7 @@ public class UI_InGameManager : MonoBehaviour
 
         if (enemyPlayerLevel != null)
         {
-            var heldB = GameUtil.Number((long)(int)GameUtil.CaculatePower(otherTeam.GetActiveCPlayer().playerInfo));
+            var heldB = GameUtil.Number((int)GameUtil.CaculatePower(otherTeam.GetActiveCPlayer().playerInfo));
             enemyPlayerLevel.text = DataManager.Instance.TranslateKeyArgs
                                 (Singleton<GameManager>.instance.language
                                 , UI_TEXT_TYPE.UI

@@ -148,7 +148,7 @@ public class UI_Result : MonoBehaviour, IPointerClickHandler
             // one is shown.
             CleanScreen(firstexp);
 
-            int level = (cur_user_result == null ? (int)1 : cur_user_result.tier);
+            int level = (cur_user_result == null ? 1 : cur_user_result.tier);
             // On defeat this label shows the fans gained, not a level.
             dtxtLevel.text = (cur_user_result == null ? string.Empty : cur_user_result.addFan.ToString());
             Sfx sfx = GetComponent<Sfx>();

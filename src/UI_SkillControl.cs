@@ -250,12 +250,12 @@ public class UI_SkillControl : MonoBehaviour
 
         // The leader icon uses the first row that shares the character's leaderskill_shield.
         // First() and [0] throw if the tables have no matching row.
-        equipSkillIcon[0].equipSkill_icon.sprite = Resources.Load<Sprite>(leader_skill_data[0].res_icon) as Sprite;
+        equipSkillIcon[0].equipSkill_icon.sprite = Resources.Load<Sprite>(leader_skill_data[0].res_icon);
 
         string[] split_sb_skill_slot = curMyChar.sb_skill_slot.Split(new char[] { '_' });
         sb_skill_id = DataManager.Instance.GetDataTable<Data_SkillInfo>(
                     x => x.char_id.Equals(split_sb_skill_slot[0]) && x.skill_id.Equals(split_sb_skill_slot[1]) && x.skill_anim.Equals(int.Parse(split_sb_skill_slot[2]))).First();
-        equipSkillIcon[1].equipSkill_icon.sprite = Resources.Load<Sprite>(sb_skill_id.icon_res) as Sprite;
+        equipSkillIcon[1].equipSkill_icon.sprite = Resources.Load<Sprite>(sb_skill_id.icon_res);
         equipSkillIcon[1].equipSkill_id = curMyChar.sb_skill_slot;
         // The level comes from the owned skill that matches both skill id and animation in the
         // slot's category. Find returns null if the character does not own it.
@@ -263,13 +263,13 @@ public class UI_SkillControl : MonoBehaviour
         string[] split_sf_skill_slot = curMyChar.sf_skill_slot.Split(new char[] { '_' });
         sf_skill_id = DataManager.Instance.GetDataTable<Data_SkillInfo>(
                     x => x.char_id.Equals(split_sf_skill_slot[0]) && x.skill_id.Equals(split_sf_skill_slot[1]) && x.skill_anim.Equals(int.Parse(split_sf_skill_slot[2]))).First();
-        equipSkillIcon[2].equipSkill_icon.sprite = Resources.Load<Sprite>(sf_skill_id.icon_res) as Sprite;
+        equipSkillIcon[2].equipSkill_icon.sprite = Resources.Load<Sprite>(sf_skill_id.icon_res);
         equipSkillIcon[2].equipSkill_id = curMyChar.sf_skill_slot;
         equipSkillIcon[2].equipSkill_level.text = "Lv " + curMyChar.skill_list.Find(x => x.skill_id.Equals(split_sf_skill_slot[1]) && x.ani_num.Equals(int.Parse(split_sf_skill_slot[2])) && x.ctg.Equals(equipSkillIcon[2].equipSkill_slot_ctg)).level;
         string[] split_nb_skill_slot_01 = curMyChar.nb_skill_slot_01.Split(new char[] { '_' });
         nb_skill_id_01 = DataManager.Instance.GetDataTable<Data_SkillInfo>(
                     x => x.char_id.Equals(split_nb_skill_slot_01[0]) && x.skill_id.Equals(split_nb_skill_slot_01[1]) && x.skill_anim.Equals(int.Parse(split_nb_skill_slot_01[2]))).First();
-        equipSkillIcon[3].equipSkill_icon.sprite = Resources.Load<Sprite>(nb_skill_id_01.icon_res) as Sprite;
+        equipSkillIcon[3].equipSkill_icon.sprite = Resources.Load<Sprite>(nb_skill_id_01.icon_res);
         equipSkillIcon[3].equipSkill_id = curMyChar.nb_skill_slot_01;
         equipSkillIcon[3].equipSkill_level.text = "Lv " + curMyChar.skill_list.Find(x => x.skill_id.Equals(split_nb_skill_slot_01[1]) && x.ani_num.Equals(int.Parse(split_nb_skill_slot_01[2])) && x.ctg.Equals(equipSkillIcon[3].equipSkill_slot_ctg)).level;
         // The optional slot has three states. A skill id means equipped, "lock" means not bought,
@@ -280,7 +280,7 @@ public class UI_SkillControl : MonoBehaviour
             string[] split_nb_skill_slot_02 = curMyChar.nb_skill_slot_02.Split(new char[] { '_' });
             nb_skill_id_02 = DataManager.Instance.GetDataTable<Data_SkillInfo>(
                         x => x.char_id.Equals(split_nb_skill_slot_02[0]) && x.skill_id.Equals(split_nb_skill_slot_02[1]) && x.skill_anim.Equals(int.Parse(split_nb_skill_slot_02[2]))).First();
-            equipSkillIcon[4].equipSkill_icon.sprite = Resources.Load<Sprite>(nb_skill_id_02.icon_res) as Sprite;
+            equipSkillIcon[4].equipSkill_icon.sprite = Resources.Load<Sprite>(nb_skill_id_02.icon_res);
             equipSkillIcon[4].equipSkill_id = curMyChar.nb_skill_slot_02;
             equipSkillIcon[4].equipSkill_level.text = "Lv " + curMyChar.skill_list.Find(x => x.skill_id.Equals(split_nb_skill_slot_02[1]) && x.ani_num.Equals(int.Parse(split_nb_skill_slot_02[2])) && x.ctg.Equals(equipSkillIcon[4].equipSkill_slot_ctg)).level;
             equipSkillIcon[4].equipSkill_obj.SetActive(true);
@@ -329,7 +329,7 @@ public class UI_SkillControl : MonoBehaviour
         string[] split_nf_skill_slot_01 = curMyChar.nf_skill_slot_01.Split(new char[] { '_' });
         nf_skill_id_01 = DataManager.Instance.GetDataTable<Data_SkillInfo>(
                     x => x.char_id.Equals(split_nf_skill_slot_01[0]) && x.skill_id.Equals(split_nf_skill_slot_01[1]) && x.skill_anim.Equals(int.Parse(split_nf_skill_slot_01[2]))).First();
-        equipSkillIcon[5].equipSkill_icon.sprite = Resources.Load<Sprite>(nf_skill_id_01.icon_res) as Sprite;
+        equipSkillIcon[5].equipSkill_icon.sprite = Resources.Load<Sprite>(nf_skill_id_01.icon_res);
         equipSkillIcon[5].equipSkill_id = curMyChar.nf_skill_slot_01;
         equipSkillIcon[5].equipSkill_level.text = "Lv " + curMyChar.skill_list.Find(x => x.skill_id.Equals(split_nf_skill_slot_01[1]) && x.ani_num.Equals(int.Parse(split_nf_skill_slot_01[2])) && x.ctg.Equals(equipSkillIcon[5].equipSkill_slot_ctg)).level;
         
@@ -338,7 +338,7 @@ public class UI_SkillControl : MonoBehaviour
             string[] split_nf_skill_slot_02 = curMyChar.nf_skill_slot_02.Split(new char[] { '_' });
             nf_skill_id_02 = DataManager.Instance.GetDataTable<Data_SkillInfo>(
                         x => x.char_id.Equals(split_nf_skill_slot_02[0]) && x.skill_id.Equals(split_nf_skill_slot_02[1]) && x.skill_anim.Equals(int.Parse(split_nf_skill_slot_02[2]))).First();
-            equipSkillIcon[6].equipSkill_icon.sprite = Resources.Load<Sprite>(nf_skill_id_02.icon_res) as Sprite;
+            equipSkillIcon[6].equipSkill_icon.sprite = Resources.Load<Sprite>(nf_skill_id_02.icon_res);
             equipSkillIcon[6].equipSkill_id = curMyChar.nf_skill_slot_02;
             equipSkillIcon[6].equipSkill_level.text = "Lv " + curMyChar.skill_list.Find(x => x.skill_id.Equals(split_nf_skill_slot_02[1]) && x.ani_num.Equals(int.Parse(split_nf_skill_slot_02[2])) && x.ctg.Equals(equipSkillIcon[6].equipSkill_slot_ctg)).level;
             equipSkillIcon[6].equipSkill_obj.SetActive(true);
@@ -415,14 +415,14 @@ public class UI_SkillControl : MonoBehaviour
                     save_pre_slot_num = 0;
 
                     equipSkill_out_bg.sprite = equipSkillIcon[0].equipSkill_bg.sprite;
-                    equipSkill_icon.sprite = Resources.Load<Sprite>(leader_skill_data[0].res_icon) as Sprite;
+                    equipSkill_icon.sprite = Resources.Load<Sprite>(leader_skill_data[0].res_icon);
                     equipSkill_title.SetText(leader_skill_data[0].leaderskill_name);
                     equipSkill_ctg.SetText("UI_LeaderSkill");
                     equipSkill_level.text = null;
                     next_skill_open_content.gameObject.SetActive(false);
 
                     leader_info_obj.SetActive(true);
-                    leader_content_img.sprite = Resources.Load<Sprite>(leader_skill_data[0].res_descicon) as Sprite;
+                    leader_content_img.sprite = Resources.Load<Sprite>(leader_skill_data[0].res_descicon);
                     leader_content.SetText(leader_skill_data[0].desc);
 
                     leader_equip_content.SetActive(true);
@@ -1470,7 +1470,7 @@ public class UI_SkillControl : MonoBehaviour
             FirstBtn_Txt = shop_info.price.ToString("D2"),
             BG_Out = null,
             BG_In = null,
-            Icon = Resources.Load<Sprite>(shop_info.icon_res) as Sprite,
+            Icon = Resources.Load<Sprite>(shop_info.icon_res),
             Inc_value = 1.0f
         };
         popUp1.Popup(ok =>
