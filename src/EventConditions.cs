@@ -126,9 +126,7 @@ public class ConditionHealth : ConditionValue {
     }
 
     public override bool IsValid() {
-        bool bRet = false;
-        bRet = done < cnt ? true : false;
-        return bRet;
+        return done < cnt;
     }
 }
 
@@ -223,8 +221,7 @@ public class ConditionCharacter : ConditionValue {
     }
 
     public override bool IsValid() {
-        bool bRet = charId.Equals(_charId) ? true : false;
-        return bRet;
+        return charId.Equals(_charId);
     }
 
     public override string GetDesc(int index) {
@@ -256,8 +253,7 @@ public class ConditionElement : ConditionValue {
     }
 
     public override bool IsValid() {
-        bool bRet = elementId.Equals(_elementId) ? true : false;
-        return bRet;
+        return elementId.Equals(_elementId);
     }
 
     public override string GetDesc(int index) {

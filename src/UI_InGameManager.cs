@@ -742,9 +742,7 @@ public class UI_InGameManager : MonoBehaviour
         var isLeftOn = selectLeftGlow.gameObject.activeSelf;
         var isRightOn = selectRightGlow.gameObject.activeSelf;
 
-        var allCancel = (isLeftOn == false && isRightOn == false) ? true : false; 
-
-        return allCancel;
+        return isLeftOn == false && isRightOn == false;
     }
 
 
@@ -753,9 +751,7 @@ public class UI_InGameManager : MonoBehaviour
         var isLeftOn = guardLeftImg.gameObject.activeSelf;
         var isRightOn = guardRightImg.gameObject.activeSelf;
 
-        var allCancel = (isLeftOn == false && isRightOn == false) ? true : false;
-
-        return allCancel;
+        return isLeftOn == false && isRightOn == false;
     }
 
     /// <summary>
