@@ -865,14 +865,13 @@ public class InGameScheduler : MonoBehaviour
 
         if (resultSynastry > 0 || fiftyFifty)
         {
-            // The attack team is the int cast of -1 or 1, so TEAM values must keep those numbers.
             // The own side attacks first when its synastry wins (result > 0) or when the coin flip
             // succeeds.
-            attackTeam = (TEAM)(teams[TEAM.A].isMyTeam ? -1 : 1);
+            attackTeam = teams[TEAM.A].isMyTeam ? TEAM.A : TEAM.B;
         }
         else
         {
-            attackTeam = (TEAM)(teams[TEAM.A].isMyTeam ? 1 : -1);
+            attackTeam = teams[TEAM.A].isMyTeam ? TEAM.B : TEAM.A;
         }
 
         return attackTeam;
@@ -886,8 +885,8 @@ public class InGameScheduler : MonoBehaviour
         int sequenceA = teamA.GetActiveCPlayer().remoteAttacks_now.attackInfo.seq;
         int sequenceB = teamB.GetActiveCPlayer().remoteAttacks_now.attackInfo.seq;
 
-        // Whichever side's scripted attack has the lower seq serves. Equal seq values fall to 1.
-        return (TEAM)(sequenceA < sequenceB ? -1 : 1);
+        // Whichever side's scripted attack has the lower seq serves. Equal seq values fall to B.
+        return sequenceA < sequenceB ? TEAM.A : TEAM.B;
     }
 
     private void SetPlayerInfoData(TEAM _attackTeam)

@@ -142,10 +142,9 @@ public class ServerGameManager
             // 같은 속성
             if (ACharInfo.element.Equals(BCharInfo.element))
             {
-                // Range(0, 2) with ints yields 0 or 1, so the raw values -1 and 1 are picked with
-                // even odds and cast straight to TEAM.
+                // Range(0, 2) with ints yields 0 or 1, so A and B are picked with even odds.
                 int rNum = UnityEngine.Random.Range(0, 2);
-                return (TEAM)(rNum == 1 ? -1 : 1);
+                return rNum == 1 ? TEAM.A : TEAM.B;
             }
 
             // ACharInfo가 가위

@@ -83,11 +83,11 @@ public class UISectionOptionManagement : UISectionBase
 
             if (_effect != null)
             {
-                // Effect slots are ordered differently from the toggles: slot 2 is bloom, 0 lens
-                // distortion, 1 depth of field. Keep the click handlers below in the same mapping.
-                _effect.SetActive(2, GameManager.instance.bloom);
-                _effect.SetActive(0, GameManager.instance.lensDistortion);
-                _effect.SetActive(1, GameManager.instance.depthOfField);
+                // Effect slots are ordered differently from the toggles. Keep the click handlers
+                // below in the same mapping.
+                _effect.SetActive(PostProcessEffect.PPEffectSettings.bloom, GameManager.instance.bloom);
+                _effect.SetActive(PostProcessEffect.PPEffectSettings.lensDistortion, GameManager.instance.lensDistortion);
+                _effect.SetActive(PostProcessEffect.PPEffectSettings.depthOfField, GameManager.instance.depthOfField);
             }
         }
 	}
@@ -112,7 +112,7 @@ public class UISectionOptionManagement : UISectionBase
         // toggle can drift from the saved value.
         if (_effect != null)
         {
-            _effect.SetActive(2, PostProcessToggle[0].isOn);
+            _effect.SetActive(PostProcessEffect.PPEffectSettings.bloom, PostProcessToggle[0].isOn);
             GameManager.instance.bloom = PostProcessToggle[0].isOn;
         }
 	}
@@ -120,7 +120,7 @@ public class UISectionOptionManagement : UISectionBase
 	{
         if (_effect != null)
         {
-            _effect.SetActive(0, PostProcessToggle[1].isOn);
+            _effect.SetActive(PostProcessEffect.PPEffectSettings.lensDistortion, PostProcessToggle[1].isOn);
             GameManager.instance.lensDistortion = PostProcessToggle[1].isOn;
         }
 	}
@@ -128,7 +128,7 @@ public class UISectionOptionManagement : UISectionBase
 	{
         if (_effect != null)
         {
-            _effect.SetActive(1, PostProcessToggle[2].isOn);
+            _effect.SetActive(PostProcessEffect.PPEffectSettings.depthOfField, PostProcessToggle[2].isOn);
             GameManager.instance.depthOfField = PostProcessToggle[2].isOn;
         }
 	}

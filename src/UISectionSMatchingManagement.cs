@@ -230,7 +230,7 @@ public class UISectionSMatchingManagement : UISectionBaseT<UISectioSMatchingUiPa
                 UI_top.instance.SettingMonetaryButton(false);
                 home_btn.enabled = false;
                 menu_btn.enabled = false;
-                NetUiUtil.ShowWaitingUI(1);
+                NetUiUtil.ShowWaitingUI(GameDefine.LEAGUE_START_DELAY);
                 // The caller tells this request apart from other results by the start_matching id.
                 uiResult.btId = start_matching;
                 uiResult.uiCtrl = this;
@@ -474,7 +474,7 @@ public class UISectionSMatchingManagement : UISectionBaseT<UISectioSMatchingUiPa
                                 Error_code = pRes.result
                             };
                             PopupManager.Instance.Push(popup);
-                            NetUiUtil.ShowWaitingUI(1, false);
+                            NetUiUtil.ShowWaitingUI(GameDefine.LEAGUE_START_DELAY, false);
                             if (GuideManager.Instance == null || GuideManager.Instance.isGuideComplete())
                             {
                                 home_btn.enabled = true;
@@ -493,7 +493,7 @@ public class UISectionSMatchingManagement : UISectionBaseT<UISectioSMatchingUiPa
                         CoroutineUtil.WaitForSeconds(this, 4f, () =>
                         {
                             Lock();
-                            NetUiUtil.ShowWaitingUI(1, false);
+                            NetUiUtil.ShowWaitingUI(GameDefine.LEAGUE_START_DELAY, false);
 
                             EnemySetInfo(pRes.enemy);
 
