@@ -8,7 +8,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>The boot of "01.Launcher" (IntroManager) and the session jobs A1-A8 of the lobby.</summary>
+/// <summary>The boot of "01.Launcher" (IntroManager) and the session jobs of the lobby.</summary>
 public class BootTests
 {
     /// <summary>Lays out "01.Launcher" as the start does: IntroManager with its Auth_Behaviour (and what the scene wires).</summary>
@@ -57,7 +57,7 @@ public class BootTests
         return traces.ToString();
     }
 
-    [Fact] // A4
+    [Fact]
     public void ANewAccountIsSignedUpThenSignedIn()
     {
         Engine.SignIn("boot-test");
@@ -68,7 +68,7 @@ public class BootTests
         Engine.Frames(1); // NetManager.Update clears the finished request
     }
 
-    [Fact] // A1, A3, A4, boot 6-7
+    [Fact]
     public void TheBootTakesANewGuestToTheTutorialAndOneWithSavedPhasesToTheLobby()
     {
         var rec = new Recorder();
@@ -88,7 +88,7 @@ public class BootTests
         Engine.Until(() => EffectScreenController._ScreenEventQueue.Count == 0); // the fade-in ends
     }
 
-    [Fact] // A1
+    [Fact]
     public void AGateAnswerOfNeedUpgradeShowsTheStorePopupAndStopsTheBoot()
     {
         var rec = new Recorder();
@@ -107,7 +107,7 @@ public class BootTests
         GameUtil.AddChild<NetManager>(NetInterfaceApi.instance.gameObject);
     }
 
-    [Fact] // A2
+    [Fact]
     public void WithTheIntroFadeTheLoginWaitsThreeSeconds()
     {
         var rec = new Recorder();
@@ -122,7 +122,7 @@ public class BootTests
         Engine.Until(() => EffectScreenController._ScreenEventQueue.Count == 0); // the fade-in ends
     }
 
-    [Fact] // A3
+    [Fact]
     public void WithNoGoogleAccountTheSignInReportsFailureSoTheGameGoesOnAsGuest()
     {
         Engine.Boot();
@@ -134,7 +134,7 @@ public class BootTests
         Assert.False(success.Value);
     }
 
-    [Fact] // A5
+    [Fact]
     public void KeepAliveGoesEveryTenSecondsInTheLobbyOnlyOnceTheGuideIsComplete()
     {
         var rec = new Recorder();
@@ -157,7 +157,7 @@ public class BootTests
         Assert.InRange(sentAt[1] - sentAt[0], 10, 11);
     }
 
-    [Fact] // A6
+    [Fact]
     public void FiveMinutesWithoutATouchInTheLobbyBringsTheTimeOutPopup()
     {
         Engine.Server();
@@ -168,7 +168,7 @@ public class BootTests
         GameManager.instance.keep_alive_check = true;
     }
 
-    [Fact] // A8
+    [Fact]
     public void EscapeInTheLobbyAsksOnceToQuitAndConfirmingQuitsTheGame()
     {
         Engine.Server();

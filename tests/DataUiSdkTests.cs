@@ -10,12 +10,11 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Tables, server clock and scene loading (issue 5), the UI framework (issue 6) and the SDK stand-ins
-/// (issue 7), each through the first commit's code that uses them.
+/// Tables, server clock and scene loading, the UI framework and the SDK stand-ins, each through the first commit's code that uses them.
 /// </summary>
 public class DataUiSdkTests
 {
-    // ---- issue 5: tables, server clock, scene loading ----
+    // ---- tables, server clock, scene loading ----
 
     [Fact]
     public void ALiveEventBuildsBothTeamsFromTheTablesAndLoadsTheMatchScene()
@@ -95,7 +94,7 @@ public class DataUiSdkTests
         Assert.Equal("\n", GameUtil.GetLiveNotices(new[] { "live_cond_desc_07", "" }, new string[0]));   // too few args
     }
 
-    // ---- issue 6: UI framework ----
+    // ---- UI framework ----
 
     [Fact]
     public void TheLobbyOpensTheMainScreenAndItsTabReachesTheLobbyMenuRouting()
@@ -185,7 +184,7 @@ public class DataUiSdkTests
         Assert.Equal(JUDGEMENT.BAD, ai.GetAIInfo(serve).judgement);  // and back to Serve
     }
 
-    // ---- issue 7: SDK stand-ins ----
+    // ---- SDK stand-ins ----
 
     [Fact]
     public void WithNoAccountSignedInTheIntroSignsInAsGuest()

@@ -9,7 +9,7 @@ using UnityEngine.UI;
 using Xunit;
 using static Layout;
 
-/// <summary>Lobby jobs B1-B10 in scene "02.Main", on objects the scene would hold.</summary>
+/// <summary>Lobby jobs in scene "02.Main", on objects the scene would hold.</summary>
 public class LobbyTests
 {
     // ---- scene helpers (Layout: the objects "02.Main" would hold) ----
@@ -26,10 +26,9 @@ public class LobbyTests
         return GameInstance.instance.myInfo.my_characters.Find(c => c.char_id == id);
     }
 
-    // ---- B1..B10 ----
 
     [Fact]
-    public void B1_TheLobbyOpensOnTheMainSectionWithTheDeckAndTopBarAndRunsQueuedEvents()
+    public void TheLobbyOpensOnTheMainSectionWithTheDeckAndTopBarAndRunsQueuedEvents()
     {
         Lobby("lobby1-hub");
         LobbyManager lm = Layout.LobbyManager();
@@ -46,7 +45,7 @@ public class LobbyTests
     }
 
     [Fact]
-    public void B2_ANewNameTypedInThePopupIsSentWithChangeNickAndShownOnTheTopBar()
+    public void ANewNameTypedInThePopupIsSentWithChangeNickAndShownOnTheTopBar()
     {
         Lobby("lobby1-nick");
         Assert.Contains("#new#", GameInstance.instance.myInfo.nick);
@@ -66,7 +65,7 @@ public class LobbyTests
     }
 
     [Fact]
-    public void B3_MyProfileButtonAsksUserProfileAndOpensTheProfileSection()
+    public void MyProfileButtonAsksUserProfileAndOpensTheProfileSection()
     {
         Lobby("lobby1-profile");
         Layout.LobbyManager();
@@ -85,7 +84,7 @@ public class LobbyTests
     }
 
     [Fact]
-    public void B4_OptionsOpenFromTheMainSectionAndTheFpsToggleShowsTheCounter()
+    public void OptionsOpenFromTheMainSectionAndTheFpsToggleShowsTheCounter()
     {
         Lobby("lobby1-options");
         Layout.LobbyManager();
@@ -105,7 +104,7 @@ public class LobbyTests
     }
 
     [Fact]
-    public void B5_ASectionsHelpPagesShowOnItsFirstOpeningAndFromTheHelpButtonOneAfterAnother()
+    public void ASectionsHelpPagesShowOnItsFirstOpeningAndFromTheHelpButtonOneAfterAnother()
     {
         Lobby("lobby1-help");
         var pages = new List<GameObject> { Root("page1"), Root("page2") };
@@ -129,7 +128,7 @@ public class LobbyTests
     }
 
     [Fact]
-    public void B6_LeavingTheTeamScreenAfterASwapSendsTeamChange()
+    public void LeavingTheTeamScreenAfterASwapSendsTeamChange()
     {
         Lobby("lobby1-team");
         var team = Make<UISectionTeamManagement>("UISectionTeamManagement", false);
@@ -148,7 +147,7 @@ public class LobbyTests
     }
 
     [Fact]
-    public void B6_TheTeamScreenListsTheCharactersByLevelQtyAndIdAndADeckButtonsDeckIsKept()
+    public void TheTeamScreenListsTheCharactersByLevelQtyAndIdAndADeckButtonsDeckIsKept()
     {
         Lobby("lobby1-decks");
         Char("stephanie").qty = 2;                              // of equal level, more cards first
@@ -205,7 +204,7 @@ public class LobbyTests
     }
 
     [Fact]
-    public void B7_TheEquipAndReleaseButtonsWriteTheEquipmentIntoMyInfo()
+    public void TheEquipAndReleaseButtonsWriteTheEquipmentIntoMyInfo()
     {
         Lobby("lobby1-equip");
         UISectionCharacterManagement cm = CharacterScreen("cena");
@@ -232,7 +231,7 @@ public class LobbyTests
     }
 
     [Fact]
-    public void B8_TheEnchantScreenLevelsUpACharacterACostumeAndARacket()
+    public void TheEnchantScreenLevelsUpACharacterACostumeAndARacket()
     {
         Lobby("lobby1-levelup");
         UISectionCharacterManagement cm = CharacterScreen("yuna");
@@ -268,10 +267,10 @@ public class LobbyTests
     }
 
     [Fact]
-    public void B9_TuningSendsTuningRacketAndCancelSendsTuningRacketCancel()
+    public void TuningSendsTuningRacketAndCancelSendsTuningRacketCancel()
     {
         Lobby("lobby1-tuning");
-        GameInstance.instance.myInfo.nick = "Tuner"; // named (B2), so UILobby.Start opens no naming popup
+        GameInstance.instance.myInfo.nick = "Tuner"; // named, so UILobby.Start opens no naming popup
         Make<UILobby>("UILobby");
         var up = Make<UISectionUpgradeManagement>("UISectionUpgradeManagement");
         up.upgrade_btn.gameObject.AddComponent<UICustomButton>();
@@ -293,14 +292,14 @@ public class LobbyTests
     }
 
     [Fact]
-    public void B10_TheSkillPanelBuysASlotLevelsASkillUpAndEquipsTheSkillItUnlocked()
+    public void TheSkillPanelBuysASlotLevelsASkillUpAndEquipsTheSkillItUnlocked()
     {
         Lobby("lobby1-skill");
         GameInstance.instance.myInfo.nick = "Skiller";
         Make<UILobby>("UILobby");
-        UI_top.instance.SettingCash();                          // the top bar as the main section left it (B1)
+        UI_top.instance.SettingCash();                          // the top bar as the main section left it
         UI_top.instance.SettingGold();
-        Char("yuna").level = 2;                                 // a skill levels up to its character's level (B8 raised it)
+        Char("yuna").level = 2;                                 // a skill levels up to its character's level (a level-up raised it)
         CharacterScreen("yuna");
         var skills = Make<UI_SkillControl>("UI_SkillControl", false);
         SkillPanel(skills);

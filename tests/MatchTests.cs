@@ -99,7 +99,7 @@ public class MatchTests : System.IDisposable
     }
 
     [Fact]
-    public void C1_LiveEventLoadsTheMatchSceneAndItsMap()
+    public void LiveEventLoadsTheMatchSceneAndItsMap()
     {
         Engine.SignIn("match-live");
         GameManager.instance.GoLiveEvent("live_event_02");
@@ -119,7 +119,7 @@ public class MatchTests : System.IDisposable
     }
 
     [Fact]
-    public void C1_LeagueRalliesThroughJudgementAndEndsAtTheSuccessPoint()
+    public void LeagueRalliesThroughJudgementAndEndsAtTheSuccessPoint()
     {
         Engine.SignIn("match-league");
         GameManager.instance.GoLeague(Rival(), true);
@@ -138,7 +138,7 @@ public class MatchTests : System.IDisposable
     }
 
     [Fact]
-    public void C1_GameReadyRunsTheFsmIntoTheServeIntro()
+    public void GameReadyRunsTheFsmIntoTheServeIntro()
     {
         Engine.SignIn("match-fsm");
         GameManager.instance.GoLeague(Rival(), true);
@@ -159,7 +159,7 @@ public class MatchTests : System.IDisposable
     }
 
     [Fact]
-    public void C1_AiStrokeAndInputRoundEnableTheSkillOfEachSlot()
+    public void AiStrokeAndInputRoundEnableTheSkillOfEachSlot()
     {
         Engine.SignIn("match-skills");
         GameManager.instance.GoLeague(Rival(), true);
@@ -183,7 +183,7 @@ public class MatchTests : System.IDisposable
     }
 
     [Fact]
-    public void C1_OnSideBTheHudShowsTheLocalLeadersSynastryAndLossOnTheLocalSide()
+    public void OnSideBTheHudShowsTheLocalLeadersSynastryAndLossOnTheLocalSide()
     {
         Engine.Boot();
         var ui = Hud(OpenMatch(false));
@@ -197,7 +197,7 @@ public class MatchTests : System.IDisposable
     }
 
     [Fact]
-    public void C2_ArrowKeyJudgesTheStrokeAgainstTheRequiredDirection()
+    public void ArrowKeyJudgesTheStrokeAgainstTheRequiredDirection()
     {
         Engine.SignIn("match-input");
         GameManager.instance.GoLeague(Rival(), true);
@@ -221,7 +221,7 @@ public class MatchTests : System.IDisposable
     }
 
     [Fact]
-    public void C2_CharacterSwitchAndAutoPlay()
+    public void CharacterSwitchAndAutoPlay()
     {
         Engine.SignIn("match-switch");
         GameManager.instance.GoLeague(Rival(), true);
@@ -248,7 +248,7 @@ public class MatchTests : System.IDisposable
     }
 
     [Fact]
-    public void C3_LeagueResultScreenOpensAndItsButtonReturnsToTheLobby()
+    public void LeagueResultScreenOpensAndItsButtonReturnsToTheLobby()
     {
         Engine.SignIn("match-result");
         GameManager.instance.GoLeague(Rival(), true);
@@ -273,7 +273,7 @@ public class MatchTests : System.IDisposable
     }
 
     [Fact]
-    public void C4_TutorialGuidesAndEnd()
+    public void TutorialGuidesAndEnd()
     {
         Engine.SignIn("match-tutorial");
         GameManager.instance.GoTutorial(null, true);

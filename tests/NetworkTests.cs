@@ -6,7 +6,7 @@ using Network.Protocols;
 using UnityEngine;
 using Xunit;
 
-/// <summary>NetInterfaceApi against the game-server stand-in: answers written into GameInstance, and A7 (five failed tries).</summary>
+/// <summary>NetInterfaceApi against the game-server stand-in: answers written into GameInstance, and five failed tries.</summary>
 public class NetworkTests
 {
     static T Send<T>(Action<Action<T>> request) where T : class
@@ -71,7 +71,7 @@ public class NetworkTests
         UnityEngine.Object.Destroy(canvas);
     }
 
-    [Fact] // A7
+    [Fact]
     public void WithTheServerUnreachableFiveFailedTriesEndInReconnectAdd()
     {
         Engine.Boot();

@@ -10,8 +10,8 @@ using UnityEngine.UI;
 using Xunit;
 using static Layout;
 
-/// <summary>Lobby jobs B11-B20: shop (with the IAP cash path), missions, live events, league, season, friends, clubs, profiles;
-/// and the lobby phases of the tutorial (C4).</summary>
+/// <summary>Lobby jobs: shop (with the IAP cash path), missions, live events, league, season, friends, clubs, profiles;
+/// and the lobby phases of the tutorial.</summary>
 public class ShopSocialTests : IDisposable
 {
     /// <summary>The requests of the running test, passed on to the game-server stand-in.</summary>
@@ -48,7 +48,7 @@ public class ShopSocialTests : IDisposable
     static void Lobby(string account)
     {
         SignIn(account);
-        SceneManager.LoadScene("02.Main");          // the lobby's scene (B13/B14 leave it for "03.InGame")
+        SceneManager.LoadScene("02.Main");          // the lobby's scene (the live and league tests leave it for "03.InGame")
         Engine.Frames(1);
         Layout.Lobby();
         Make<UILobby>("UILobby");
@@ -69,11 +69,11 @@ public class ShopSocialTests : IDisposable
         ((Action<bool>)popup.GetType().GetProperty("Callback").GetValue(popup))(true);
     }
 
-    // B11: Button_Shop opens the shop: OnInit -> ReceiveShopAllList -> Net:ShopAllList (shopInfo), then the today product's
+    // Button_Shop opens the shop: OnInit -> ReceiveShopAllList -> Net:ShopAllList (shopInfo), then the today product's
     // buy button -> Net:BuyTodayProd, the limited one's -> Net:BuyLimitedProd, the refresh button -> Net:RefreshTodayShop;
     // on the Gacha tab a random box -> Net:BuyRandomProd -> Show_RandomBox shows its reward card.
     [Fact]
-    public void B11_TheShopOpensOnTheServersListAndItsProductsAreBoughtRefreshedAndOpened()
+    public void TheShopOpensOnTheServersListAndItsProductsAreBoughtRefreshedAndOpened()
     {
         Lobby("lobby2-shop");
         GameInstance.instance.shopInfo.today_product_list.Clear();
@@ -124,9 +124,9 @@ public class ShopSocialTests : IDisposable
         Assert.NotNull(box.showElement.icon.sprite);            // the drawn item's icon on the card
     }
 
-    // B11 cash: OnClickCashListEntry -> IAPManager.IAPReady -> Net:IapReady -> store. Nothing is sold (billing unpaid), so no IapDone.
+    // Cash: OnClickCashListEntry -> IAPManager.IAPReady -> Net:IapReady -> store. Nothing is sold (billing unpaid), so no IapDone.
     [Fact]
-    public void B11_CashPackAsksTheServerThenTheStoreWhichDoesNotSell()
+    public void CashPackAsksTheServerThenTheStoreWhichDoesNotSell()
     {
         SignIn("lobby2-cash");
         IAPManager.instance.SingleTonInit();
@@ -147,10 +147,10 @@ public class ShopSocialTests : IDisposable
         UnityEngine.Object.Destroy(shop.gameObject);
     }
 
-    // B12: Button_Mission opens the missions on the Daily tab (OnClickDailyMission: missions and point chests); a finished
+    // Button_Mission opens the missions on the Daily tab (OnClickDailyMission: missions and point chests); a finished
     // mission's reward button (OnClickMissionBtn) -> Net:MissionReward; a reached point chest (OnClickPtReward) -> Net:MissionDailyPTReward.
     [Fact]
-    public void B12_AFinishedMissionsRewardAndAPointChestAreClaimed()
+    public void AFinishedMissionsRewardAndAPointChestAreClaimed()
     {
         Lobby("lobby2-mission");
         GameInstance.instance.myInfo.my_missions.Find(m => m.mission_ctg == "daily").cur_complete_count = 1; // played, reward not taken
@@ -180,11 +180,11 @@ public class ShopSocialTests : IDisposable
         // Its reward popup (RewardProduction) is a prefab: the chest's grey redraw after it is not reached headless.
     }
 
-    // B13: the live section opens (OnEnableUI -> ShowLiveList -> Net:LiveEventList fills the list); a tapped row
+    // The live section opens (OnEnableUI -> ShowLiveList -> Net:LiveEventList fills the list); a tapped row
     // (OnClickListEntry) opens its popup once the stage animator has played the row's pose; then OnLiveToInGame
     // -> Net:LiveEventEnter -> GoLiveEvent -> "03.InGame".
     [Fact]
-    public void B13_ALiveFromTheListIsEnteredAndPlayed()
+    public void ALiveFromTheListIsEnteredAndPlayed()
     {
         Lobby("lobby2-live");
         var stage = Make<Char_Position>("Char_Position");
@@ -228,9 +228,9 @@ public class ShopSocialTests : IDisposable
     }
 
 
-    // B14: the league section result "matching" -> MatchingProcess -> Net:StartLeague -> reveal -> GoLeague(enemy) -> "03.InGame".
+    // The league section result "matching" -> MatchingProcess -> Net:StartLeague -> reveal -> GoLeague(enemy) -> "03.InGame".
     [Fact]
-    public void B14_MatchingFindsALeagueOpponentAndStartsTheMatch()
+    public void MatchingFindsALeagueOpponentAndStartsTheMatch()
     {
         Lobby("lobby2-league");
         GameInstance.instance.season_end_time = DateTimeOffset.UtcNow.AddDays(1).ToUnixTimeSeconds();
@@ -251,9 +251,9 @@ public class ShopSocialTests : IDisposable
         Assert.Equal(DataManager.Instance.GetData<Data_RacketInfo>(racket.racket_id).base_atk, racket.atk);   // the opponent's own racket, with its stats
     }
 
-    // B14, refused: the account signed in on another device, so Net:StartLeague answers EC_NOT_EXIST_USER -> its error popup.
+    // Refused: the account signed in on another device, so Net:StartLeague answers EC_NOT_EXIST_USER -> its error popup.
     [Fact]
-    public void B14_ALeagueStartTheServerRefusesShowsItsError()
+    public void ALeagueStartTheServerRefusesShowsItsError()
     {
         Lobby("lobby2-league-refused");
         GameInstance.instance.season_end_time = DateTimeOffset.UtcNow.AddDays(1).ToUnixTimeSeconds();
@@ -266,10 +266,10 @@ public class ShopSocialTests : IDisposable
         Assert.Equal(ENET_ERRORCODE.EC_NOT_EXIST_USER, ((Popup.ErrorCode)queue.FindLast(p => p is Popup.ErrorCode)).Error_code);
     }
 
-    // C4 lobby phases: a guide step's TutorialComplete action sends the phases done; its Custom "league" action
+    // The tutorial's lobby phases: a guide step's TutorialComplete action sends the phases done; its Custom "league" action
     // -> MatchingProcess(isTutorial) -> Net:StartLeague -> reveal -> GoTutorial(enemy) -> scenario "tutorial_2".
     [Fact]
-    public void C4_TheLobbyGuideSendsItsProgressAndItsLeagueStepStartsTheSecondTutorial()
+    public void TheLobbyGuideSendsItsProgressAndItsLeagueStepStartsTheSecondTutorial()
     {
         Lobby("lobby2-guide");
         var guide = Root("_GuideManager");                          // the "Guide/GuideManager" prefab's object
@@ -303,10 +303,10 @@ public class ShopSocialTests : IDisposable
         Assert.Contains("tutorial_02", GameInstance.instance.myInfo.tutorial);
     }
 
-    // B15: Button_Achivement -> OnInit -> Net:RankingList (my row sets my league rank, endtime the league timer); each tab lists
+    // Button_Achivement -> OnInit -> Net:RankingList (my row sets my league rank, endtime the league timer); each tab lists
     // its rows by rank, the league's unranked (0) last; OnClickMyProfile -> Net:UserProfile -> the profile section.
     [Fact]
-    public void B15_TheRankingShowsMyRankAndMyProfileOpens()
+    public void TheRankingShowsMyRankAndMyProfileOpens()
     {
         Lobby("lobby2-rank");
         GameInstance.instance.myInfo.league_rank = 0;
@@ -337,9 +337,9 @@ public class ShopSocialTests : IDisposable
         Assert.NotNull(UI_top.instance.user_profile_info);
     }
 
-    // B16: UISeasonStart.OnEnable -> Net:SeasonNoticeComplete("start") -> PlayerPrefs "season_start" = "finish".
+    // UISeasonStart.OnEnable -> Net:SeasonNoticeComplete("start") -> PlayerPrefs "season_start" = "finish".
     [Fact]
-    public void B16_SeasonStartNoticeIsConfirmed()
+    public void SeasonStartNoticeIsConfirmed()
     {
         SignIn("lobby2-season");
         var canvas = new GameObject("MainCanvas") { tag = "MainCanvas" };
@@ -397,13 +397,13 @@ public class ShopSocialTests : IDisposable
         return Engine.Answer<P_CreateClub.ResCallback>(cb => NetInterfaceApi.instance.CreateClub(req, cb)).new_club;
     }
 
-    // B17: A finds B on the Search tab (user sub-tab: Net:RecommendFriendList; OnClickSearchbtn -> Net:SearchFriend) and the
+    // A finds B on the Search tab (user sub-tab: Net:RecommendFriendList; OnClickSearchbtn -> Net:SearchFriend) and the
     // row's add button (OnClickUserSearchListEntry) -> Net:FriendRequest; B's Net:SocialInfo lists the request, and on the
     // Friends tab its accept button (OnClickFriendsListEntry) -> Net:FriendAccept makes A a friend. Accepting a request
     // the server does not hold (one already settled) answers EC_NOT_FRIEND_REQ, and its row goes. A removal marked in edit
     // mode and cancelled in the delete popup leaves the friend's row working.
     [Fact]
-    public void B17_AFriendRequestSentFromTheSearchIsReceivedAndAccepted()
+    public void AFriendRequestSentFromTheSearchIsReceivedAndAccepted()
     {
         SignIn("lobby2-found");
         long b = GameInstance.instance.myInfo.user_seq;
@@ -453,12 +453,12 @@ public class ShopSocialTests : IDisposable
         Engine.Until(() => profile.user_nick.text == nick);
     }
 
-    // B18: on the Club create tab OnClickClubCreateBtn (confirmed) -> Net:CreateClub opens the new club with A as master.
+    // On the Club create tab OnClickClubCreateBtn (confirmed) -> Net:CreateClub opens the new club with A as master.
     // B finds it on the Search tab's club sub-tab (OnClickSearchbtn -> Net:SearchClub) and joins it (free) from the row's
     // join button -> Net:JoinClub, Net:SocialInfo. On A's members tab B's grade-up, then kick button
     // (OnClickClubMemberListEntry, confirmed) -> Net:ChangeClubMemberGrade, Net:KickClubMember. The change-master list shows B's grade.
     [Fact]
-    public void B18_AClubIsCreatedJoinedByAnotherPlayerWhoIsPromotedThenKicked()
+    public void AClubIsCreatedJoinedByAnotherPlayerWhoIsPromotedThenKicked()
     {
         SignIn("lobby2-joiner");
         long b = GameInstance.instance.myInfo.user_seq;
@@ -506,11 +506,11 @@ public class ShopSocialTests : IDisposable
         Engine.Until(() => joiner() == null);
     }
 
-    // B18, club chat: on the My Club tab OnClickChatBtn opens the phone keyboard; once its user finishes it, OnUpdate
+    // Club chat: on the My Club tab OnClickChatBtn opens the phone keyboard; once its user finishes it, OnUpdate
     // -> Net:ClubChat (once: the keyboard is dropped), and a cancelled one sends nothing. The other member's tab
     // (SettingChat -> Net:ChatList) reads the line; a release at the grid's top asks for older lines (UpdateClubChat).
     [Fact]
-    public void B18_AClubChatLineTypedOnTheKeyboardIsSentOnceAndReadByTheOtherMember()
+    public void AClubChatLineTypedOnTheKeyboardIsSentOnceAndReadByTheOtherMember()
     {
         SignIn("lobby2-chatter");
         string tag = NewClub("Chat").club_tag;
@@ -545,10 +545,10 @@ public class ShopSocialTests : IDisposable
         Engine.Until(() => Served("ChatList") && rec.Body("ChatList").Contains("\"start_idx\":1"));
     }
 
-    // B19: a club made by Net:CreateClub; the club profile's OnEnableUI -> Net:ClubProfile shows its name, icon and level,
+    // A club made by Net:CreateClub; the club profile's OnEnableUI -> Net:ClubProfile shows its name, icon and level,
     // and its member row with the member's tier.
     [Fact]
-    public void B19_TheClubProfileShowsTheClub()
+    public void TheClubProfileShowsTheClub()
     {
         Lobby("lobby2-clubprofile");
         UI_top.instance.click_club_tag = NewClub("Profiled").club_tag;
@@ -562,10 +562,10 @@ public class ShopSocialTests : IDisposable
         Assert.Equal(GameInstance.instance.myInfo.nick, Row<UIClubProfileElement>(profile.club_user_ScrollView, 0).GetComponent<UIClubProfileElement>().user_nick.text);
     }
 
-    // B20: Net:UserProfile for another player (what a profile button sends) opens the profile section as its answer is
+    // Net:UserProfile for another player (what a profile button sends) opens the profile section as its answer is
     // handed on; the profile's OnClickAddFriendsBtn -> Net:FriendRequest greys the button.
     [Fact]
-    public void B20_AnotherPlayersProfileOpensWithItsAddFriendButtonThatSendsFriendRequest()
+    public void AnotherPlayersProfileOpensWithItsAddFriendButtonThatSendsFriendRequest()
     {
         SignIn("lobby2-seen");
         long seen = GameInstance.instance.myInfo.user_seq;
