@@ -10,7 +10,8 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Tables, server clock and scene loading, the UI framework and the SDK stand-ins, each through the first commit's code that uses them.
+/// Tables, server clock and scene loading, the UI framework and the SDK stand-ins, each through the first
+/// commit's code that uses them.
 /// </summary>
 public class DataUiSdkTests
 {
