@@ -118,7 +118,9 @@ public class CharacterBase : FSMBase<CharacterBase.STATE>
 
 	public void SetCostume()
 	{
-		SetCostume(char_Id, costume_head_Id, costume_body_Id, true);
+		string id = char_Id;
+		char_Id = null;
+		SetCostume(id, costume_head_Id, costume_body_Id, true);
 	}
 	
 	/// <summary>
