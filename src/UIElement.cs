@@ -66,8 +66,7 @@ public class UIElement : DynamicScrollViewItem
     }
 
     /// <summary>
-    /// liveInfo may be null for an unowned character, but charLiveInfo.level is read below
-    /// regardless, so a null liveInfo reaches that read.
+    /// liveInfo is null for an unowned character, which then shows no level or gauge.
     /// </summary>
     public void SetChar(Data_CharacterInfo tableInfo, Network.Packet.CharacterInfo_Detail liveInfo)
     {
@@ -90,33 +89,36 @@ public class UIElement : DynamicScrollViewItem
             SetBlock(true, BLOCK_REASON.NOT_POSSESS, null);
         }
 
-        lbLevel.text = "Lv " + charLiveInfo.level;
-
-        Data_Character_levelInfo[] level_info = DataManager.Instance.GetDataTable<Data_Character_levelInfo>();
-        // The first row whose current_level equals the live level wins. If no row matches, the
-        // gauge keeps the values from its previous use.
-        foreach (Data_Character_levelInfo data in level_info)
+        if (charLiveInfo != null)
         {
-            if (data.current_level.Equals(charLiveInfo.level))
+            lbLevel.text = "Lv " + charLiveInfo.level;
+
+            Data_Character_levelInfo[] level_info = DataManager.Instance.GetDataTable<Data_Character_levelInfo>();
+            // The first row whose current_level equals the live level wins. If no row matches, the
+            // gauge keeps the values from its previous use.
+            foreach (Data_Character_levelInfo data in level_info)
             {
-                // next_level 0 marks the top level: the gauge is filled by using maxValue 1 and
-                // value 1, and need_qty is not shown.
-                if (data.next_level == 0)
+                if (data.current_level.Equals(charLiveInfo.level))
                 {
-                    lbGaugeText.text = charLiveInfo.qty + " / MAX";
-                    lbGauge.maxValue = 1;
-                    lbGauge.value = lbGauge.maxValue;
+                    // next_level 0 marks the top level: the gauge is filled by using maxValue 1 and
+                    // value 1, and need_qty is not shown.
+                    if (data.next_level == 0)
+                    {
+                        lbGaugeText.text = charLiveInfo.qty + " / MAX";
+                        lbGauge.maxValue = 1;
+                        lbGauge.value = lbGauge.maxValue;
+                    }
+                    else
+                    {
+                        // Example: qty 12 and need_qty 30 show "12 / 30" with the slider a little
+                        // under half full. Qty above need_qty makes the slider full, which SetButton
+                        // reads as upgradeable.
+                        lbGaugeText.text = charLiveInfo.qty + " / " + data.need_qty;
+                        lbGauge.maxValue = data.need_qty;
+                        lbGauge.value = charLiveInfo.qty;
+                    }
+                    break;
                 }
-                else
-                {
-                    // Example: qty 12 and need_qty 30 show "12 / 30" with the slider a little
-                    // under half full. Qty above need_qty makes the slider full, which SetButton
-                    // reads as upgradeable.
-                    lbGaugeText.text = charLiveInfo.qty + " / " + data.need_qty;
-                    lbGauge.maxValue = data.need_qty;
-                    lbGauge.value = charLiveInfo.qty;
-                }
-                break;
             }
         }
 
